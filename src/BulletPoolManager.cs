@@ -1,0 +1,71 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Pool for local bullets; they live in the controller's shared bulletsInRoom dictionary, keyed by
+/// object name.
+/// </summary>
+public class BulletPoolManager : MonoBehaviour {
+
+	public GameController gameController;
+	public GameObject item;
+	public int startNumber;
+
+	void Awake(){
+		for(int i=0; i < startNumber; i++){
+			AddToList();
+		}
+	}
+
+	public BulletInfo Trigger(Vector3 position, Quaternion rotation, Vector3 scale, AllReferencesManager referencesManager){
+
+		foreach(KeyValuePair<string, BulletInfo> pair in gameController.bulletsInRoom){
+			// Multiplayer bullets share the dictionary, so they must be skipped here.
+			if(!pair.Value.isMultiplayerBullet && !pair.Value.gameObject.activeInHierarchy){
+				Trigger(pair.Value, position, rotation, scale, referencesManager);
+				return pair.Value;
+			}
+		}
+
+		BulletInfo newGo = AddToList();
+		Trigger(newGo, position, rotation, scale, referencesManager);
+		return newGo;
+	}
+
+	void Trigger(BulletInfo cb, Vector3 position, Quaternion rotation, Vector3 scale, AllReferencesManager referencesManager){
+		cb.bulletMovement.ID = cb.ID;
+		cb.bulletMovement.localReferencesManager = referencesManager;
+		cb.bulletLogic.localReferencesManager = referencesManager;
+		cb.transform.position = position;
+		cb.transform.rotation = rotation;
+		// Only scale.x is used, so bullets always stay uniformly scaled.
+		cb.transform.localScale = new Vector3(scale.x,scale.x,scale.x);
+		cb.gameObject.SetActive(true);
+	}
+
+	public void ResetEverything(){
+		foreach(KeyValuePair<string, BulletInfo> pair in gameController.bulletsInRoom){
+			pair.Value.gameObject.SetActive(false);
+		}
+	}
+
+	BulletInfo AddToList(){
+		// The ID doubles as the object name and the dictionary key, so it must be unique across
+		// the room.
+		int cbID = gameController.GetNextBulletID();
+
+		GameObject go = (GameObject)Instantiate(item);
+		go.name = cbID + string.Empty;
+		go.transform.SetParent(this.transform,true);
+		// Created inactive so Trigger can activate it once it is placed.
+		go.SetActive(false);
+
+		BulletInfo bullet = new BulletInfo(go, cbID);
+		AddToList(go.name, bullet);
+		return bullet;
+	}
+
+	public void AddToList(string key, BulletInfo bullet){
+		gameController.AddBullet(key,bullet);
+	}
+}
