@@ -431,7 +431,7 @@ public class AIMovement : MonoBehaviour
             return;
         }
         wasShooting = true;
-        if (referencesManager.upgradeManager.currentBaseUpgrade.cannonType == CannonType.NORMAL_CANNON)
+        if (referencesManager.upgradeManager.currentBaseUpgrade.cannonType == CannonType.NORMAL_CANNONS)
         {
             if (referencesManager.shootManager.Shoot() == true)
             {

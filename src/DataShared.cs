@@ -1,12 +1,12 @@
 using UnityEngine;
 
 public enum WhichGuiIsOpen { Between, CanQuit, Settings_Gui, AIDifficulty, InApp_Gui, Game_Gui, ShopSelect_Gui, Shop_Gui, ShopUnlock_Gui, UpgradeStats_Gui, Tutorial_Gui };
-public enum App_Stores { Amazon, Google, IOS };
+public enum App_Stores { Amazon, Google, IOS, Debug };
 public enum Orientation { Portrait, Landscape };
 public enum LastPressed_AdButton { EarnConsumable, Revive };
 
 
-public enum RotateType { MESH, CANNON, ROLLING};
+public enum RotateType { TANK_FULL, CANNON, ROLLING};
 public enum ServerRegion { USA, EU };
 public enum Shapes { Cube, Pyramid, IcoSphere};
 public enum CannonType { NORMAL_CANNONS, NO_CANNONS, MOB_GENERATING_CANNONS}
@@ -32,4 +32,4 @@ public enum UpgradeType
     MOVEMENT_SPEED,
     PENETRATION
 }
-public enum BuffType { NOTHING, DAMAGE, HEALTH, SPEED, HEAL}
+public enum BuffType { NONE, DAMAGE, HEALTH, SPEED, HEAL}

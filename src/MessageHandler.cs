@@ -6,7 +6,6 @@ using Sfs2X.Requests;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using TMPro;
-using UnityEngine.UIElements;
 
 /// <summary>
 /// Handles server messages during a match and forwards them to the multiplayer controller, skipping

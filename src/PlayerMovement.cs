@@ -128,7 +128,7 @@ public class PlayerMovement : MonoBehaviour {
 		if(referencesManager.upgradeManager.currentBaseUpgrade.cannonType == CannonType.NO_CANNONS){
 
 		}
-		else if(referencesManager.upgradeManager.currentBaseUpgrade.cannonType == CannonType.CLASSIC_CANNONS){
+		else if(referencesManager.upgradeManager.currentBaseUpgrade.cannonType == CannonType.NORMAL_CANNONS){
 			if(referencesManager.shootManager.Shoot()){
 				// Alternates between the two shot clips on each shot that actually fires.
 				if(shootSoundFlag){

@@ -1,0 +1,13 @@
+// Stand-in for the SmartFoxServer 2X client (Sfs2X): join a room, given by name or id (leaves the room joined before).
+namespace Sfs2X.Requests
+{
+	public class JoinRoomRequest : IRequest
+	{
+		public JoinRoomRequest(object id)
+		{
+			Id = id;
+		}
+
+		internal object Id { get; private set; }
+	}
+}

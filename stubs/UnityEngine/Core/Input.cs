@@ -1,0 +1,101 @@
+// Stand-in for the Unity engine (UnityEngine): Input (keys pressed by the host, down for one frame) and KeyCode.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Input
+	{
+		static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return down.Contains(key);
+		}
+
+		public static bool GetKey(KeyCode key)
+		{
+			return down.Contains(key);
+		}
+
+		public static bool GetKeyUp(KeyCode key)
+		{
+			return false;
+		}
+
+		internal static void Press(KeyCode key)
+		{
+			pressed.Add(key);
+		}
+
+		internal static void BeginFrame()
+		{
+			down.Clear();
+			down.UnionWith(pressed);
+			pressed.Clear();
+		}
+
+		internal static void EndFrame()
+		{
+			down.Clear();
+		}
+
+		internal static void Clear()
+		{
+			pressed.Clear();
+			down.Clear();
+		}
+	}
+
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		Alpha0 = 48,
+		Alpha1 = 49,
+		Alpha2 = 50,
+		Alpha3 = 51,
+		Alpha4 = 52,
+		Alpha5 = 53,
+		Alpha6 = 54,
+		Alpha7 = 55,
+		Alpha8 = 56,
+		Alpha9 = 57,
+		A = 97,
+		B = 98,
+		C = 99,
+		D = 100,
+		E = 101,
+		F = 102,
+		G = 103,
+		H = 104,
+		I = 105,
+		J = 106,
+		K = 107,
+		L = 108,
+		M = 109,
+		N = 110,
+		O = 111,
+		P = 112,
+		Q = 113,
+		R = 114,
+		S = 115,
+		T = 116,
+		U = 117,
+		V = 118,
+		W = 119,
+		X = 120,
+		Y = 121,
+		Z = 122,
+		Delete = 127,
+		UpArrow = 273,
+		DownArrow = 274,
+		RightArrow = 275,
+		LeftArrow = 276,
+		Menu = 319
+	}
+}

@@ -1,0 +1,204 @@
+// Stand-in for the Unity engine (UnityEngine): Object, the base of every engine object (null rule, Instantiate, Destroy).
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		[NonSerialized]
+		internal bool destroyed;
+		[NonSerialized]
+		string objectName = "";
+
+		public Object()
+		{
+		}
+
+		public virtual string name
+		{
+			get { return objectName; }
+			set { objectName = value; }
+		}
+
+		public int GetInstanceID()
+		{
+			return RuntimeHelpers.GetHashCode(this);
+		}
+
+		internal static bool IsNull(Object o)
+		{
+			return o is null || o.destroyed;
+		}
+
+		public static implicit operator bool(Object o)
+		{
+			return !IsNull(o);
+		}
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool aNull = IsNull(a);
+			bool bNull = IsNull(b);
+			if (aNull || bNull)
+			{
+				return aNull && bNull;
+			}
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b)
+		{
+			return !(a == b);
+		}
+
+		public override bool Equals(object other)
+		{
+			if (other is null)
+			{
+				return destroyed;
+			}
+			if (other is Object o)
+			{
+				return this == o;
+			}
+			return false;
+		}
+
+		public override int GetHashCode()
+		{
+			return RuntimeHelpers.GetHashCode(this);
+		}
+
+		public override string ToString()
+		{
+			return destroyed ? "null" : name + " (" + GetType().FullName + ")";
+		}
+
+		// Instantiate: a copy made the way Unity's serializer copies (see Cloner).
+
+		public static Object Instantiate(Object original)
+		{
+			return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity, true);
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			return Cloner.Clone(original, null, true, position, rotation, true);
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+		{
+			return Cloner.Clone(original, parent, true, position, rotation, true);
+		}
+
+		public static Object Instantiate(Object original, Transform parent)
+		{
+			return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity, false);
+		}
+
+		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+		{
+			return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity, instantiateInWorldSpace);
+		}
+
+		public static T Instantiate<T>(T original) where T : Object
+		{
+			return (T)Instantiate((Object)original);
+		}
+
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+		{
+			return (T)Instantiate((Object)original, position, rotation);
+		}
+
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+		{
+			return (T)Instantiate((Object)original, position, rotation, parent);
+		}
+
+		public static T Instantiate<T>(T original, Transform parent) where T : Object
+		{
+			return (T)Instantiate((Object)original, parent);
+		}
+
+		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+		{
+			return (T)Instantiate((Object)original, parent, worldPositionStays);
+		}
+
+		// Destroy: at the end of the frame (or after t seconds, then at the end of that frame).
+
+		public static void Destroy(Object obj)
+		{
+			Destroy(obj, 0f);
+		}
+
+		public static void Destroy(Object obj, float t)
+		{
+			if (IsNull(obj))
+			{
+				return;
+			}
+			if (obj is Transform)
+			{
+				Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+				return;
+			}
+			EngineHost.ScheduleDestroy(obj, t);
+		}
+
+		public static void DestroyImmediate(Object obj)
+		{
+			if (IsNull(obj))
+			{
+				return;
+			}
+			EngineHost.DestroyNow(obj);
+		}
+
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject;
+			if (target is Component c)
+			{
+				go = c.gameObject;
+			}
+			if (IsNull(go))
+			{
+				return;
+			}
+			go.transform.root.gameObject.keptOnLoad = true;
+		}
+
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			return (T)FindObjectOfType(typeof(T));
+		}
+
+		public static Object FindObjectOfType(Type type)
+		{
+			foreach (Object o in EngineHost.FindObjects(type))
+			{
+				return o;
+			}
+			return null;
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			List<T> found = new List<T>();
+			foreach (Object o in EngineHost.FindObjects(typeof(T)))
+			{
+				found.Add((T)o);
+			}
+			return found.ToArray();
+		}
+
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			return new List<Object>(EngineHost.FindObjects(type)).ToArray();
+		}
+	}
+}

@@ -1,0 +1,478 @@
+// Stand-in for the Unity engine (UnityEngine): plain physics (rigidbody motion, collider shapes, trigger messages, box queries).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum ForceMode
+	{
+		Force = 0,
+		Acceleration = 5,
+		Impulse = 1,
+		VelocityChange = 2
+	}
+
+	public enum QueryTriggerInteraction
+	{
+		UseGlobal = 0,
+		Ignore = 1,
+		Collide = 2
+	}
+
+	public struct LayerMask
+	{
+		int mask;
+
+		public int value
+		{
+			get { return mask; }
+			set { mask = value; }
+		}
+
+		public static implicit operator int(LayerMask m)
+		{
+			return m.mask;
+		}
+
+		public static implicit operator LayerMask(int intVal)
+		{
+			LayerMask m;
+			m.mask = intVal;
+			return m;
+		}
+	}
+
+	// Moves with its velocity each fixed step (no gravity, no contacts: only triggers are simulated).
+	public class Rigidbody : Component
+	{
+		[NonSerialized]
+		Vector3 force;
+		[NonSerialized]
+		Vector3 velocityChange;
+
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public float mass { get; set; } = 1f;
+		public float drag { get; set; }
+		public float angularDrag { get; set; } = 0.05f;
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; } = true;
+
+		public Vector3 position
+		{
+			get { return transform.position; }
+			set { transform.position = value; }
+		}
+
+		public Quaternion rotation
+		{
+			get { return transform.rotation; }
+			set { transform.rotation = value; }
+		}
+
+		public void MovePosition(Vector3 position)
+		{
+			transform.position = position;
+		}
+
+		public void MoveRotation(Quaternion rot)
+		{
+			transform.rotation = rot;
+		}
+
+		public void AddForce(Vector3 f)
+		{
+			AddForce(f, ForceMode.Force);
+		}
+
+		public void AddForce(Vector3 f, ForceMode mode)
+		{
+			if (isKinematic)
+			{
+				return;
+			}
+			float m = mass <= 0f ? 1f : mass;
+			switch (mode)
+			{
+				case ForceMode.Force:
+					force += f / m;
+					break;
+				case ForceMode.Acceleration:
+					force += f;
+					break;
+				case ForceMode.Impulse:
+					velocityChange += f / m;
+					break;
+				default:
+					velocityChange += f;
+					break;
+			}
+		}
+
+		internal void Step(float dt)
+		{
+			if (!isKinematic)
+			{
+				velocity = (velocity + force * dt + velocityChange) * (1f / (1f + drag * dt));
+				if (velocity != Vector3.zero)
+				{
+					transform.position += velocity * dt;
+				}
+			}
+			force = Vector3.zero;
+			velocityChange = Vector3.zero;
+		}
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+
+		public Rigidbody attachedRigidbody
+		{
+			get { return gameObject.GetComponentInParent<Rigidbody>(); }
+		}
+
+		// World shape: an oriented box (center, axes, half sizes) or a sphere.
+		internal virtual void Shape(out Vector3 center, out Quaternion rot, out Vector3 half, out float radius)
+		{
+			center = transform.position;
+			rot = transform.rotation;
+			half = Abs(transform.lossyScale) * 0.5f;
+			radius = -1f;
+		}
+
+		internal static Vector3 Abs(Vector3 v)
+		{
+			return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
+		}
+
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 c;
+				Quaternion r;
+				Vector3 h;
+				float radius;
+				Shape(out c, out r, out h, out radius);
+				return new Bounds(c, Physics.BoxExtents(r, h) * 2f);
+			}
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+
+		internal override void Shape(out Vector3 c, out Quaternion rot, out Vector3 half, out float radius)
+		{
+			c = transform.TransformPoint(center);
+			rot = transform.rotation;
+			half = Abs(Vector3.Scale(transform.lossyScale, size)) * 0.5f;
+			radius = -1f;
+		}
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+
+		internal override void Shape(out Vector3 c, out Quaternion rot, out Vector3 half, out float r)
+		{
+			Vector3 s = Abs(transform.lossyScale);
+			c = transform.TransformPoint(center);
+			rot = transform.rotation;
+			r = Math.Abs(radius) * Math.Max(s.x, Math.Max(s.y, s.z));
+			half = new Vector3(r, r, r);
+		}
+	}
+
+	// Treated as its bounding box.
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+		public int direction { get; set; } = 1;
+
+		internal override void Shape(out Vector3 c, out Quaternion rot, out Vector3 half, out float r)
+		{
+			float d = radius * 2f;
+			float h = Math.Max(height, d);
+			Vector3 size = direction == 0 ? new Vector3(h, d, d) : direction == 2 ? new Vector3(d, d, h) : new Vector3(d, h, d);
+			c = transform.TransformPoint(center);
+			rot = transform.rotation;
+			half = Abs(Vector3.Scale(transform.lossyScale, size)) * 0.5f;
+			r = -1f;
+		}
+	}
+
+	// Treated as the unit cube at its transform.
+	public class MeshCollider : Collider
+	{
+		public bool convex { get; set; }
+	}
+
+	public static class Physics
+	{
+		sealed class Body
+		{
+			internal Collider collider;
+			internal Vector3 center;
+			internal Quaternion rot;
+			internal Vector3 half;
+			internal float radius;
+			internal Vector3 min;
+			internal Vector3 max;
+		}
+
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		internal static void Clear()
+		{
+			touching.Clear();
+		}
+
+		static Body Make(Collider c)
+		{
+			Body b = new Body { collider = c };
+			c.Shape(out b.center, out b.rot, out b.half, out b.radius);
+			Vector3 e = b.radius >= 0f ? b.half : BoxExtents(b.rot, b.half);
+			b.min = b.center - e;
+			b.max = b.center + e;
+			return b;
+		}
+
+		internal static Vector3 BoxExtents(Quaternion rot, Vector3 half)
+		{
+			Vector3 ax = rot * Vector3.right;
+			Vector3 ay = rot * Vector3.up;
+			Vector3 az = rot * Vector3.forward;
+			return new Vector3(
+				Math.Abs(ax.x) * half.x + Math.Abs(ay.x) * half.y + Math.Abs(az.x) * half.z,
+				Math.Abs(ax.y) * half.x + Math.Abs(ay.y) * half.y + Math.Abs(az.y) * half.z,
+				Math.Abs(ax.z) * half.x + Math.Abs(ay.z) * half.y + Math.Abs(az.z) * half.z);
+		}
+
+		static bool AabbOverlap(Body a, Body b)
+		{
+			return a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y && a.min.z <= b.max.z && a.max.z >= b.min.z;
+		}
+
+		static bool Overlap(Body a, Body b)
+		{
+			if (!AabbOverlap(a, b))
+			{
+				return false;
+			}
+			if (a.radius >= 0f && b.radius >= 0f)
+			{
+				float r = a.radius + b.radius;
+				return (a.center - b.center).sqrMagnitude <= r * r;
+			}
+			if (a.radius >= 0f)
+			{
+				return SphereBox(a, b);
+			}
+			if (b.radius >= 0f)
+			{
+				return SphereBox(b, a);
+			}
+			return BoxBox(a, b);
+		}
+
+		static bool SphereBox(Body s, Body box)
+		{
+			Vector3 local = Quaternion.Inverse(box.rot) * (s.center - box.center);
+			Vector3 closest = new Vector3(
+				Math.Max(-box.half.x, Math.Min(box.half.x, local.x)),
+				Math.Max(-box.half.y, Math.Min(box.half.y, local.y)),
+				Math.Max(-box.half.z, Math.Min(box.half.z, local.z)));
+			return (local - closest).sqrMagnitude <= s.radius * s.radius;
+		}
+
+		// Separating axis test of two oriented boxes.
+		static bool BoxBox(Body a, Body b)
+		{
+			Vector3[] aa = { a.rot * Vector3.right, a.rot * Vector3.up, a.rot * Vector3.forward };
+			Vector3[] ba = { b.rot * Vector3.right, b.rot * Vector3.up, b.rot * Vector3.forward };
+			Vector3 d = b.center - a.center;
+			List<Vector3> axes = new List<Vector3>(aa);
+			axes.AddRange(ba);
+			foreach (Vector3 x in aa)
+			{
+				foreach (Vector3 y in ba)
+				{
+					Vector3 c = Vector3.Cross(x, y);
+					if (c.sqrMagnitude > 1e-8f)
+					{
+						axes.Add(c);
+					}
+				}
+			}
+			foreach (Vector3 axis in axes)
+			{
+				float ra = 0f;
+				float rb = 0f;
+				ra += Math.Abs(Vector3.Dot(aa[0], axis)) * a.half.x + Math.Abs(Vector3.Dot(aa[1], axis)) * a.half.y + Math.Abs(Vector3.Dot(aa[2], axis)) * a.half.z;
+				rb += Math.Abs(Vector3.Dot(ba[0], axis)) * b.half.x + Math.Abs(Vector3.Dot(ba[1], axis)) * b.half.y + Math.Abs(Vector3.Dot(ba[2], axis)) * b.half.z;
+				if (Math.Abs(Vector3.Dot(d, axis)) > ra + rb + 1e-5f)
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
+		static List<Body> LiveBodies()
+		{
+			List<Body> list = new List<Body>();
+			foreach (Collider c in EngineHost.LiveComponents<Collider>())
+			{
+				if (c.enabled)
+				{
+					list.Add(Make(c));
+				}
+			}
+			return list;
+		}
+
+		static (Collider, Collider) Key(Collider a, Collider b)
+		{
+			return a.serial < b.serial ? (a, b) : (b, a);
+		}
+
+		// One fixed step: bodies move, then new trigger overlaps send OnTriggerEnter to both sides.
+		internal static void Step(float dt)
+		{
+			foreach (Rigidbody rb in EngineHost.LiveComponents<Rigidbody>())
+			{
+				rb.Step(dt);
+			}
+			List<Body> bodies = LiveBodies();
+			bodies.Sort((p, q) => p.min.x.CompareTo(q.min.x));
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
+			for (int i = 0; i < bodies.Count; i++)
+			{
+				Body a = bodies[i];
+				for (int j = i + 1; j < bodies.Count && bodies[j].min.x <= a.max.x; j++)
+				{
+					Body b = bodies[j];
+					if (!a.collider.isTrigger && !b.collider.isTrigger)
+					{
+						continue;
+					}
+					if (!Overlap(a, b))
+					{
+						continue;
+					}
+					(Collider, Collider) k = Key(a.collider, b.collider);
+					now.Add(k);
+					if (!touching.Contains(k))
+					{
+						entered.Add(k);
+					}
+				}
+			}
+			touching = now;
+			foreach ((Collider a, Collider b) in entered)
+			{
+				if (!Usable(a) || !Usable(b))
+				{
+					continue;
+				}
+				SendTrigger(a, b);
+				if (!Usable(a) || !Usable(b))
+				{
+					continue;
+				}
+				SendTrigger(b, a);
+			}
+		}
+
+		static bool Usable(Collider c)
+		{
+			return !c.destroyed && c.enabled && c.gameObject.IsLive;
+		}
+
+		static void SendTrigger(Collider self, Collider other)
+		{
+			GameObject go = self.gameObject;
+			Receive(go, other);
+			Rigidbody rb = self.attachedRigidbody;
+			if (!(rb is null) && !ReferenceEquals(rb.gameObject, go))
+			{
+				Receive(rb.gameObject, other);
+			}
+		}
+
+		// Trigger messages also reach disabled scripts, as in Unity.
+		static void Receive(GameObject go, Collider other)
+		{
+			foreach (Component c in go.components.ToArray())
+			{
+				if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed && go.IsLive)
+				{
+					EngineHost.SendTo(mb, "OnTriggerEnter", other, true);
+				}
+			}
+		}
+
+		static bool Accepts(Collider c, int layerMask, QueryTriggerInteraction q)
+		{
+			if ((layerMask & (1 << c.gameObject.layer)) == 0)
+			{
+				return false;
+			}
+			return !(c.isTrigger && q == QueryTriggerInteraction.Ignore);
+		}
+
+		static List<Collider> Box(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask, QueryTriggerInteraction q)
+		{
+			Body query = new Body { center = center, rot = orientation, half = Collider.Abs(halfExtents), radius = -1f };
+			Vector3 e = BoxExtents(orientation, query.half);
+			query.min = center - e;
+			query.max = center + e;
+			List<Collider> hits = new List<Collider>();
+			foreach (Body b in LiveBodies())
+			{
+				if (Accepts(b.collider, layerMask, q) && Overlap(query, b))
+				{
+					hits.Add(b.collider);
+				}
+			}
+			return hits;
+		}
+
+		public static bool CheckBox(Vector3 center, Vector3 halfExtents)
+		{
+			return CheckBox(center, halfExtents, Quaternion.identity, -1, QueryTriggerInteraction.UseGlobal);
+		}
+
+		public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+		{
+			return Box(center, halfExtents, orientation, layerMask, queryTriggerInteraction).Count > 0;
+		}
+
+		public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+		{
+			return Box(center, halfExtents, orientation, layerMask, queryTriggerInteraction).ToArray();
+		}
+
+		public static int OverlapBoxNonAlloc(Vector3 center, Vector3 halfExtents, Collider[] results, Quaternion orientation, int mask, QueryTriggerInteraction queryTriggerInteraction)
+		{
+			List<Collider> hits = Box(center, halfExtents, orientation, mask, queryTriggerInteraction);
+			int n = Math.Min(hits.Count, results.Length);
+			for (int i = 0; i < n; i++)
+			{
+				results[i] = hits[i];
+			}
+			return n;
+		}
+	}
+}

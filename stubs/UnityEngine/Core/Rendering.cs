@@ -1,0 +1,217 @@
+// Stand-in for the Unity engine (UnityEngine): Camera, renderers and their visibility, materials, sprites, Gizmos (no picture is made).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		public bool orthographic { get; set; }
+		public float orthographicSize { get; set; } = 5f;
+		public float fieldOfView { get; set; } = 60f;
+		public float nearClipPlane { get; set; } = 0.3f;
+		public float farClipPlane { get; set; } = 1000f;
+		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+
+		public float aspect
+		{
+			get { return (float)Screen.width / Screen.height; }
+		}
+
+		// The first enabled camera on an active object tagged "MainCamera".
+		public static Camera main
+		{
+			get
+			{
+				foreach (Camera c in EngineHost.LiveComponents<Camera>())
+				{
+					if (c.enabled && c.CompareTag("MainCamera"))
+					{
+						return c;
+					}
+				}
+				return null;
+			}
+		}
+
+		// Half width and height of the view at a distance in front of the camera.
+		void HalfView(float depth, out float halfW, out float halfH)
+		{
+			halfH = orthographic ? orthographicSize : depth * (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180.0);
+			halfW = halfH * aspect;
+		}
+
+		internal Vector3 ToCameraSpace(Vector3 world)
+		{
+			return Quaternion.Inverse(transform.rotation) * (world - transform.position);
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 local = ToCameraSpace(position);
+			float halfW;
+			float halfH;
+			HalfView(local.z, out halfW, out halfH);
+			if (halfW == 0f || halfH == 0f)
+			{
+				return new Vector3(0.5f, 0.5f, local.z);
+			}
+			return new Vector3((local.x / halfW + 1f) * 0.5f, (local.y / halfH + 1f) * 0.5f, local.z);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 v = WorldToViewportPoint(position);
+			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			float halfW;
+			float halfH;
+			HalfView(position.z, out halfW, out halfH);
+			Vector3 local = new Vector3((position.x / Screen.width * 2f - 1f) * halfW, (position.y / Screen.height * 2f - 1f) * halfH, position.z);
+			return transform.position + transform.rotation * local;
+		}
+
+		// Whether a world box (center, extents) lies at least partly in the view; camRot / camPos are this camera's.
+		internal bool Sees(Bounds b, Quaternion inverseRot, Vector3 camPos)
+		{
+			Vector3 c = inverseRot * (b.center - camPos);
+			Vector3 e = Physics.BoxExtents(inverseRot, b.extents);
+			if (c.z + e.z < nearClipPlane || c.z - e.z > farClipPlane)
+			{
+				return false;
+			}
+			float halfW;
+			float halfH;
+			HalfView(Math.Max(c.z + e.z, nearClipPlane), out halfW, out halfH);
+			return c.x + e.x >= -halfW && c.x - e.x <= halfW && c.y + e.y >= -halfH && c.y - e.y <= halfH;
+		}
+	}
+
+	public class Renderer : Component
+	{
+		[NonSerialized]
+		bool visible;
+		[NonSerialized]
+		Material instance;
+
+		public bool enabled { get; set; } = true;
+		public Material sharedMaterial { get; set; }
+		public int sortingOrder { get; set; }
+
+		public bool isVisible
+		{
+			get { return visible; }
+		}
+
+		// Like Unity: the first read makes this renderer its own copy of the shared material.
+		public Material material
+		{
+			get
+			{
+				if (instance is null)
+				{
+					instance = sharedMaterial is null ? new Material((Material)null) : new Material(sharedMaterial);
+					sharedMaterial = instance;
+				}
+				return instance;
+			}
+			set
+			{
+				instance = value;
+				sharedMaterial = value;
+			}
+		}
+
+		// The object's mesh is taken as the unit cube (a quad or sprite: the unit square) at its transform.
+		public Bounds bounds
+		{
+			get { return new Bounds(transform.position, Physics.BoxExtents(transform.rotation, Collider.Abs(transform.lossyScale) * 0.5f) * 2f); }
+		}
+
+		// After LateUpdate: visibility in the main camera, with OnBecameVisible / OnBecameInvisible on a change.
+		internal static void UpdateVisibility()
+		{
+			Camera cam = Camera.main;
+			Quaternion inverseRot = cam is null ? Quaternion.identity : Quaternion.Inverse(cam.transform.rotation);
+			Vector3 camPos = cam is null ? Vector3.zero : cam.transform.position;
+			foreach (Renderer r in EngineHost.AllComponents<Renderer>())
+			{
+				if (r.owner.IsAsset)
+				{
+					continue;
+				}
+				bool now = !(cam is null) && r.enabled && r.owner.IsLive && cam.Sees(r.bounds, inverseRot, camPos);
+				if (now == r.visible)
+				{
+					continue;
+				}
+				r.visible = now;
+				foreach (Component c in r.owner.components.ToArray())
+				{
+					if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed)
+					{
+						EngineHost.SendTo(mb, now ? "OnBecameVisible" : "OnBecameInvisible", null, false);
+					}
+				}
+			}
+		}
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+		public bool flipX { get; set; }
+		public bool flipY { get; set; }
+	}
+
+	public class Material : Object
+	{
+		public Color color { get; set; } = Color.white;
+		public Texture mainTexture { get; set; }
+		public Vector2 mainTextureOffset { get; set; }
+		public Vector2 mainTextureScale { get; set; } = Vector2.one;
+
+		public Material(Material source)
+		{
+			if (!(source is null))
+			{
+				name = source.name;
+				color = source.color;
+				mainTexture = source.mainTexture;
+				mainTextureOffset = source.mainTextureOffset;
+				mainTextureScale = source.mainTextureScale;
+			}
+		}
+	}
+
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+		public Vector2 pivot { get; private set; }
+		public float pixelsPerUnit { get; private set; } = 100f;
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+		{
+			return Create(texture, rect, pivot, 100f);
+		}
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+		{
+			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+		}
+	}
+
+	public static class Gizmos
+	{
+		public static Color color { get; set; } = Color.white;
+	}
+}

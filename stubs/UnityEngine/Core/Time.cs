@@ -1,0 +1,86 @@
+// Stand-in for the Unity engine (UnityEngine): Time (game time moves only when the host runs frames).
+namespace UnityEngine
+{
+	public static class Time
+	{
+		internal static float frameTime;
+		internal static float frameDelta;
+		internal static float fixedTimeValue;
+		internal static bool inFixedStep;
+		static float unscaledDelta;
+		static float unscaledTotal;
+		static int frames;
+		static float scale = 1f;
+		static float fixedStep = 0.02f;
+
+		// In FixedUpdate these give the fixed step's time and length, as in Unity.
+		public static float time
+		{
+			get { return inFixedStep ? fixedTimeValue : frameTime; }
+		}
+
+		public static float deltaTime
+		{
+			get { return inFixedStep ? fixedStep : frameDelta; }
+		}
+
+		public static float fixedDeltaTime
+		{
+			get { return fixedStep; }
+			set { fixedStep = value; }
+		}
+
+		public static float fixedTime
+		{
+			get { return fixedTimeValue; }
+		}
+
+		public static float timeScale
+		{
+			get { return scale; }
+			set { scale = value < 0f ? 0f : value; }
+		}
+
+		public static float unscaledDeltaTime
+		{
+			get { return unscaledDelta; }
+		}
+
+		public static float unscaledTime
+		{
+			get { return unscaledTotal; }
+		}
+
+		public static float realtimeSinceStartup
+		{
+			get { return unscaledTotal; }
+		}
+
+		public static int frameCount
+		{
+			get { return frames; }
+		}
+
+		internal static void BeginFrame(float dt)
+		{
+			frames++;
+			unscaledDelta = dt;
+			unscaledTotal += dt;
+			frameDelta = dt * scale;
+			frameTime += frameDelta;
+		}
+
+		internal static void Reset()
+		{
+			frameTime = 0f;
+			frameDelta = 0f;
+			fixedTimeValue = 0f;
+			inFixedStep = false;
+			unscaledDelta = 0f;
+			unscaledTotal = 0f;
+			frames = 0;
+			scale = 1f;
+			fixedStep = 0.02f;
+		}
+	}
+}

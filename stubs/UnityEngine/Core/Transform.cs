@@ -1,0 +1,419 @@
+// Stand-in for the Unity engine (UnityEngine): Transform and RectTransform (hierarchy, local and world placement).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum Space
+	{
+		World = 0,
+		Self = 1
+	}
+
+	public class Transform : Component, IEnumerable
+	{
+		[NonSerialized]
+		internal Transform parentTransform;
+		[NonSerialized]
+		internal readonly List<Transform> children = new List<Transform>();
+		[NonSerialized]
+		internal Vector3 localPos = Vector3.zero;
+		[NonSerialized]
+		internal Quaternion localRot = Quaternion.identity;
+		[NonSerialized]
+		internal Vector3 localScl = Vector3.one;
+
+		internal Transform()
+		{
+		}
+
+		// Hierarchy
+
+		public Transform parent
+		{
+			get { return parentTransform; }
+			set { SetParent(value, true); }
+		}
+
+		public Transform root
+		{
+			get
+			{
+				Transform t = this;
+				while (!(t.parentTransform is null))
+				{
+					t = t.parentTransform;
+				}
+				return t;
+			}
+		}
+
+		public int childCount
+		{
+			get { return children.Count; }
+		}
+
+		public Transform GetChild(int index)
+		{
+			if (index < 0 || index >= children.Count)
+			{
+				throw new UnityException("Transform child out of bounds");
+			}
+			return children[index];
+		}
+
+		public void SetParent(Transform p)
+		{
+			SetParent(p, true);
+		}
+
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			if (IsNull(p))
+			{
+				p = null;
+			}
+			if (ReferenceEquals(p, parentTransform))
+			{
+				return;
+			}
+			for (Transform up = p; !(up is null); up = up.parentTransform)
+			{
+				if (ReferenceEquals(up, this))
+				{
+					Debug.LogError("Cannot make a transform a child of itself or of its own children.");
+					return;
+				}
+			}
+			Vector3 worldPos = position;
+			Quaternion worldRot = rotation;
+			Vector3 worldScale = lossyScale;
+			EngineHost.ChangeHierarchy(gameObject, () =>
+			{
+				if (!(parentTransform is null))
+				{
+					parentTransform.children.Remove(this);
+				}
+				parentTransform = p;
+				if (!(p is null))
+				{
+					p.children.Add(this);
+				}
+				if (worldPositionStays)
+				{
+					rotation = worldRot;
+					position = worldPos;
+					Vector3 ps = p is null ? Vector3.one : p.lossyScale;
+					localScl = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
+				}
+			});
+		}
+
+		static float Div(float a, float b)
+		{
+			return b == 0f ? 0f : a / b;
+		}
+
+		public Transform Find(string n)
+		{
+			Transform t = this;
+			foreach (string part in n.Split('/'))
+			{
+				if (part.Length == 0)
+				{
+					continue;
+				}
+				Transform next = null;
+				foreach (Transform child in t.children)
+				{
+					if (child.name == part)
+					{
+						next = child;
+						break;
+					}
+				}
+				if (next is null)
+				{
+					return null;
+				}
+				t = next;
+			}
+			return t;
+		}
+
+		public Transform FindChild(string n)
+		{
+			return Find(n);
+		}
+
+		public bool IsChildOf(Transform p)
+		{
+			for (Transform t = this; !(t is null); t = t.parentTransform)
+			{
+				if (ReferenceEquals(t, p))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public int GetSiblingIndex()
+		{
+			return parentTransform is null ? 0 : parentTransform.children.IndexOf(this);
+		}
+
+		public void SetSiblingIndex(int index)
+		{
+			if (parentTransform is null)
+			{
+				return;
+			}
+			List<Transform> list = parentTransform.children;
+			list.Remove(this);
+			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
+		}
+
+		public void SetAsLastSibling()
+		{
+			SetSiblingIndex(int.MaxValue);
+		}
+
+		public void SetAsFirstSibling()
+		{
+			SetSiblingIndex(0);
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return children.ToArray().GetEnumerator();
+		}
+
+		// Placement
+
+		public Vector3 localPosition
+		{
+			get { return localPos; }
+			set { localPos = value; }
+		}
+
+		public Quaternion localRotation
+		{
+			get { return localRot; }
+			set { localRot = value; }
+		}
+
+		public Vector3 localScale
+		{
+			get { return localScl; }
+			set { localScl = value; }
+		}
+
+		public Vector3 position
+		{
+			get { return parentTransform is null ? localPos : parentTransform.TransformPoint(localPos); }
+			set { localPos = parentTransform is null ? value : parentTransform.InverseTransformPoint(value); }
+		}
+
+		public Quaternion rotation
+		{
+			get { return parentTransform is null ? localRot : parentTransform.rotation * localRot; }
+			set { localRot = parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+		}
+
+		public Vector3 lossyScale
+		{
+			get { return parentTransform is null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
+		}
+
+		public Vector3 eulerAngles
+		{
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler(value); }
+		}
+
+		public Vector3 localEulerAngles
+		{
+			get { return localRot.eulerAngles; }
+			set { localRot = Quaternion.Euler(value); }
+		}
+
+		public Vector3 forward
+		{
+			get { return rotation * Vector3.forward; }
+			set { rotation = Quaternion.LookRotation(value); }
+		}
+
+		public Vector3 right
+		{
+			get { return rotation * Vector3.right; }
+		}
+
+		public Vector3 up
+		{
+			get { return rotation * Vector3.up; }
+		}
+
+		public Vector3 TransformPoint(Vector3 p)
+		{
+			Vector3 inParent = localPos + localRot * Vector3.Scale(localScl, p);
+			return parentTransform is null ? inParent : parentTransform.TransformPoint(inParent);
+		}
+
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 inParent = parentTransform is null ? p : parentTransform.InverseTransformPoint(p);
+			Vector3 v = Quaternion.Inverse(localRot) * (inParent - localPos);
+			return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
+		}
+
+		public Vector3 TransformDirection(Vector3 d)
+		{
+			return rotation * d;
+		}
+
+		public Vector3 InverseTransformDirection(Vector3 d)
+		{
+			return Quaternion.Inverse(rotation) * d;
+		}
+
+		public void Translate(Vector3 translation)
+		{
+			Translate(translation, Space.Self);
+		}
+
+		public void Translate(Vector3 translation, Space relativeTo)
+		{
+			position += relativeTo == Space.World ? translation : TransformDirection(translation);
+		}
+
+		public void Translate(float x, float y, float z)
+		{
+			Translate(new Vector3(x, y, z), Space.Self);
+		}
+
+		public void Rotate(Vector3 eulers)
+		{
+			Rotate(eulers, Space.Self);
+		}
+
+		public void Rotate(Vector3 eulers, Space relativeTo)
+		{
+			Quaternion q = Quaternion.Euler(eulers);
+			if (relativeTo == Space.Self)
+			{
+				localRot = localRot * q;
+			}
+			else
+			{
+				Quaternion r = rotation;
+				rotation = r * (Quaternion.Inverse(r) * q * r);
+			}
+		}
+
+		public void Rotate(float x, float y, float z)
+		{
+			Rotate(new Vector3(x, y, z), Space.Self);
+		}
+
+		public void Rotate(Vector3 axis, float angle)
+		{
+			Rotate(axis, angle, Space.Self);
+		}
+
+		public void Rotate(Vector3 axis, float angle, Space relativeTo)
+		{
+			Vector3 worldAxis = relativeTo == Space.Self ? TransformDirection(axis) : axis;
+			rotation = Quaternion.AngleAxis(angle, worldAxis.normalized) * rotation;
+		}
+
+		public void LookAt(Transform target)
+		{
+			LookAt(target.position, Vector3.up);
+		}
+
+		public void LookAt(Vector3 worldPosition)
+		{
+			LookAt(worldPosition, Vector3.up);
+		}
+
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		{
+			Vector3 d = worldPosition - position;
+			if (d != Vector3.zero)
+			{
+				rotation = Quaternion.LookRotation(d, worldUp);
+			}
+		}
+	}
+
+	// A plain rectangle: its size, a pivot, and anchoredPosition as the local x/y.
+	public sealed class RectTransform : Transform
+	{
+		public enum Axis
+		{
+			Horizontal = 0,
+			Vertical = 1
+		}
+
+		[NonSerialized]
+		internal Vector2 rectSize = new Vector2(100f, 100f);
+
+		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+
+		internal RectTransform()
+		{
+		}
+
+		internal void TakeOver(Transform old)
+		{
+			localPos = old.localPos;
+			localRot = old.localRot;
+			localScl = old.localScl;
+			parentTransform = old.parentTransform;
+			if (!(parentTransform is null))
+			{
+				parentTransform.children[parentTransform.children.IndexOf(old)] = this;
+			}
+			foreach (Transform c in old.children)
+			{
+				c.parentTransform = this;
+				children.Add(c);
+			}
+			old.children.Clear();
+			old.parentTransform = null;
+			old.destroyed = true;
+			EngineHost.Touch();
+		}
+
+		public Rect rect
+		{
+			get { return new Rect(-rectSize.x * pivot.x, -rectSize.y * pivot.y, rectSize.x, rectSize.y); }
+		}
+
+		public Vector2 sizeDelta
+		{
+			get { return rectSize; }
+			set { rectSize = value; }
+		}
+
+		public Vector2 anchoredPosition
+		{
+			get { return new Vector2(localPos.x, localPos.y); }
+			set { localPos = new Vector3(value.x, value.y, localPos.z); }
+		}
+
+		public void SetSizeWithCurrentAnchors(Axis axis, float size)
+		{
+			if (axis == Axis.Horizontal)
+			{
+				rectSize = new Vector2(size, rectSize.y);
+			}
+			else
+			{
+				rectSize = new Vector2(rectSize.x, size);
+			}
+		}
+	}
+}

@@ -1,0 +1,46 @@
+// Stand-in for Unity UI (UnityEngine.UI): Toggle, setting isOn to a new value fires onValueChanged.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class Toggle : Selectable, IPointerClickHandler
+	{
+		[Serializable]
+		public class ToggleEvent : UnityEvent<bool>
+		{
+		}
+
+		[SerializeField]
+		bool m_IsOn;
+
+		public ToggleEvent onValueChanged = new ToggleEvent();
+
+		public bool isOn
+		{
+			get
+			{
+				return m_IsOn;
+			}
+			set
+			{
+				if (m_IsOn == value)
+				{
+					return;
+				}
+				m_IsOn = value;
+				onValueChanged.Invoke(m_IsOn);
+			}
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (!IsActive() || !IsInteractable())
+			{
+				return;
+			}
+			isOn = !isOn;
+		}
+	}
+}
