@@ -80,16 +80,18 @@ public partial class Host
 	}
 
 	/// <summary>
-	/// Objects whose path is NAME or ends with "/NAME" (a name alone, or a path suffix like main_Gui/play_Btn).
+	/// Objects whose path is NAME or ends with "/NAME" (a name alone, or a path suffix like main_Gui/play_Btn);
+	/// a NAME starting with "/" is a whole path from the root.
 	/// </summary>
 	public List<GameObject> Matches(string name)
 	{
+		bool whole = name.StartsWith("/");
 		string wanted = name.Trim('/');
 		List<GameObject> found = new List<GameObject>();
 		foreach (GameObject go in SceneObjects())
 		{
 			string path = PathOf(go);
-			if (path == wanted || path.EndsWith("/" + wanted, StringComparison.Ordinal))
+			if (path == wanted || (!whole && path.EndsWith("/" + wanted, StringComparison.Ordinal)))
 			{
 				found.Add(go);
 			}

@@ -16,7 +16,8 @@ public partial class Host
 {
 	#region show
 	/// <summary>
-	/// Prints what the screen shows, one line per active panel, text, slider, toggle, input field, button and image, by hierarchy path.
+	/// Prints what the screen shows, one line per active panel, button, toggle, slider, input field, image (with its sprite),
+	/// UI text and world label (TextMeshPro), by hierarchy path.
 	/// </summary>
 	public void Show()
 	{

@@ -112,9 +112,6 @@ public static class MainScene
 
 	public static void Build()
 	{
-		// First-run defaults: the scripts read them from Awake on, and no script writes them.
-		PlayerPrefs_Saves.Saves_Creation();
-
 		ALManager alManager = Keep<ALManager>("ALManager", "ALManager");
 		Services();
 		ServerTest serverTest = Keep<ServerTest>("ServerTest", null);
@@ -870,7 +867,7 @@ public static class MainScene
 	static void Menus(Ui_Manager ui, Transform canvas, Shared shared)
 	{
 		ui.main_Gui = (Main_Gui)Make.Panel(typeof(Main_Gui), "main_Gui", canvas);
-		ui.main_Gui.titleText.text = "Cannons of War!";
+		ui.main_Gui.titleText.text = "Tanks";
 
 		// The grid template and the layout items of the shop.
 		Shop_Gui shop = new Shop_Gui();

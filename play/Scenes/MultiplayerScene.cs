@@ -27,7 +27,7 @@ public static class MultiplayerScene
 		// The other players' bullets (named 1, 2, ... and given the server's bullet ids when fired).
 		MultiplayerBulletPoolManager bulletPool = Make.Obj("MultiplayerBulletPoolManager").AddComponent<MultiplayerBulletPoolManager>();
 		bulletPool.gameController = shared.gameController;
-		bulletPool.item = Prefab(MainScene.Bullet(true));
+		bulletPool.item = Prefab(OnlineBullet());
 		bulletPool.startNumber = 30;
 
 		MultiplayerController controller = Make.Obj("MultiplayerController", null, "MultiplayerController").AddComponent<MultiplayerController>();
@@ -70,6 +70,23 @@ public static class MultiplayerScene
 	{
 		EngineHost.MakePrefab(root);
 		return root;
+	}
+
+	/// <summary>
+	/// The other players' bullet (tag MultiplayerBullet): a trigger that the local bullets hit, flown by
+	/// BulletMovement_Multiplayer. It has no hit logic of its own (no BulletLogic, which needs an owner): the server
+	/// decides what it hits.
+	/// </summary>
+	static GameObject OnlineBullet()
+	{
+		GameObject bullet = Make.Obj("MultiplayerBullet", null, "MultiplayerBullet");
+		bullet.AddComponent<BoxCollider>().isTrigger = true;
+		bullet.AddComponent<Rigidbody>().isKinematic = true;
+		BulletMovement movement = bullet.AddComponent<BulletMovement>();
+		bullet.AddComponent<BulletMovement_Multiplayer>().bulletMovement = movement;
+		Make.Obj("Sprite", bullet.transform).AddComponent<SpriteRenderer>();
+		bullet.SetActive(false);
+		return bullet;
 	}
 
 	/// <summary>

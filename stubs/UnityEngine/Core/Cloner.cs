@@ -40,6 +40,7 @@ namespace UnityEngine
 			}
 			Transform t = copyRoot.transform;
 			Transform s = srcRoot.transform;
+			Transform.version++;
 			if (parent is null)
 			{
 				t.localPos = s.position;
@@ -49,6 +50,7 @@ namespace UnityEngine
 			{
 				t.parentTransform = parent;
 				parent.children.Add(t);
+				Transform.version++;
 				if (worldSpace)
 				{
 					t.position = s.position;
@@ -60,6 +62,7 @@ namespace UnityEngine
 				t.position = position;
 				t.rotation = rotation;
 			}
+			Transform.version++;
 			EngineHost.Touch();
 			EngineHost.CloneAdded(copyRoot);
 			return (Object)map[original];

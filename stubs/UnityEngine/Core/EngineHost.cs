@@ -627,6 +627,7 @@ namespace UnityEngine
 				{
 					p.children.Remove(go.transform);
 					go.transform.parentTransform = null;
+					Transform.version++;
 				}
 				foreach (GameObject g in sub)
 				{

@@ -96,6 +96,7 @@ namespace UnityEngine
 					parentTransform.children.Remove(this);
 				}
 				parentTransform = p;
+				version++;
 				if (!(p is null))
 				{
 					p.children.Add(this);
@@ -106,6 +107,7 @@ namespace UnityEngine
 					position = worldPos;
 					Vector3 ps = p is null ? Vector3.one : p.lossyScale;
 					localScl = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
+					version++;
 				}
 			});
 		}
@@ -195,36 +197,123 @@ namespace UnityEngine
 		public Vector3 localPosition
 		{
 			get { return localPos; }
-			set { localPos = value; }
+			set
+			{
+				localPos = value;
+				version++;
+			}
 		}
 
 		public Quaternion localRotation
 		{
 			get { return localRot; }
-			set { localRot = value; }
+			set
+			{
+				localRot = value;
+				version++;
+			}
 		}
 
 		public Vector3 localScale
 		{
 			get { return localScl; }
-			set { localScl = value; }
+			set
+			{
+				localScl = value;
+				version++;
+			}
+		}
+
+		// World placement, cached until any transform changes (version).
+		internal static int version;
+		[NonSerialized]
+		int cachedVersion = -1;
+		[NonSerialized]
+		Vector3 worldPos;
+		[NonSerialized]
+		Quaternion worldRot;
+		[NonSerialized]
+		Vector3 worldScale;
+		[NonSerialized]
+		Vector3 mx;
+		[NonSerialized]
+		Vector3 my;
+		[NonSerialized]
+		Vector3 mz;
+
+		// Columns of the local-to-world 3x3 matrix (rotation and scale), and the world position.
+		void UpdateWorld()
+		{
+			if (cachedVersion == version)
+			{
+				return;
+			}
+			Vector3 cx = localRot * new Vector3(localScl.x, 0f, 0f);
+			Vector3 cy = localRot * new Vector3(0f, localScl.y, 0f);
+			Vector3 cz = localRot * new Vector3(0f, 0f, localScl.z);
+			if (parentTransform is null)
+			{
+				worldPos = localPos;
+				worldRot = localRot;
+				worldScale = localScl;
+				mx = cx;
+				my = cy;
+				mz = cz;
+			}
+			else
+			{
+				Transform p = parentTransform;
+				p.UpdateWorld();
+				worldPos = p.Apply(localPos) + p.worldPos;
+				worldRot = p.worldRot * localRot;
+				worldScale = Vector3.Scale(p.worldScale, localScl);
+				mx = p.Apply(cx);
+				my = p.Apply(cy);
+				mz = p.Apply(cz);
+			}
+			cachedVersion = version;
+		}
+
+		Vector3 Apply(Vector3 v)
+		{
+			return mx * v.x + my * v.y + mz * v.z;
 		}
 
 		public Vector3 position
 		{
-			get { return parentTransform is null ? localPos : parentTransform.TransformPoint(localPos); }
-			set { localPos = parentTransform is null ? value : parentTransform.InverseTransformPoint(value); }
+			get
+			{
+				UpdateWorld();
+				return worldPos;
+			}
+			set
+			{
+				localPos = parentTransform is null ? value : parentTransform.InverseTransformPoint(value);
+				version++;
+			}
 		}
 
 		public Quaternion rotation
 		{
-			get { return parentTransform is null ? localRot : parentTransform.rotation * localRot; }
-			set { localRot = parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+			get
+			{
+				UpdateWorld();
+				return worldRot;
+			}
+			set
+			{
+				localRot = parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
+				version++;
+			}
 		}
 
 		public Vector3 lossyScale
 		{
-			get { return parentTransform is null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
+			get
+			{
+				UpdateWorld();
+				return worldScale;
+			}
 		}
 
 		public Vector3 eulerAngles
@@ -236,7 +325,11 @@ namespace UnityEngine
 		public Vector3 localEulerAngles
 		{
 			get { return localRot.eulerAngles; }
-			set { localRot = Quaternion.Euler(value); }
+			set
+			{
+				localRot = Quaternion.Euler(value);
+				version++;
+			}
 		}
 
 		public Vector3 forward
@@ -257,8 +350,8 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
-			Vector3 inParent = localPos + localRot * Vector3.Scale(localScl, p);
-			return parentTransform is null ? inParent : parentTransform.TransformPoint(inParent);
+			UpdateWorld();
+			return worldPos + Apply(p);
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -304,6 +397,7 @@ namespace UnityEngine
 			if (relativeTo == Space.Self)
 			{
 				localRot = localRot * q;
+				version++;
 			}
 			else
 			{
@@ -384,6 +478,7 @@ namespace UnityEngine
 			old.children.Clear();
 			old.parentTransform = null;
 			old.destroyed = true;
+			version++;
 			EngineHost.Touch();
 		}
 
@@ -401,7 +496,11 @@ namespace UnityEngine
 		public Vector2 anchoredPosition
 		{
 			get { return new Vector2(localPos.x, localPos.y); }
-			set { localPos = new Vector3(value.x, value.y, localPos.z); }
+			set
+			{
+				localPos = new Vector3(value.x, value.y, localPos.z);
+				version++;
+			}
 		}
 
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
