@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -24,35 +25,11 @@ public partial class Host
 	}
 
 	/// <summary>
-	/// The root objects of the scene, in creation order. The engine stand-in has no public list of inactive objects,
-	/// so its registry is read when it can be; otherwise only roots with an active object are found.
+	/// The root objects of the scene, in creation order.
 	/// </summary>
 	static List<GameObject> Roots()
 	{
-		List<GameObject> roots = new List<GameObject>();
-		FieldInfo registry = typeof(EngineHost).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static);
-		PropertyInfo isAsset = typeof(GameObject).GetProperty("IsAsset", BindingFlags.NonPublic | BindingFlags.Instance);
-		if (registry != null && isAsset != null && registry.GetValue(null) is List<GameObject> registered)
-		{
-			foreach (GameObject go in registered.ToArray())
-			{
-				if (go != null && go.transform.parent == null && !(bool)isAsset.GetValue(go))
-				{
-					roots.Add(go);
-				}
-			}
-			return roots;
-		}
-		HashSet<GameObject> seen = new HashSet<GameObject>();
-		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-		{
-			GameObject root = t.root.gameObject;
-			if (seen.Add(root))
-			{
-				roots.Add(root);
-			}
-		}
-		return roots;
+		return new List<GameObject>(SceneManager.GetActiveScene().GetRootGameObjects());
 	}
 
 	static void AddTree(Transform t, List<GameObject> all)

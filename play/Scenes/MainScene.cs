@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
+using DG.Tweening.Core;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -631,7 +632,7 @@ public static class MainScene
 				parrot.AddComponent<ParrotMovement>();
 			}
 		}
-		Make.Obj("BodyTop", mesh.transform).AddComponent<DOTweenAnimation>();
+		HitTween(Make.Obj("BodyTop", mesh.transform).AddComponent<DOTweenAnimation>(), DOTweenAnimationType.Scale, new Vector3(1.15f, 1.15f, 1.15f), 0.08f);
 		GameObject mobGenRotate = Make.Obj("MobGenRotate", mesh.transform);
 
 		Rigidbody rb = root.AddComponent<Rigidbody>();
@@ -688,6 +689,7 @@ public static class MainScene
 			Make.Link(component, arm);
 			Make.Fill(component, root.transform);
 		}
+		protection.neverDieText.text = "Protected";
 		protection.neverDieText.gameObject.SetActive(false);
 		stats.canvasEnemy.SetActive(role == TankRole.AI);
 		foreach (GameObject buff in new GameObject[] { upgradeManager.buffDamage, upgradeManager.buffSpeed, upgradeManager.buffHealth, upgradeManager.buffHeal })
@@ -719,12 +721,27 @@ public static class MainScene
 			GameObject cannon = Make.Obj("Cannon_" + i, set.transform);
 			cannon.transform.localRotation = Quaternion.Euler(0f, 0f, -360f / cannons * i);
 			cannon.AddComponent<SpriteRenderer>();
-			cannon.AddComponent<DOTweenAnimation>();
+			// Recoil: the cannon shortens along its barrel (local y here) and springs back.
+			HitTween(cannon.AddComponent<DOTweenAnimation>(), DOTweenAnimationType.Scale, new Vector3(1f, 0.8f, 1f), 0.05f);
 			GameObject barrel = Make.Obj("Barrel", cannon.transform);
 			barrel.transform.localPosition = new Vector3(0f, 1f, 0f);
 			barrel.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
 		}
 		set.SetActive(false);
+	}
+
+	/// <summary>
+	/// An inspector-set tween that plays only when the script restarts it: there and back once (a hit flash, a recoil).
+	/// </summary>
+	static DOTweenAnimation HitTween(DOTweenAnimation tween, DOTweenAnimationType type, Vector3 end, float duration)
+	{
+		tween.animationType = type;
+		tween.endValueV3 = end;
+		tween.duration = duration;
+		tween.loops = 2;
+		tween.loopType = LoopType.Yoyo;
+		tween.autoPlay = false;
+		return tween;
 	}
 
 	static GameObject Body(string name, Transform bodies)
@@ -746,7 +763,11 @@ public static class MainScene
 			mob.AddComponent<BoxCollider>().isTrigger = true;
 			mob.AddComponent<Rigidbody>().isKinematic = true;
 			mob.AddComponent<MobMovement>().localReferencesManager = arm;
-			mob.AddComponent<BulletLogic>().localReferencesManager = arm;
+			// Another player's mobs have no hit logic here (MobInfo allows it): the local bullets report hitting them.
+			if (tag != "MultiplayerMob")
+			{
+				mob.AddComponent<BulletLogic>().localReferencesManager = arm;
+			}
 			mob.SetActive(false);
 			mobs[i] = mob;
 		}
@@ -755,30 +776,19 @@ public static class MainScene
 
 	/// <summary>
 	/// The bullet prefab (inactive, so that its owner is set before it wakes): a trigger, a kinematic body, the
-	/// movement and hit logic, and a renderer child that reports leaving the screen. Tag Bullet; an online (remote)
-	/// bullet is tagged MultiplayerBullet and moved by BulletMovement_Multiplayer.
+	/// movement and hit logic, and a renderer child that reports leaving the screen. Tag Bullet.
 	/// </summary>
-	public static GameObject Bullet(bool online = false)
+	public static GameObject Bullet()
 	{
-		GameObject bullet = Make.Obj(online ? "MultiplayerBullet" : "Bullet", null, online ? "MultiplayerBullet" : "Bullet");
+		GameObject bullet = Make.Obj("Bullet", null, "Bullet");
 		bullet.AddComponent<BoxCollider>().isTrigger = true;
 		bullet.AddComponent<Rigidbody>().isKinematic = true;
 		BulletMovement movement = bullet.AddComponent<BulletMovement>();
-		if (online)
-		{
-			bullet.AddComponent<BulletMovement_Multiplayer>().bulletMovement = movement;
-		}
-		else
-		{
-			bullet.AddComponent<BulletMovement_Singleplayer>().bulletMovement = movement;
-		}
+		bullet.AddComponent<BulletMovement_Singleplayer>().bulletMovement = movement;
 		bullet.AddComponent<BulletLogic>();
 		GameObject sprite = Make.Obj("Sprite", bullet.transform);
 		sprite.AddComponent<SpriteRenderer>();
-		if (!online)
-		{
-			sprite.AddComponent<Bullet_OnBecameInvisible>();
-		}
+		sprite.AddComponent<Bullet_OnBecameInvisible>();
 		bullet.SetActive(false);
 		return bullet;
 	}
@@ -791,6 +801,8 @@ public static class MainScene
 	{
 		GameObject shape = Make.Obj((online ? "MP" : "") + type, null, "Shape");
 		shape.layer = ShapeLayer;
+		// At the spawn height: the online shape keeps its prefab's height when the server places it.
+		shape.transform.position = new Vector3(0f, 2f, 0f);
 		GameObject mesh = Make.Obj("Mesh", shape.transform);
 		SpriteRenderer renderer = mesh.AddComponent<SpriteRenderer>();
 		GameObject canvas = Make.Obj("healthCanvas", shape.transform);
@@ -936,6 +948,7 @@ public static class MainScene
 		gameOver.alphaAdButtons = 0.5f;
 		gameOver.finalReward = 10;
 		Make.Fill(gameOver, gameOverPanel.transform);
+		gameOver.HighScore.AddComponent<Image>().sprite = Make.Blank<Sprite>("HighScore");
 		gameOver.HighScore.SetActive(false);
 		ui.gameOver_Gui = gameOver;
 
@@ -955,6 +968,11 @@ public static class MainScene
 			tutorial.UpgradeButtonsGOs[i].transform.localPosition = new Vector3(0f, -100f, 0f);
 		}
 		Make.Fill(tutorial, tutorialPanel.transform);
+		// The three tabs are one toggle group: tapping a tab turns the others off.
+		ToggleGroup tabs = tutorialPanel.AddComponent<ToggleGroup>();
+		tutorial.controls_Toggle.group = tabs;
+		tutorial.upgrades_Toggle.group = tabs;
+		tutorial.buffs_Toggle.group = tabs;
 		ui.tutorial_Gui = tutorial;
 
 		PopUpVideo_Gui popUp = new PopUpVideo_Gui();
@@ -1044,6 +1062,7 @@ public static class MainScene
 		BulletMovement_Shop flight = shopBullet.AddComponent<BulletMovement_Shop>();
 		flight.endSpeed = 9f;
 		flight.bulletTime = 2f;
+		shopBullet.SetActive(false);
 
 		GameObject pool = Make.Obj("shopBulletPool", root.transform);
 		BasicPoolManager poolManager = pool.AddComponent<BasicPoolManager>();
@@ -1054,7 +1073,7 @@ public static class MainScene
 		shoot.barrel = barrel.transform;
 		shoot.cannon = cannon.transform;
 		shoot.poolManager = poolManager;
-		shoot.cannonTween = cannon.AddComponent<DOTweenAnimation>();
+		shoot.cannonTween = HitTween(cannon.AddComponent<DOTweenAnimation>(), DOTweenAnimationType.Scale, new Vector3(1f, 1f, 0.8f), 0.05f);
 		shoot.timeBetweenBullets = 0.5f;
 		return root;
 	}

@@ -19,6 +19,7 @@ public sealed class Session : IDisposable
 	{
 		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Console.SetOut(output);
+		UnityEngine.Random.InitState(1);
 		Host = new Host(DataPath);
 		Assert.Null(Host.StartError);
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Application (an Android player), RuntimePlatform and Screen.
+// Stand-in for the Unity engine (UnityEngine): Application (an Android player unless the host says otherwise), RuntimePlatform and Screen.
 using System;
 using System.IO;
 
@@ -20,7 +20,7 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform
 		{
-			get { return RuntimePlatform.Android; }
+			get { return EngineHost.Platform; }
 		}
 
 		public static bool isEditor

@@ -27,6 +27,11 @@ namespace UnityEngine
 		static Component[] snapshot;
 		static readonly Dictionary<string, MonoBehaviour[]> receivers = new Dictionary<string, MonoBehaviour[]>();
 
+		internal static GameObject[] Roots()
+		{
+			return objects.FindAll(go => go != null && !go.IsAsset && go.transform.parent == null).ToArray();
+		}
+
 		internal static void Touch()
 		{
 			hierarchyVersion++;
@@ -70,6 +75,9 @@ namespace UnityEngine
 
 		// What Application.identifier returns (the player's bundle id; Unity's default for a new project).
 		public static string ApplicationIdentifier { get; set; } = "com.DefaultCompany.Game";
+
+		// What Application.platform returns: the device the player runs on.
+		public static RuntimePlatform Platform { get; set; } = RuntimePlatform.Android;
 
 		// Set by Application.Quit().
 		public static bool QuitRequested { get; set; }
@@ -164,6 +172,17 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			// The live objects hear OnDisable and OnDestroy, as when the app closes (handlers leave static events).
+			foreach (GameObject go in objects.ToArray())
+			{
+				if (!go.IsAsset)
+				{
+					foreach (Component c in go.components.ToArray())
+					{
+						Retire(c);
+					}
+				}
+			}
 			foreach (GameObject go in objects.ToArray())
 			{
 				go.destroyed = true;
@@ -188,6 +207,8 @@ namespace UnityEngine
 			Input.Clear();
 			Time.Reset();
 			PlayerPrefs.Drop();
+			Social.SignOut();
+			Purchasing.StoreStandIn.Forget();
 		}
 
 		// The frame

@@ -126,8 +126,24 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
+		bool enabledValue = true;
+
+		public bool enabled
+		{
+			get { return enabledValue; }
+			set
+			{
+				enabledValue = value;
+				Physics.Forget(this);
+			}
+		}
+
 		public bool isTrigger { get; set; }
+
+		internal override void OnEngineDeactivated()
+		{
+			Physics.Forget(this);
+		}
 
 		public Rigidbody attachedRigidbody
 		{
@@ -232,9 +248,21 @@ namespace UnityEngine
 
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
+		// Collider poses as the physics scene holds them: taken at each step (transforms are synced before the
+		// simulation, as with Unity's autoSyncTransforms off), so a query made after moving a transform still sees
+		// its collider where the last step left it. A collider enabled or activated since then is taken as it is.
+		static Dictionary<Collider, Body> synced = new Dictionary<Collider, Body>();
+		static readonly Vector3[] axes = new Vector3[15];
+
 		internal static void Clear()
 		{
 			touching.Clear();
+			synced.Clear();
+		}
+
+		internal static void Forget(Collider c)
+		{
+			synced.Remove(c);
 		}
 
 		static Body Make(Collider c)
@@ -298,28 +326,36 @@ namespace UnityEngine
 		// Separating axis test of two oriented boxes.
 		static bool BoxBox(Body a, Body b)
 		{
-			Vector3[] aa = { a.rot * Vector3.right, a.rot * Vector3.up, a.rot * Vector3.forward };
-			Vector3[] ba = { b.rot * Vector3.right, b.rot * Vector3.up, b.rot * Vector3.forward };
+			Vector3 a0 = a.rot * Vector3.right;
+			Vector3 a1 = a.rot * Vector3.up;
+			Vector3 a2 = a.rot * Vector3.forward;
+			Vector3 b0 = b.rot * Vector3.right;
+			Vector3 b1 = b.rot * Vector3.up;
+			Vector3 b2 = b.rot * Vector3.forward;
 			Vector3 d = b.center - a.center;
-			List<Vector3> axes = new List<Vector3>(aa);
-			axes.AddRange(ba);
-			foreach (Vector3 x in aa)
+			int n = 0;
+			axes[n++] = a0;
+			axes[n++] = a1;
+			axes[n++] = a2;
+			axes[n++] = b0;
+			axes[n++] = b1;
+			axes[n++] = b2;
+			foreach (Vector3 x in new[] { a0, a1, a2 })
 			{
-				foreach (Vector3 y in ba)
+				foreach (Vector3 y in new[] { b0, b1, b2 })
 				{
 					Vector3 c = Vector3.Cross(x, y);
 					if (c.sqrMagnitude > 1e-8f)
 					{
-						axes.Add(c);
+						axes[n++] = c;
 					}
 				}
 			}
-			foreach (Vector3 axis in axes)
+			for (int i = 0; i < n; i++)
 			{
-				float ra = 0f;
-				float rb = 0f;
-				ra += Math.Abs(Vector3.Dot(aa[0], axis)) * a.half.x + Math.Abs(Vector3.Dot(aa[1], axis)) * a.half.y + Math.Abs(Vector3.Dot(aa[2], axis)) * a.half.z;
-				rb += Math.Abs(Vector3.Dot(ba[0], axis)) * b.half.x + Math.Abs(Vector3.Dot(ba[1], axis)) * b.half.y + Math.Abs(Vector3.Dot(ba[2], axis)) * b.half.z;
+				Vector3 axis = axes[i];
+				float ra = Math.Abs(Vector3.Dot(a0, axis)) * a.half.x + Math.Abs(Vector3.Dot(a1, axis)) * a.half.y + Math.Abs(Vector3.Dot(a2, axis)) * a.half.z;
+				float rb = Math.Abs(Vector3.Dot(b0, axis)) * b.half.x + Math.Abs(Vector3.Dot(b1, axis)) * b.half.y + Math.Abs(Vector3.Dot(b2, axis)) * b.half.z;
 				if (Math.Abs(Vector3.Dot(d, axis)) > ra + rb + 1e-5f)
 				{
 					return false;
@@ -328,14 +364,15 @@ namespace UnityEngine
 			return true;
 		}
 
-		static List<Body> LiveBodies()
+		static List<Body> LiveBodies(bool useSynced)
 		{
 			List<Body> list = new List<Body>();
 			foreach (Collider c in EngineHost.LiveComponents<Collider>())
 			{
 				if (c.enabled)
 				{
-					list.Add(Make(c));
+					Body b;
+					list.Add(useSynced && synced.TryGetValue(c, out b) ? b : Make(c));
 				}
 			}
 			return list;
@@ -353,7 +390,12 @@ namespace UnityEngine
 			{
 				rb.Step(dt);
 			}
-			List<Body> bodies = LiveBodies();
+			List<Body> bodies = LiveBodies(false);
+			synced = new Dictionary<Collider, Body>();
+			foreach (Body b in bodies)
+			{
+				synced[b.collider] = b;
+			}
 			bodies.Sort((p, q) => p.min.x.CompareTo(q.min.x));
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
@@ -387,11 +429,11 @@ namespace UnityEngine
 					continue;
 				}
 				SendTrigger(a, b);
-				if (!Usable(a) || !Usable(b))
+				// The pair was found in this step: the other side still hears of it when the first one switched itself off.
+				if (Usable(b))
 				{
-					continue;
+					SendTrigger(b, a);
 				}
-				SendTrigger(b, a);
 			}
 		}
 
@@ -439,7 +481,7 @@ namespace UnityEngine
 			query.min = center - e;
 			query.max = center + e;
 			List<Collider> hits = new List<Collider>();
-			foreach (Body b in LiveBodies())
+			foreach (Body b in LiveBodies(true))
 			{
 				if (Accepts(b.collider, layerMask, q) && Overlap(query, b))
 				{

@@ -15,9 +15,9 @@ namespace UnityEngine.SceneManagement
 			get { return sceneName ?? ""; }
 		}
 
-		public bool IsValid()
+		public GameObject[] GetRootGameObjects()
 		{
-			return !string.IsNullOrEmpty(sceneName);
+			return EngineHost.Roots();
 		}
 	}
 

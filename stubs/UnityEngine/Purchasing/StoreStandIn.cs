@@ -11,6 +11,12 @@ namespace UnityEngine.Purchasing
 			payNext = true;
 		}
 
+		// A new start of the app: a payment allowed before it is not carried over.
+		internal static void Forget()
+		{
+			payNext = false;
+		}
+
 		internal static bool TakePayment()
 		{
 			bool paid = payNext;

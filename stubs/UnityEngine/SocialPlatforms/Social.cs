@@ -8,12 +8,18 @@ namespace UnityEngine
 {
 	public static class Social
 	{
-		private static readonly LocalUser user = new LocalUser();
+		private static LocalUser user = new LocalUser();
 		private static readonly Dictionary<string, List<long>> boards = new Dictionary<string, List<long>>();
 
 		public static ILocalUser localUser
 		{
 			get { return user; }
+		}
+
+		// A new start of the app: the player is not signed in yet; the boards keep their scores.
+		internal static void SignOut()
+		{
+			user = new LocalUser();
 		}
 
 		public static void ReportScore(long score, string board, Action<bool> callback)

@@ -1,4 +1,5 @@
-// Stand-in for Unity UI (UnityEngine.UI): Toggle, setting isOn to a new value fires onValueChanged.
+// Stand-in for Unity UI (UnityEngine.UI): Toggle, setting isOn to a new value fires onValueChanged; in a group, turning
+// it on turns the group's other toggles off.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -17,6 +18,28 @@ namespace UnityEngine.UI
 
 		public ToggleEvent onValueChanged = new ToggleEvent();
 
+		ToggleGroup m_Group;
+
+		public ToggleGroup group
+		{
+			get
+			{
+				return m_Group;
+			}
+			set
+			{
+				if (m_Group != null)
+				{
+					m_Group.UnregisterToggle(this);
+				}
+				m_Group = value;
+				if (m_Group != null)
+				{
+					m_Group.RegisterToggle(this);
+				}
+			}
+		}
+
 		public bool isOn
 		{
 			get
@@ -30,6 +53,10 @@ namespace UnityEngine.UI
 					return;
 				}
 				m_IsOn = value;
+				if (m_IsOn && m_Group != null)
+				{
+					m_Group.NotifyToggleOn(this);
+				}
 				onValueChanged.Invoke(m_IsOn);
 			}
 		}
