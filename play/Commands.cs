@@ -1,7 +1,6 @@
 // The start's host: finding objects by name or path, and the input commands (click, toggle, type, slide, down/drag/up, key, answer).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -179,11 +178,7 @@ public partial class Host
 				{
 					return "under a CanvasGroup that is not interactable (" + PathOf(t.gameObject) + ")";
 				}
-				if (BoolMember(group, "blocksRaycasts", true) == false)
-				{
-					return "under a CanvasGroup that lets taps through (" + PathOf(t.gameObject) + ")";
-				}
-				if (BoolMember(group, "ignoreParentGroups", false))
+				if (group.ignoreParentGroups)
 				{
 					return null;
 				}
@@ -191,25 +186,6 @@ public partial class Host
 			t = t.parent;
 		}
 		return null;
-	}
-
-	/// <summary>
-	/// Reads an optional bool property or field (members the engine stand-in may not have).
-	/// </summary>
-	static bool BoolMember(object target, string name, bool otherwise)
-	{
-		Type type = target.GetType();
-		PropertyInfo p = type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
-		if (p != null && p.PropertyType == typeof(bool) && p.CanRead)
-		{
-			return (bool)p.GetValue(target);
-		}
-		FieldInfo f = type.GetField(name, BindingFlags.Public | BindingFlags.Instance);
-		if (f != null && f.FieldType == typeof(bool))
-		{
-			return (bool)f.GetValue(target);
-		}
-		return otherwise;
 	}
 
 	#endregion

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Reflection;
 using System.Text;
 using Sfs2X;
@@ -521,42 +520,31 @@ public partial class Host
 
 	#region prefs
 	/// <summary>
-	/// Prints the saved PlayerPrefs, read from the file PlayerPrefs.Save() writes (one "type TAB key TAB value" line each),
-	/// then any value held in memory that is not saved yet.
+	/// Prints the saved PlayerPrefs, read from the file PlayerPrefs.Save() writes, then any value held in memory that is not saved yet.
 	/// </summary>
 	public void Prefs()
 	{
 		string path = EngineHost.PrefsFile;
 		Dictionary<string, string> saved = new Dictionary<string, string>();
-		if (!File.Exists(path))
+		IReadOnlyList<KeyValuePair<string, object>> file = EngineHost.SavedPrefs;
+		if (file is null)
 		{
 			Say("prefs: nothing saved yet (" + path + ")");
 		}
 		else
 		{
-			List<string> lines = new List<string>();
-			foreach (string line in File.ReadAllLines(path))
+			Say("prefs: " + file.Count + " saved in " + path);
+			foreach (KeyValuePair<string, object> pair in file)
 			{
-				string[] parts = line.Split('\t');
-				if (parts.Length != 3)
-				{
-					continue;
-				}
-				string key = Unescape(parts[1]);
-				string value = Unescape(parts[2]);
-				saved[key] = value;
-				lines.Add("  " + key + " = " + (parts[0] == "string" ? Quote(value) : value) + " (" + parts[0] + ")");
-			}
-			Say("prefs: " + lines.Count + " saved in " + path);
-			foreach (string line in lines)
-			{
-				Say(line);
+				string value = System.Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
+				saved[pair.Key] = value;
+				Say("  " + pair.Key + " = " + (pair.Value is string ? Quote(value) + " (string)" : value + " (int)"));
 			}
 		}
 		List<string> unsaved = new List<string>();
 		foreach (KeyValuePair<string, object> pair in EngineHost.Prefs)
 		{
-			string text = pair.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : System.Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
+			string text = System.Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
 			string old;
 			if (!saved.TryGetValue(pair.Key, out old) || old != text)
 			{
@@ -573,23 +561,6 @@ public partial class Host
 		}
 	}
 
-	static string Unescape(string s)
-	{
-		StringBuilder sb = new StringBuilder();
-		for (int i = 0; i < s.Length; i++)
-		{
-			if (s[i] == '\\' && i + 1 < s.Length)
-			{
-				i++;
-				sb.Append(s[i] == 't' ? '\t' : s[i] == 'n' ? '\n' : s[i] == 'r' ? '\r' : s[i]);
-			}
-			else
-			{
-				sb.Append(s[i]);
-			}
-		}
-		return sb.ToString();
-	}
 	#endregion
 
 	#region server

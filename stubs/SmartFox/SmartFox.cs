@@ -2,7 +2,6 @@
 // started on a host:port; with ThreadSafeMode on, events wait in a queue until ProcessEvents, else they are dispatched
 // at once.
 using System.Collections.Generic;
-using System.Diagnostics;
 using Sfs2X.Core;
 using Sfs2X.Entities;
 using Sfs2X.Requests;
@@ -16,7 +15,6 @@ namespace Sfs2X
 
 		private readonly Dictionary<string, List<EventListenerDelegate>> listeners = new Dictionary<string, List<EventListenerDelegate>>();
 		private readonly Queue<BaseEvent> events = new Queue<BaseEvent>();
-		private readonly Stopwatch pingWatch = new Stopwatch();
 		private readonly Queue<int> lagValues = new Queue<int>();
 		private ServerStandIn.Session session;
 		private bool lagMonitor;
@@ -141,10 +139,10 @@ namespace Sfs2X
 			Receive(SFSEvent.CONNECTION_LOST, args);
 		}
 
-		// From the server stand-in: the answer to the last lag ping. lagValue is the average round trip of the last pings, in ms.
+		// From the server stand-in: the answer to the last lag ping. lagValue is the average round trip of the last pings, in ms of game time.
 		internal void Pong()
 		{
-			lagValues.Enqueue((int)pingWatch.ElapsedMilliseconds);
+			lagValues.Enqueue((int)((UnityEngine.Time.time - lastPing) * 1000f));
 			if (lagValues.Count > LagQueueSize)
 				lagValues.Dequeue();
 
@@ -179,7 +177,6 @@ namespace Sfs2X
 				return;
 
 			lastPing = now;
-			pingWatch.Restart();
 			ServerStandIn.Ping(session);
 		}
 

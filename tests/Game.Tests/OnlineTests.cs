@@ -199,9 +199,9 @@ public class OnlineTests
 			Diamonds_Manager diamonds = Session.Find<Diamonds_Manager>("Diamonds_Manager");
 			GameUi_Manager gameUi = Session.Find<GameUi_Manager>("GameUi_Manager");
 			AllReferencesManager player = Session.Find<GameController>("GameController").playerReferencesManager;
+			Assert.True(bob.name == "7" && bob.CompareTag("MultiplayerEnemie") && bob.transform.position == new Vector3(3f, 0f, 3f));
 			var table = new List<KeyValuePair<string, Func<bool>>>
 			{
-				new KeyValuePair<string, Func<bool>>(Bob, () => bob.name == "7" && bob.CompareTag("MultiplayerEnemie") && bob.transform.position == new Vector3(3f, 0f, 3f)),
 				new KeyValuePair<string, Func<bool>>("SERVER.UPDATE.ENEMIE_POSITION ENEMY.ID=7 POSX=5 POSZ=6 ROTY=180", () => Vector3.Distance(bob.transform.position, new Vector3(5f, 2f, 6f)) < 0.5f),
 				new KeyValuePair<string, Func<bool>>("SERVER.UPDATE.ENEMIE_INFO ENEMY.ID=7 HEALTH.PERCENT=0.5 EXP=40 IS.PROTECTED=false", () => bob.GetComponent<MultiplayerEnemyMovement>().infoText.text == "Bob (40)"),
 				new KeyValuePair<string, Func<bool>>("SERVER.SPAWN.BULLET OWNER.ID=7 BULLET.ID=7001 POSX=5 POSZ=6 ROTY=0 SPEED=10 SCALE=1", () => OnlineBullet(7001) != null && OnlineBullet(7001).gameObject.activeSelf),

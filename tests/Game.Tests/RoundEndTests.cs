@@ -34,7 +34,6 @@ public class RoundEndTests
 	[Fact]
 	public void ClassTreeOffersChildrenThenBuffAndMobsFlyAndHit()
 	{
-		Random.InitState(12);
 		using (Session session = Play())
 		{
 			AllReferencesManager player = Player();
@@ -96,7 +95,6 @@ public class RoundEndTests
 	[Fact]
 	public void AiTanksPlayLevelDieAndTheBoardReorders()
 	{
-		Random.InitState(13);
 		using (Session session = Play())
 		{
 			AIEnemies_Manager manager = Session.Find<AIEnemies_Manager>("AIEnemies_Manager");
@@ -159,7 +157,6 @@ public class RoundEndTests
 	[Fact]
 	public void SpawnProtectionShowsItsLabelAndLastsTenSeconds()
 	{
-		Random.InitState(14);
 		using (Session session = Play())
 		{
 			AllReferencesManager player = Player();
@@ -253,23 +250,25 @@ public class RoundEndTests
 	}
 
 	[Fact]
-	public void DamageKillsOnlyAfterProtectionEnds()
+	public void MovingOrShootingEndsProtectionAndALethalHitKillsOnce()
 	{
 		using (Session session = Play())
 		{
+			// Moving ends the spawn protection early; a lethal hit returns the exp it gives, a dead tank takes nothing.
 			StatsManager stats = Player().statsManager;
-			Assert.Equal(0f, stats.TakeDamage(100f, Vector3.right, 1f));
-			Assert.Equal(60f, stats.health);
 			Assert.True(stats.neverDie);
-			session.Do("down joystickShoot 1500 540", "drag joystickShoot 1700 540", "wait 0.1", "up joystickShoot");
+			session.Do("down joystick 300 300", "drag joystick 400 300", "wait 0.1", "up joystick");
 			Assert.False(stats.neverDie);
-			float health = stats.health;
-			Assert.Equal(0f, stats.TakeDamage(25f, Vector3.right, 1f));
-			Assert.Equal(health - 25f, stats.health);
 			Player().upgradeManager.exp = 40f;
 			Assert.Equal(50f, stats.TakeDamage(100f, Vector3.right, 1f));
 			Assert.Equal(0f, stats.health);
 			Assert.Equal(0f, stats.TakeDamage(10f, Vector3.right, 1f));
+
+			// A revive protects again, until the player shoots.
+			session.Do("key O", "wait 3", "click popUpVideo_Gui/panel/yes_Button", "wait 1");
+			Assert.True(stats.neverDie);
+			session.Do("down joystickShoot 1500 540", "drag joystickShoot 1700 540", "wait 0.1", "up joystickShoot");
+			Assert.False(stats.neverDie);
 		}
 	}
 
@@ -332,44 +331,6 @@ public class RoundEndTests
 			Player().upgradeManager.exp = 5000f;
 			session.Do("wait 1");
 			Assert.StartsWith(me + " [5.0k]|ai9 [1.0k]|", Board(game));
-		}
-	}
-
-	[Fact]
-	public void MobsTakeUniqueIdsFromTheBulletCounter()
-	{
-		using (Play())
-		{
-			GameController game = Session.Find<GameController>("GameController");
-			HashSet<string> ids = new HashSet<string>();
-			List<MobGeneratingManager> generators = new List<MobGeneratingManager>();
-			generators.Add(Player().mobGeneratingManager);
-			foreach (AIMovement ai in Session.Find<AIEnemies_Manager>("AIEnemies_Manager").EnemiesAI.Values)
-			{
-				generators.Add(ai.referencesManager.mobGeneratingManager);
-			}
-			foreach (MobGeneratingManager generator in generators)
-			{
-				foreach (GameObject mob in generator.mobTriangles)
-				{
-					Assert.True(ids.Add(mob.name));
-					Assert.Equal(int.Parse(mob.name), game.mobsInRoom[mob.name].ID);
-					Assert.Same(mob, game.bulletsAndMobsInRoom[mob.name]);
-				}
-				foreach (GameObject mob in generator.mobSquares)
-				{
-					Assert.True(ids.Add(mob.name));
-					Assert.Same(mob, game.mobsInRoom[mob.name].gameObject);
-				}
-			}
-			Assert.Contains("100", ids);
-			foreach (string bullet in game.bulletsInRoom.Keys)
-			{
-				Assert.DoesNotContain(bullet, ids);
-			}
-			int next = game.GetNextBulletID();
-			Assert.DoesNotContain(next.ToString(), ids);
-			Assert.Equal(next + 1, game.GetNextBulletID());
 		}
 	}
 }

@@ -222,7 +222,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void BulletAndMobIdsCountOnAndJoinThePlayerIdOnline()
+	public void BulletAndMobIdsAreUniqueCountOnAndJoinThePlayerIdOnline()
 	{
 		using (Play())
 		{
@@ -233,7 +233,34 @@ public class RoundTests
 				lowest = Mathf.Min(lowest, int.Parse(key));
 			}
 			Assert.Equal(100, lowest);
+			HashSet<string> ids = new HashSet<string>();
+			List<MobGeneratingManager> generators = new List<MobGeneratingManager>();
+			generators.Add(game.playerReferencesManager.mobGeneratingManager);
+			foreach (AIMovement ai in Session.Find<AIEnemies_Manager>("AIEnemies_Manager").EnemiesAI.Values)
+			{
+				generators.Add(ai.referencesManager.mobGeneratingManager);
+			}
+			foreach (MobGeneratingManager generator in generators)
+			{
+				foreach (GameObject mob in generator.mobTriangles)
+				{
+					Assert.True(ids.Add(mob.name));
+					Assert.Equal(int.Parse(mob.name), game.mobsInRoom[mob.name].ID);
+					Assert.Same(mob, game.bulletsAndMobsInRoom[mob.name]);
+				}
+				foreach (GameObject mob in generator.mobSquares)
+				{
+					Assert.True(ids.Add(mob.name));
+					Assert.Same(mob, game.mobsInRoom[mob.name].gameObject);
+				}
+			}
+			Assert.Contains("100", ids);
+			foreach (string bullet in game.bulletsInRoom.Keys)
+			{
+				Assert.DoesNotContain(bullet, ids);
+			}
 			int next = game.GetNextBulletID();
+			Assert.DoesNotContain(next.ToString(), ids);
 			Assert.Equal(next + 1, game.GetNextBulletID());
 			Assert.Equal(1, game.GetNextMultiplayerBulletID());
 			Assert.Equal(2, game.GetNextMultiplayerBulletID());

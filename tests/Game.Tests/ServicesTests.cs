@@ -18,16 +18,12 @@ public class ServicesTests
 		return session.Do("call Player UpgradeManager Debug_EarnLevel " + (level - 1), "call Player UpgradeManager Debug_Die", "wait 1");
 	}
 
-	// A test is a new start of the app, as a new process is: InAppManager keeps its store connection in static fields,
-	// which outlive EngineHost.Reset in the test process and would still point at an earlier test's InAppManager.
+	// A new process would start with no store: InAppManager's two static store fields outlive a test's engine, so clear them.
 	static Session NewStart()
 	{
-		foreach (FieldInfo field in typeof(InAppManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+		foreach (string name in new[] { "m_StoreController", "m_StoreExtensionProvider" })
 		{
-			if (field.FieldType.IsInterface)
-			{
-				field.SetValue(null, null);
-			}
+			typeof(InAppManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 		return new Session();
 	}
@@ -48,7 +44,7 @@ public class ServicesTests
 
 			Assert.Contains("[analytics] Rate_PopUpPanel state=YES", session.Do("answer RATED"));
 			Assert.False(PlayerPrefs_Settings.LoadShowRatePopUp());
-			string rate = session.Do("click gameOver_Gui/rate_Btn");
+			string rate = session.Do("click popUpVideo_Gui/panel/no_Button", "click gameOver_Gui/rate_Btn");
 			Assert.Contains("OpenURL: market://details?id=" + Application.identifier, rate);
 
 			session.Do("click gameOver_Gui/restart_Btn", "wait 0.5");
@@ -64,7 +60,7 @@ public class ServicesTests
 			session.Do(Play);
 			Assert.DoesNotContain("[pop-up]", DieAt(session, 9));
 
-			session.Do("click gameOver_Gui/restart_Btn", "wait 0.5");
+			session.Do("click popUpVideo_Gui/panel/no_Button", "click gameOver_Gui/restart_Btn", "wait 0.5");
 			Assert.Contains("[pop-up] rate us:", DieAt(session, 10));
 			Assert.Contains("state=LATER", session.Do("answer REMIND"));
 			Assert.True(PlayerPrefs_Settings.LoadShowRatePopUp());
@@ -89,7 +85,7 @@ public class ServicesTests
 			int score = Object.FindObjectOfType<GameUi_Manager>().Score;
 			Assert.True(score > 0);
 
-			string shared = session.Do("click gameOver_Gui/share_Btn", "wait 1");
+			string shared = session.Do("click popUpVideo_Gui/panel/no_Button", "click gameOver_Gui/share_Btn", "wait 1");
 			byte[] png = File.ReadAllBytes(Path.Combine(session.DataPath, "cannons.png"));
 			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 }, png.Take(8).ToArray());
 			Assert.Contains("[android] startActivity: action=android.intent.action.SEND type=image/jpeg", shared);

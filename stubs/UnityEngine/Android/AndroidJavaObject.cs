@@ -1,4 +1,4 @@
-// Stand-in for Unity's Android bridge (UnityEngine.AndroidJavaObject): the few Java classes the game reaches (Intent, Uri, the Unity activity), with every call recorded.
+// Stand-in for Unity's Android bridge (UnityEngine.AndroidJavaObject): the few Java classes the game reaches (Intent, Uri, the Unity activity).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,17 +9,6 @@ namespace UnityEngine
 	{
 		public AndroidJavaException(string message) : base(message)
 		{
-		}
-	}
-
-	// Every constructor, call and field access made through the bridge, in order.
-	public static class AndroidStandIn
-	{
-		internal static readonly List<string> log = new List<string>();
-
-		public static IReadOnlyList<string> Log
-		{
-			get { return log; }
 		}
 	}
 
@@ -47,7 +36,6 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args)
 		{
 			this.className = className;
-			AndroidStandIn.log.Add("new " + className + "(" + Format(args) + ")");
 			if (className != "android.content.Intent" || args.Length != 0)
 			{
 				if (!classes.Contains(className))
@@ -79,7 +67,6 @@ namespace UnityEngine
 
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
-			AndroidStandIn.log.Add(className + "." + methodName + "(" + Format(args) + ")");
 			if (className == "android.net.Uri" && methodName == "parse" && args.Length == 1 && args[0] is string)
 			{
 				AndroidJavaObject parsed = new AndroidJavaObject("android.net.Uri", true);
@@ -91,23 +78,12 @@ namespace UnityEngine
 
 		public T GetStatic<T>(string fieldName)
 		{
-			AndroidStandIn.log.Add(className + "." + fieldName);
 			object value;
 			if (!statics.TryGetValue(className + "." + fieldName, out value))
 			{
 				throw new AndroidJavaException("java.lang.NoSuchFieldError: no static field " + fieldName + " in " + className);
 			}
 			return Result<T>(value);
-		}
-
-		public void SetStatic<T>(string fieldName, T val)
-		{
-			AndroidStandIn.log.Add(className + "." + fieldName + " = " + Format(new object[] { val }));
-			if (!statics.ContainsKey(className + "." + fieldName))
-			{
-				throw new AndroidJavaException("java.lang.NoSuchFieldError: no static field " + fieldName + " in " + className);
-			}
-			statics[className + "." + fieldName] = val;
 		}
 
 		public override string ToString()
@@ -125,7 +101,6 @@ namespace UnityEngine
 
 		private object Invoke(string methodName, object[] args)
 		{
-			AndroidStandIn.log.Add(className + "." + methodName + "(" + Format(args) + ")");
 			if (className == "android.content.Intent")
 			{
 				if (methodName == "setAction" && args.Length == 1 && args[0] is string)
@@ -185,7 +160,6 @@ namespace UnityEngine
 	{
 		public AndroidJavaClass(string className) : base(className, true)
 		{
-			AndroidStandIn.log.Add("class " + className);
 		}
 	}
 }

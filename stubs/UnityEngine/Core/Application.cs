@@ -6,14 +6,9 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
 		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16
+		Android = 11
 	}
 
 	public static class Application
@@ -21,21 +16,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform
 		{
 			get { return EngineHost.Platform; }
-		}
-
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
-		public static bool isPlaying
-		{
-			get { return true; }
-		}
-
-		public static bool isMobilePlatform
-		{
-			get { return true; }
 		}
 
 		public static string identifier
@@ -61,7 +41,7 @@ namespace UnityEngine
 		// The player quits: scripts hear OnApplicationQuit, prefs are saved, the host loop ends.
 		public static void Quit()
 		{
-			EngineHost.Broadcast("OnApplicationQuit", null);
+			EngineHost.Broadcast("OnApplicationQuit");
 			PlayerPrefs.Save();
 			EngineHost.QuitRequested = true;
 		}

@@ -47,19 +47,12 @@ namespace UnityEngine
 		internal float until;
 		internal int yieldFrame;
 		internal bool done;
-		internal readonly IEnumerator first;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
 			this.owner = owner;
 			this.methodName = methodName;
-			first = routine;
 			stack.Add(routine);
-		}
-
-		internal bool IsRoutine(IEnumerator routine)
-		{
-			return ReferenceEquals(first, routine);
 		}
 	}
 
@@ -239,16 +232,6 @@ namespace UnityEngine
 				return;
 			}
 			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method is null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(e => ReferenceEquals(e.owner, owner) && (method is null || e.method == method));
 		}
 
 		internal static void RunInvokes()

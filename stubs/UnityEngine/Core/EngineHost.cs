@@ -159,15 +159,15 @@ namespace UnityEngine
 			get { return PlayerPrefs.FilePath; }
 		}
 
+		// The PlayerPrefs values saved in that file, in file order, read as the next start reads them; null when nothing is saved yet.
+		public static IReadOnlyList<KeyValuePair<string, object>> SavedPrefs
+		{
+			get { return PlayerPrefs.ReadFile(); }
+		}
+
 		public static void PressKey(KeyCode key)
 		{
 			Input.Press(key);
-		}
-
-		// Sends OnApplicationPause(paused) to the scripts, as when the app goes to the background and back.
-		public static void ApplicationPause(bool paused)
-		{
-			Broadcast("OnApplicationPause", paused);
 		}
 
 		public static void Reset()
@@ -302,14 +302,14 @@ namespace UnityEngine
 			}
 		}
 
-		// Sends a message to every awake script of every live object (OnApplicationQuit, OnApplicationPause).
-		internal static void Broadcast(string message, object arg)
+		// Sends a message to every awake script of every live object (OnApplicationQuit).
+		internal static void Broadcast(string message)
 		{
 			foreach (MonoBehaviour mb in Receivers(message))
 			{
 				if (mb.awoken && !mb.destroyed && mb.owner.IsLive)
 				{
-					SendTo(mb, message, arg, true);
+					SendTo(mb, message, null, true);
 				}
 			}
 		}
@@ -356,7 +356,6 @@ namespace UnityEngine
 
 		internal static void RegisterObject(GameObject go)
 		{
-			go.serial = ++nextSerial;
 			objects.Add(go);
 		}
 

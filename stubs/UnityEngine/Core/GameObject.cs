@@ -15,14 +15,8 @@ namespace UnityEngine
 		[NonSerialized]
 		internal bool keptOnLoad;
 		[NonSerialized]
-		internal long serial;
-		[NonSerialized]
 		Transform transformComponent;
 		string tagName = "Untagged";
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name)
 		{
@@ -156,17 +150,6 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
-			foreach (object a in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-			{
-				RequireComponent r = (RequireComponent)a;
-				foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-				{
-					if (!(need is null) && GetComponent(need) is null)
-					{
-						AddComponent(need);
-					}
-				}
-			}
 			if (componentType == typeof(RectTransform) || componentType == typeof(Transform))
 			{
 				if (componentType == typeof(RectTransform) && !(transformComponent is RectTransform))
@@ -197,18 +180,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components)
-			{
-				if (type.IsInstanceOfType(c))
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> found = new List<T>();
@@ -220,23 +191,6 @@ namespace UnityEngine
 				}
 			}
 			return found.ToArray();
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			return GetComponentInChildren<T>(false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			List<T> found = new List<T>();
-			CollectInChildren(transformComponent, includeInactive, found, true);
-			return found.Count > 0 ? found[0] : default(T);
-		}
-
-		public T[] GetComponentsInChildren<T>()
-		{
-			return GetComponentsInChildren<T>(false);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -286,39 +240,6 @@ namespace UnityEngine
 				t = t.parentTransform;
 			}
 			return default(T);
-		}
-
-		public T[] GetComponentsInParent<T>()
-		{
-			List<T> found = new List<T>();
-			Transform t = transformComponent;
-			while (!(t is null))
-			{
-				found.AddRange(t.gameObject.GetComponents<T>());
-				t = t.parentTransform;
-			}
-			return found.ToArray();
-		}
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			bool any = false;
-			foreach (Component c in components.ToArray())
-			{
-				if (c is MonoBehaviour mb && !c.destroyed)
-				{
-					any |= EngineHost.SendTo(mb, methodName, value, value != null);
-				}
-			}
-			if (!any)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
 		}
 
 		// Static lookups: active scene objects only.
@@ -391,19 +312,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in EngineHost.LiveObjects())
-			{
-				if (go.tagName == tag)
-				{
-					found.Add(go);
-				}
-			}
-			return found.ToArray();
 		}
 	}
 }

@@ -32,14 +32,10 @@ namespace UnityEngine
 			}
 		}
 
+		// Read by the host's `get` command (a test checks it).
 		public bool isPlaying
 		{
 			get { return emitting && Time.time < EmitEnd; }
-		}
-
-		public bool isStopped
-		{
-			get { return !IsAlive(); }
 		}
 
 		public void Play()
@@ -65,15 +61,6 @@ namespace UnityEngine
 			{
 				stoppedAt = System.Math.Min(Time.time, EmitEnd);
 				emitting = false;
-			}
-		}
-
-		public void Clear()
-		{
-			stoppedAt = float.NegativeInfinity;
-			if (emitting)
-			{
-				startedAt = Time.time;
 			}
 		}
 

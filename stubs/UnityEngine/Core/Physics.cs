@@ -8,13 +8,11 @@ namespace UnityEngine
 	{
 		Force = 0,
 		Acceleration = 5,
-		Impulse = 1,
-		VelocityChange = 2
+		Impulse = 1
 	}
 
 	public enum QueryTriggerInteraction
 	{
-		UseGlobal = 0,
 		Ignore = 1,
 		Collide = 2
 	}
@@ -22,12 +20,6 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		int mask;
-
-		public int value
-		{
-			get { return mask; }
-			set { mask = value; }
-		}
 
 		public static implicit operator int(LayerMask m)
 		{
@@ -51,10 +43,8 @@ namespace UnityEngine
 		Vector3 velocityChange;
 
 		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
 
@@ -62,22 +52,6 @@ namespace UnityEngine
 		{
 			get { return transform.position; }
 			set { transform.position = value; }
-		}
-
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
-
-		public void MovePosition(Vector3 position)
-		{
-			transform.position = position;
-		}
-
-		public void MoveRotation(Quaternion rot)
-		{
-			transform.rotation = rot;
 		}
 
 		public void AddForce(Vector3 f)
@@ -163,19 +137,6 @@ namespace UnityEngine
 		{
 			return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
 		}
-
-		public Bounds bounds
-		{
-			get
-			{
-				Vector3 c;
-				Quaternion r;
-				Vector3 h;
-				float radius;
-				Shape(out c, out r, out h, out radius);
-				return new Bounds(c, Physics.BoxExtents(r, h) * 2f);
-			}
-		}
 	}
 
 	public class BoxCollider : Collider
@@ -225,12 +186,6 @@ namespace UnityEngine
 			half = Abs(Vector3.Scale(transform.lossyScale, size)) * 0.5f;
 			r = -1f;
 		}
-	}
-
-	// Treated as the unit cube at its transform.
-	public class MeshCollider : Collider
-	{
-		public bool convex { get; set; }
 	}
 
 	public static class Physics
@@ -491,19 +446,9 @@ namespace UnityEngine
 			return hits;
 		}
 
-		public static bool CheckBox(Vector3 center, Vector3 halfExtents)
-		{
-			return CheckBox(center, halfExtents, Quaternion.identity, -1, QueryTriggerInteraction.UseGlobal);
-		}
-
 		public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
 		{
 			return Box(center, halfExtents, orientation, layerMask, queryTriggerInteraction).Count > 0;
-		}
-
-		public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
-		{
-			return Box(center, halfExtents, orientation, layerMask, queryTriggerInteraction).ToArray();
 		}
 
 		public static int OverlapBoxNonAlloc(Vector3 center, Vector3 halfExtents, Collider[] results, Quaternion orientation, int mask, QueryTriggerInteraction queryTriggerInteraction)

@@ -59,22 +59,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) && v is int i ? i : defaultValue;
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Values[key] = value;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is float f ? f : defaultValue;
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Values[key] = value ?? "";
@@ -101,11 +85,6 @@ namespace UnityEngine
 			Values.Remove(key);
 		}
 
-		public static void DeleteAll()
-		{
-			Values.Clear();
-		}
-
 		// One line a value: type, tab, key, tab, value (tabs, newlines and backslashes escaped).
 		public static void Save()
 		{
@@ -118,11 +97,6 @@ namespace UnityEngine
 				{
 					type = "int";
 					text = i.ToString(CultureInfo.InvariantCulture);
-				}
-				else if (p.Value is float f)
-				{
-					type = "float";
-					text = f.ToString("R", CultureInfo.InvariantCulture);
 				}
 				else
 				{
@@ -137,11 +111,26 @@ namespace UnityEngine
 
 		static void Load()
 		{
-			string path = FilePath;
-			if (!File.Exists(path))
+			List<KeyValuePair<string, object>> saved = ReadFile();
+			if (saved is null)
 			{
 				return;
 			}
+			foreach (KeyValuePair<string, object> p in saved)
+			{
+				values[p.Key] = p.Value;
+			}
+		}
+
+		// The values in the file, in file order (int or string); null when nothing is saved yet.
+		internal static List<KeyValuePair<string, object>> ReadFile()
+		{
+			string path = FilePath;
+			if (!File.Exists(path))
+			{
+				return null;
+			}
+			List<KeyValuePair<string, object>> saved = new List<KeyValuePair<string, object>>();
 			foreach (string line in File.ReadAllLines(path))
 			{
 				string[] parts = line.Split('\t');
@@ -153,17 +142,14 @@ namespace UnityEngine
 				string text = Unescape(parts[2]);
 				if (parts[0] == "int")
 				{
-					values[key] = int.Parse(text, CultureInfo.InvariantCulture);
-				}
-				else if (parts[0] == "float")
-				{
-					values[key] = float.Parse(text, CultureInfo.InvariantCulture);
+					saved.Add(new KeyValuePair<string, object>(key, int.Parse(text, CultureInfo.InvariantCulture)));
 				}
 				else
 				{
-					values[key] = text;
+					saved.Add(new KeyValuePair<string, object>(key, text));
 				}
 			}
+			return saved;
 		}
 
 		static string Escape(string s)

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
 		public float aspect
 		{
@@ -65,15 +64,6 @@ namespace UnityEngine
 			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
 		}
 
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			float halfW;
-			float halfH;
-			HalfView(position.z, out halfW, out halfH);
-			Vector3 local = new Vector3((position.x / Screen.width * 2f - 1f) * halfW, (position.y / Screen.height * 2f - 1f) * halfH, position.z);
-			return transform.position + transform.rotation * local;
-		}
-
 		// Whether a world box (center, extents) lies at least partly in the view; camRot / camPos are this camera's.
 		internal bool Sees(Bounds b, Quaternion inverseRot, Vector3 camPos)
 		{
@@ -99,7 +89,6 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 		public Material sharedMaterial { get; set; }
-		public int sortingOrder { get; set; }
 
 		public bool isVisible
 		{
@@ -166,10 +155,7 @@ namespace UnityEngine
 
 	public class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 	}
 
 	public class Material : Object
@@ -194,20 +180,6 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; } = 100f;
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			return Create(texture, rect, pivot, 100f);
-		}
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
-		}
 	}
 
 	public static class Gizmos

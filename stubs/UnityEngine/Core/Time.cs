@@ -7,8 +7,6 @@ namespace UnityEngine
 		internal static float frameDelta;
 		internal static float fixedTimeValue;
 		internal static bool inFixedStep;
-		static float unscaledDelta;
-		static float unscaledTotal;
 		static int frames;
 		static float scale = 1f;
 		static float fixedStep = 0.02f;
@@ -30,30 +28,10 @@ namespace UnityEngine
 			set { fixedStep = value; }
 		}
 
-		public static float fixedTime
-		{
-			get { return fixedTimeValue; }
-		}
-
 		public static float timeScale
 		{
 			get { return scale; }
 			set { scale = value < 0f ? 0f : value; }
-		}
-
-		public static float unscaledDeltaTime
-		{
-			get { return unscaledDelta; }
-		}
-
-		public static float unscaledTime
-		{
-			get { return unscaledTotal; }
-		}
-
-		public static float realtimeSinceStartup
-		{
-			get { return unscaledTotal; }
 		}
 
 		public static int frameCount
@@ -64,8 +42,6 @@ namespace UnityEngine
 		internal static void BeginFrame(float dt)
 		{
 			frames++;
-			unscaledDelta = dt;
-			unscaledTotal += dt;
 			frameDelta = dt * scale;
 			frameTime += frameDelta;
 		}
@@ -76,8 +52,6 @@ namespace UnityEngine
 			frameDelta = 0f;
 			fixedTimeValue = 0f;
 			inFixedStep = false;
-			unscaledDelta = 0f;
-			unscaledTotal = 0f;
 			frames = 0;
 			scale = 1f;
 			fixedStep = 0.02f;

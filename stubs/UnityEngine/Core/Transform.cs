@@ -149,44 +149,6 @@ namespace UnityEngine
 			return Find(n);
 		}
 
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; !(t is null); t = t.parentTransform)
-			{
-				if (ReferenceEquals(t, p))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public int GetSiblingIndex()
-		{
-			return parentTransform is null ? 0 : parentTransform.children.IndexOf(this);
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if (parentTransform is null)
-			{
-				return;
-			}
-			List<Transform> list = parentTransform.children;
-			list.Remove(this);
-			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return children.ToArray().GetEnumerator();
@@ -322,30 +284,10 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return localRot.eulerAngles; }
-			set
-			{
-				localRot = Quaternion.Euler(value);
-				version++;
-			}
-		}
-
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
 			set { rotation = Quaternion.LookRotation(value); }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
 		}
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -366,11 +308,6 @@ namespace UnityEngine
 			return rotation * d;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 d)
-		{
-			return Quaternion.Inverse(rotation) * d;
-		}
-
 		public void Translate(Vector3 translation)
 		{
 			Translate(translation, Space.Self);
@@ -381,6 +318,7 @@ namespace UnityEngine
 			position += relativeTo == Space.World ? translation : TransformDirection(translation);
 		}
 
+		// Called by reflection (the host's `call NAME Transform Translate X Y Z`).
 		public void Translate(float x, float y, float z)
 		{
 			Translate(new Vector3(x, y, z), Space.Self);
@@ -406,39 +344,10 @@ namespace UnityEngine
 			}
 		}
 
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z), Space.Self);
-		}
-
-		public void Rotate(Vector3 axis, float angle)
-		{
-			Rotate(axis, angle, Space.Self);
-		}
-
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
 			Vector3 worldAxis = relativeTo == Space.Self ? TransformDirection(axis) : axis;
 			rotation = Quaternion.AngleAxis(angle, worldAxis.normalized) * rotation;
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, Vector3.up);
-		}
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 d = worldPosition - position;
-			if (d != Vector3.zero)
-			{
-				rotation = Quaternion.LookRotation(d, worldUp);
-			}
 		}
 	}
 
@@ -485,22 +394,6 @@ namespace UnityEngine
 		public Rect rect
 		{
 			get { return new Rect(-rectSize.x * pivot.x, -rectSize.y * pivot.y, rectSize.x, rectSize.y); }
-		}
-
-		public Vector2 sizeDelta
-		{
-			get { return rectSize; }
-			set { rectSize = value; }
-		}
-
-		public Vector2 anchoredPosition
-		{
-			get { return new Vector2(localPos.x, localPos.y); }
-			set
-			{
-				localPos = new Vector3(value.x, value.y, localPos.z);
-				version++;
-			}
 		}
 
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)

@@ -31,18 +31,6 @@ namespace UnityEngine.Events
 			}
 		}
 
-		protected void RemoveCall(Delegate call)
-		{
-			List<Delegate> list = Calls;
-			for (int i = list.Count - 1; i >= 0; i--)
-			{
-				if (list[i].Equals(call))
-				{
-					list.RemoveAt(i);
-				}
-			}
-		}
-
 		// A copy, so that listeners may add or remove listeners while the event runs.
 		protected Delegate[] Snapshot()
 		{
@@ -63,11 +51,6 @@ namespace UnityEngine.Events
 			AddCall(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			RemoveCall(call);
-		}
-
 		public void Invoke()
 		{
 			foreach (Delegate call in Snapshot())
@@ -85,38 +68,11 @@ namespace UnityEngine.Events
 			AddCall(call);
 		}
 
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			RemoveCall(call);
-		}
-
 		public void Invoke(T0 arg0)
 		{
 			foreach (Delegate call in Snapshot())
 			{
 				((UnityAction<T0>)call)(arg0);
-			}
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call)
-		{
-			AddCall(call);
-		}
-
-		public void RemoveListener(UnityAction<T0, T1> call)
-		{
-			RemoveCall(call);
-		}
-
-		public void Invoke(T0 arg0, T1 arg1)
-		{
-			foreach (Delegate call in Snapshot())
-			{
-				((UnityAction<T0, T1>)call)(arg0, arg1);
 			}
 		}
 	}

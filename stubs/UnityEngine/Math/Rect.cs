@@ -20,16 +20,6 @@ namespace UnityEngine
 			m_Height = height;
 		}
 
-		public Rect(Vector2 position, Vector2 size)
-		{
-			m_XMin = position.x;
-			m_YMin = position.y;
-			m_Width = size.x;
-			m_Height = size.y;
-		}
-
-		public static Rect zero => new Rect(0f, 0f, 0f, 0f);
-
 		public float x
 		{
 			get => m_XMin;
@@ -54,16 +44,6 @@ namespace UnityEngine
 			set => m_Height = value;
 		}
 
-		public Vector2 position
-		{
-			get => new Vector2(m_XMin, m_YMin);
-			set
-			{
-				m_XMin = value.x;
-				m_YMin = value.y;
-			}
-		}
-
 		public Vector2 size
 		{
 			get => new Vector2(m_Width, m_Height);
@@ -73,67 +53,6 @@ namespace UnityEngine
 				m_Height = value.y;
 			}
 		}
-
-		public Vector2 center
-		{
-			get => new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f);
-			set
-			{
-				m_XMin = value.x - m_Width / 2f;
-				m_YMin = value.y - m_Height / 2f;
-			}
-		}
-
-		public Vector2 min => new Vector2(xMin, yMin);
-		public Vector2 max => new Vector2(xMax, yMax);
-
-		public float xMin
-		{
-			get => m_XMin;
-			set
-			{
-				float oldXMax = xMax;
-				m_XMin = value;
-				m_Width = oldXMax - m_XMin;
-			}
-		}
-
-		public float yMin
-		{
-			get => m_YMin;
-			set
-			{
-				float oldYMax = yMax;
-				m_YMin = value;
-				m_Height = oldYMax - m_YMin;
-			}
-		}
-
-		public float xMax
-		{
-			get => m_Width + m_XMin;
-			set => m_Width = value - m_XMin;
-		}
-
-		public float yMax
-		{
-			get => m_Height + m_YMin;
-			set => m_Height = value - m_YMin;
-		}
-
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public static bool operator ==(Rect lhs, Rect rhs) => lhs.Equals(rhs);
-
-		public static bool operator !=(Rect lhs, Rect rhs) => !lhs.Equals(rhs);
 
 		public bool Equals(Rect other) => x == other.x && y == other.y && width == other.width && height == other.height;
 

@@ -10,9 +10,6 @@ namespace UnityEngine
 		bool m_Interactable = true;
 
 		[SerializeField]
-		bool m_BlocksRaycasts = true;
-
-		[SerializeField]
 		bool m_IgnoreParentGroups = false;
 
 		public float alpha
@@ -36,18 +33,6 @@ namespace UnityEngine
 			set
 			{
 				m_Interactable = value;
-			}
-		}
-
-		public bool blocksRaycasts
-		{
-			get
-			{
-				return m_BlocksRaycasts;
-			}
-			set
-			{
-				m_BlocksRaycasts = value;
 			}
 		}
 

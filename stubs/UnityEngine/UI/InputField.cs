@@ -1,4 +1,4 @@
-// Stand-in for Unity UI (UnityEngine.UI): InputField, keeps its text; a change fires onValueChanged; onEndEdit is fired by whoever ends the edit.
+// Stand-in for Unity UI (UnityEngine.UI): InputField, keeps its text; onEndEdit is fired by whoever ends the edit.
 using System;
 using UnityEngine.Events;
 
@@ -11,19 +11,11 @@ namespace UnityEngine.UI
 		{
 		}
 
-		[Serializable]
-		public class OnChangeEvent : UnityEvent<string>
-		{
-		}
-
 		[SerializeField]
 		string m_Text = string.Empty;
 
 		[SerializeField]
 		SubmitEvent m_OnEndEdit = new SubmitEvent();
-
-		[SerializeField]
-		OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
 		public SubmitEvent onEndEdit
 		{
@@ -34,18 +26,6 @@ namespace UnityEngine.UI
 			set
 			{
 				m_OnEndEdit = value;
-			}
-		}
-
-		public OnChangeEvent onValueChanged
-		{
-			get
-			{
-				return m_OnValueChanged;
-			}
-			set
-			{
-				m_OnValueChanged = value;
 			}
 		}
 
@@ -63,16 +43,7 @@ namespace UnityEngine.UI
 
 		void SetText(string value)
 		{
-			if (m_Text == value)
-			{
-				return;
-			}
-			if (value == null)
-			{
-				value = string.Empty;
-			}
-			m_Text = value;
-			m_OnValueChanged.Invoke(m_Text);
+			m_Text = value ?? string.Empty;
 		}
 	}
 }

@@ -1,16 +1,8 @@
-// Stand-in for Unity UI (UnityEngine.UI): Slider, value clamped to min..max, onValueChanged on a change.
-using System;
-using UnityEngine.Events;
-
+// Stand-in for Unity UI (UnityEngine.UI): Slider, value clamped to min..max.
 namespace UnityEngine.UI
 {
 	public class Slider : Selectable
 	{
-		[Serializable]
-		public class SliderEvent : UnityEvent<float>
-		{
-		}
-
 		[SerializeField]
 		float m_MinValue = 0f;
 
@@ -19,21 +11,6 @@ namespace UnityEngine.UI
 
 		[SerializeField]
 		float m_Value;
-
-		[SerializeField]
-		SliderEvent m_OnValueChanged = new SliderEvent();
-
-		public SliderEvent onValueChanged
-		{
-			get
-			{
-				return m_OnValueChanged;
-			}
-			set
-			{
-				m_OnValueChanged = value;
-			}
-		}
 
 		public float minValue
 		{
@@ -88,13 +65,7 @@ namespace UnityEngine.UI
 
 		void Set(float input)
 		{
-			float newValue = ClampValue(input);
-			if (m_Value == newValue)
-			{
-				return;
-			}
-			m_Value = newValue;
-			m_OnValueChanged.Invoke(newValue);
+			m_Value = ClampValue(input);
 		}
 	}
 }
