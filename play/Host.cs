@@ -14,7 +14,6 @@ using UnityEngine;
 public partial class Host
 {
 	public const float FrameTime = 1f / 60f;
-	static List<string> botNames;
 
 	/// <summary>
 	/// The exception that stopped MainScene from loading, or null.
@@ -28,12 +27,6 @@ public partial class Host
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		EngineHost.Reset();
-		// A new launch: the static pool of bot names, which every load of MainScene draws from, starts full again.
-		if (botNames == null)
-		{
-			botNames = new List<string>(GameValues_Manager.Names);
-		}
-		GameValues_Manager.Names = new List<string>(botNames);
 		if (!string.IsNullOrEmpty(persistentDataPath))
 		{
 			EngineHost.PersistentDataPath = Path.GetFullPath(persistentDataPath);

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -16,16 +15,6 @@ public class ServicesTests
 	static string DieAt(Session session, int level)
 	{
 		return session.Do("call Player UpgradeManager Debug_EarnLevel " + (level - 1), "call Player UpgradeManager Debug_Die", "wait 1");
-	}
-
-	// A new process would start with no store: InAppManager's two static store fields outlive a test's engine, so clear them.
-	static Session NewStart()
-	{
-		foreach (string name in new[] { "m_StoreController", "m_StoreExtensionProvider" })
-		{
-			typeof(InAppManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
-		return new Session();
 	}
 
 	static int Count(string text, string part)
@@ -117,7 +106,7 @@ public class ServicesTests
 	[Fact]
 	public void EveryProductButtonIsAnsweredUnpaidAndGrantsNothing()
 	{
-		using (Session session = NewStart())
+		using (Session session = new Session())
 		{
 			session.Do("click main_Gui/inAppGui_Btn", "wait 1");
 			var before = EngineHost.Prefs.ToDictionary(p => p.Key, p => p.Value);
@@ -135,7 +124,7 @@ public class ServicesTests
 	[Fact]
 	public void EachPaidProductGrantsItsGoods()
 	{
-		using (Session session = NewStart())
+		using (Session session = new Session())
 		{
 			PlayerPrefs_Players skins = Object.FindObjectOfType<PlayerPrefs_Players>();
 			session.Do("click main_Gui/inAppGui_Btn", "wait 1");
@@ -182,7 +171,7 @@ public class ServicesTests
 		try
 		{
 			EngineHost.Platform = RuntimePlatform.IPhonePlayer;
-			using (Session session = NewStart())
+			using (Session session = new Session())
 			{
 				PackagesManager packages = Object.FindObjectOfType<PackagesManager>();
 				packages.whichStore = App_Stores.IOS;

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,12 +16,24 @@ public sealed class Session : IDisposable
 	public Host Host;
 	private readonly StringWriter output = new StringWriter();
 	private readonly TextWriter console = Console.Out;
+	private static readonly List<string> botNames = new List<string>(GameValues_Manager.Names);
 
 	public Session(string dataPath = null)
 	{
 		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Console.SetOut(output);
 		UnityEngine.Random.InitState(1);
+		Launch();
+	}
+
+	/// <summary>A new launch: the game's static state starts as a new process has it.</summary>
+	private void Launch()
+	{
+		GameValues_Manager.Names = new List<string>(botNames);
+		foreach (string name in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+		{
+			typeof(InAppManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
 		Host = new Host(DataPath);
 		Assert.Null(Host.StartError);
 	}
@@ -39,8 +53,7 @@ public sealed class Session : IDisposable
 	public void Restart()
 	{
 		Host.Do("quit");
-		Host = new Host(DataPath);
-		Assert.Null(Host.StartError);
+		Launch();
 	}
 
 	public static T Find<T>(string tag) where T : Component
