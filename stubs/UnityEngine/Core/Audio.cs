@@ -12,7 +12,7 @@ namespace UnityEngine
 		public bool playOnAwake { get; set; } = true;
 		public bool ignoreListenerVolume { get; set; }
 
-		// How many times Play or PlayOneShot has been called.
+		// How many times Play has been called (a test checks that a sound played).
 		public int timesPlayed { get; private set; }
 
 		public void Play()

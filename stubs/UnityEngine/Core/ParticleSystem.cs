@@ -3,6 +3,10 @@ namespace UnityEngine
 {
 	public class ParticleSystem : Component
 	{
+		// A one-shot burst of one second; each particle lives one second.
+		const float Duration = 1f;
+		const float StartLifetime = 1f;
+
 		[System.NonSerialized]
 		bool emitting;
 		[System.NonSerialized]
@@ -10,26 +14,11 @@ namespace UnityEngine
 		[System.NonSerialized]
 		float stoppedAt = float.NegativeInfinity;
 
-		// Defaults suit one-shot effects: a short burst that does not loop or start by itself.
-		public float duration { get; set; } = 1f;
-		public bool loop { get; set; }
-		public bool playOnAwake { get; set; }
-		public float startLifetime { get; set; } = 1f;
 		public Color startColor { get; set; } = Color.white;
-
-		// How many times Play has been called.
-		public int timesPlayed { get; private set; }
 
 		float EmitEnd
 		{
-			get
-			{
-				if (emitting)
-				{
-					return loop ? float.PositiveInfinity : startedAt + duration;
-				}
-				return stoppedAt;
-			}
+			get { return emitting ? startedAt + Duration : stoppedAt; }
 		}
 
 		// Read by the host's `get` command (a test checks it).
@@ -40,22 +29,11 @@ namespace UnityEngine
 
 		public void Play()
 		{
-			Play(true);
-		}
-
-		public void Play(bool withChildren)
-		{
-			timesPlayed++;
 			emitting = true;
 			startedAt = Time.time;
 		}
 
 		public void Stop()
-		{
-			Stop(true);
-		}
-
-		public void Stop(bool withChildren)
 		{
 			if (emitting)
 			{
@@ -66,20 +44,7 @@ namespace UnityEngine
 
 		public bool IsAlive()
 		{
-			return IsAlive(true);
-		}
-
-		public bool IsAlive(bool withChildren)
-		{
-			return Time.time < EmitEnd + startLifetime;
-		}
-
-		internal override void OnEngineActivated()
-		{
-			if (playOnAwake)
-			{
-				Play();
-			}
+			return Time.time < EmitEnd + StartLifetime;
 		}
 
 		internal override void OnEngineDeactivated()
