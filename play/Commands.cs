@@ -56,18 +56,16 @@ public partial class Host
 	}
 
 	/// <summary>
-	/// Objects whose path is NAME or ends with "/NAME" (a name alone, or a path suffix like main_Gui/play_Btn);
-	/// a NAME starting with "/" is a whole path from the root.
+	/// Objects whose path is NAME or ends with "/NAME" (a name alone, or a path suffix like main_Gui/play_Btn).
 	/// </summary>
 	public List<GameObject> Matches(string name)
 	{
-		bool whole = name.StartsWith("/");
 		string wanted = name.Trim('/');
 		List<GameObject> found = new List<GameObject>();
 		foreach (GameObject go in SceneObjects())
 		{
 			string path = PathOf(go);
-			if (path == wanted || (!whole && path.EndsWith("/" + wanted, StringComparison.Ordinal)))
+			if (path == wanted || path.EndsWith("/" + wanted, StringComparison.Ordinal))
 			{
 				found.Add(go);
 			}
@@ -256,22 +254,10 @@ public partial class Host
 		{
 			throw new CommandError("usage: toggle NAME on|off");
 		}
-		GameObject go = Reach("toggle", name);
-		if (go == null)
-		{
-			return;
-		}
-		string path = PathOf(go);
-		Toggle toggle = go.GetComponent<Toggle>();
+		string path;
+		Toggle toggle = Control<Toggle>("toggle", name, out path);
 		if (toggle == null)
 		{
-			Say("toggle " + path + ": no Toggle on it, nothing happens");
-			return;
-		}
-		string why = Blocked(toggle);
-		if (why != null)
-		{
-			Say("toggle " + path + ": " + why + ", nothing happens");
 			return;
 		}
 		if (toggle.isOn == on)
@@ -288,22 +274,10 @@ public partial class Host
 	/// </summary>
 	void Type(string name, string text)
 	{
-		GameObject go = Reach("type", name);
-		if (go == null)
-		{
-			return;
-		}
-		string path = PathOf(go);
-		InputField field = go.GetComponent<InputField>();
+		string path;
+		InputField field = Control<InputField>("type", name, out path);
 		if (field == null)
 		{
-			Say("type " + path + ": no InputField on it, nothing happens");
-			return;
-		}
-		string why = Blocked(field);
-		if (why != null)
-		{
-			Say("type " + path + ": " + why + ", nothing happens");
 			return;
 		}
 		if (field.text != text)
@@ -316,26 +290,36 @@ public partial class Host
 
 	void Slide(string name, float value)
 	{
-		GameObject go = Reach("slide", name);
-		if (go == null)
-		{
-			return;
-		}
-		string path = PathOf(go);
-		Slider slider = go.GetComponent<Slider>();
+		string path;
+		Slider slider = Control<Slider>("slide", name, out path);
 		if (slider == null)
 		{
-			Say("slide " + path + ": no Slider on it, nothing happens");
-			return;
-		}
-		string why = Blocked(slider);
-		if (why != null)
-		{
-			Say("slide " + path + ": " + why + ", nothing happens");
 			return;
 		}
 		slider.value = value;
 		Say("slid " + path + " to " + Format(slider.value));
+	}
+
+	/// <summary>
+	/// The control of type T on the active object NAME, for a finger; prints why not and returns null when a finger cannot use it.
+	/// </summary>
+	T Control<T>(string command, string name, out string path) where T : Selectable
+	{
+		path = null;
+		GameObject go = Reach(command, name);
+		if (go == null)
+		{
+			return null;
+		}
+		path = PathOf(go);
+		T control = go.GetComponent<T>();
+		string why = control == null ? "no " + typeof(T).Name + " on it" : Blocked(control);
+		if (why != null)
+		{
+			Say(command + " " + path + ": " + why + ", nothing happens");
+			return null;
+		}
+		return control;
 	}
 
 	void Key(string name)
@@ -363,12 +347,13 @@ public partial class Host
 	#endregion
 
 	#region Fingers (down / drag / up)
+	/// <summary>
+	/// A finger that is down: the object it pressed and its pointer (id, position, whether it is dragging).
+	/// </summary>
 	class Finger
 	{
-		public int id;
 		public GameObject pressed;
 		public PointerEventData data;
-		public bool dragging;
 	}
 
 	readonly List<Finger> fingers = new List<Finger>();
@@ -376,7 +361,7 @@ public partial class Host
 	int TakeFingerId()
 	{
 		int id = 0;
-		while (fingers.Exists(f => f.id == id))
+		while (fingers.Exists(f => f.data.pointerId == id))
 		{
 			id++;
 		}
@@ -390,11 +375,9 @@ public partial class Host
 
 	static PointerEventData NewPointer(int id, Vector2 position)
 	{
-		PointerEventData data = new PointerEventData(EventSystem.current);
+		PointerEventData data = new PointerEventData();
 		data.pointerId = id;
 		data.position = position;
-		data.pressPosition = position;
-		data.delta = Vector2.zero;
 		return data;
 	}
 
@@ -415,20 +398,24 @@ public partial class Host
 	}
 
 	/// <summary>
-	/// The object that takes an event of type T for a press on `go`: itself or its nearest parent with a handler, as Unity's event bubbling does.
+	/// Sends an event of type T for a press on `go` to the object that takes it: itself or its nearest parent with a
+	/// handler, as Unity's event bubbling does. False if nothing takes it.
 	/// </summary>
-	static GameObject HandlerTarget<T>(GameObject go)
+	static bool Send<T>(GameObject go, Action<T> send)
 	{
-		Transform t = go.transform;
-		while (t != null)
+		for (Transform t = go.transform; t != null; t = t.parent)
 		{
-			if (Handlers<T>(t.gameObject).Count > 0)
+			List<Component> handlers = Handlers<T>(t.gameObject);
+			if (handlers.Count > 0)
 			{
-				return t.gameObject;
+				foreach (Component c in handlers)
+				{
+					send((T)(object)c);
+				}
+				return true;
 			}
-			t = t.parent;
 		}
-		return null;
+		return false;
 	}
 
 	void Pointer(string command, List<string> args)
@@ -468,95 +455,45 @@ public partial class Host
 	void Down(GameObject go, string path, Vector2 point)
 	{
 		Finger finger = new Finger();
-		finger.id = TakeFingerId();
 		finger.pressed = go;
-		finger.data = NewPointer(finger.id, point);
+		finger.data = NewPointer(TakeFingerId(), point);
 		fingers.Add(finger);
-		GameObject target = HandlerTarget<IPointerDownHandler>(go);
-		finger.data.pointerPress = target;
-		finger.data.pointerDrag = HandlerTarget<IDragHandler>(go);
-		finger.data.eligibleForClick = true;
-		if (target != null)
-		{
-			foreach (Component c in Handlers<IPointerDownHandler>(target))
-			{
-				((IPointerDownHandler)c).OnPointerDown(finger.data);
-			}
-		}
-		Say("finger " + finger.id + " down on " + path + " at " + Point(point) + (target == null ? " (nothing takes the press)" : ""));
+		bool taken = Send<IPointerDownHandler>(go, h => h.OnPointerDown(finger.data));
+		Say("finger " + finger.data.pointerId + " down on " + path + " at " + Point(point) + (taken ? "" : " (nothing takes the press)"));
 	}
 
 	void Drag(Finger finger, string path, Vector2 point)
 	{
-		finger.data.delta = point - finger.data.position;
 		finger.data.position = point;
-		GameObject target = HandlerTarget<IDragHandler>(finger.pressed);
-		if (!finger.dragging)
+		if (!finger.data.dragging)
 		{
-			finger.dragging = true;
 			finger.data.dragging = true;
-			finger.data.eligibleForClick = false;
-			GameObject begin = HandlerTarget<IBeginDragHandler>(finger.pressed);
-			if (begin != null)
-			{
-				foreach (Component c in Handlers<IBeginDragHandler>(begin))
-				{
-					((IBeginDragHandler)c).OnBeginDrag(finger.data);
-				}
-			}
+			Send<IBeginDragHandler>(finger.pressed, h => h.OnBeginDrag(finger.data));
 		}
-		if (target != null)
-		{
-			foreach (Component c in Handlers<IDragHandler>(target))
-			{
-				((IDragHandler)c).OnDrag(finger.data);
-			}
-		}
-		Say("finger " + finger.id + " dragged on " + path + " to " + Point(point) + (target == null ? " (nothing takes the drag)" : ""));
+		bool taken = Send<IDragHandler>(finger.pressed, h => h.OnDrag(finger.data));
+		Say("finger " + finger.data.pointerId + " dragged on " + path + " to " + Point(point) + (taken ? "" : " (nothing takes the drag)"));
 	}
 
 	void Up(Finger finger, string path, Vector2 point)
 	{
-		finger.data.delta = point - finger.data.position;
 		finger.data.position = point;
 		fingers.Remove(finger);
-		GameObject target = HandlerTarget<IPointerUpHandler>(finger.pressed);
-		if (target != null)
+		Send<IPointerUpHandler>(finger.pressed, h => h.OnPointerUp(finger.data));
+		if (finger.data.dragging)
 		{
-			foreach (Component c in Handlers<IPointerUpHandler>(target))
-			{
-				((IPointerUpHandler)c).OnPointerUp(finger.data);
-			}
-		}
-		if (finger.dragging)
-		{
-			GameObject end = HandlerTarget<IEndDragHandler>(finger.pressed);
-			if (end != null)
-			{
-				foreach (Component c in Handlers<IEndDragHandler>(end))
-				{
-					((IEndDragHandler)c).OnEndDrag(finger.data);
-				}
-			}
+			Send<IEndDragHandler>(finger.pressed, h => h.OnEndDrag(finger.data));
 		}
 		else if (finger.pressed != null && finger.pressed.activeInHierarchy)
 		{
 			// Down and up on the same object without a drag is a click, as a tap is.
-			GameObject clickTarget = HandlerTarget<IPointerClickHandler>(finger.pressed);
-			if (clickTarget != null)
-			{
-				foreach (Component c in Handlers<IPointerClickHandler>(clickTarget))
-				{
-					((IPointerClickHandler)c).OnPointerClick(finger.data);
-				}
-			}
+			Send<IPointerClickHandler>(finger.pressed, h => h.OnPointerClick(finger.data));
 			Button button = finger.pressed.GetComponent<Button>();
 			if (button != null && Blocked(button) == null)
 			{
 				button.onClick.Invoke();
 			}
 		}
-		Say("finger " + finger.id + " up from " + path + " at " + Point(point));
+		Say("finger " + finger.data.pointerId + " up from " + path + " at " + Point(point));
 	}
 
 	/// <summary>
@@ -572,7 +509,7 @@ public partial class Host
 			{
 				continue;
 			}
-			float distance = point.HasValue ? (finger.data.position - point.Value).sqrMagnitude : finger.id;
+			float distance = point.HasValue ? (finger.data.position - point.Value).sqrMagnitude : finger.data.pointerId;
 			if (best == null || distance < bestDistance)
 			{
 				best = finger;

@@ -98,7 +98,7 @@ public partial class Host
 
 	#region get
 	/// <summary>
-	/// Prints COMPONENT.MEMBER[.MEMBER...] of NAME (members may be indexed: list[2], dict[key]); COMPONENT alone lists its public members.
+	/// Prints COMPONENT.MEMBER[.MEMBER...] of NAME (members may be indexed: list[2], dict[key]).
 	/// </summary>
 	public void Get(string name, string spec)
 	{
@@ -110,12 +110,6 @@ public partial class Host
 		{
 			value = Member(value, parts[i]);
 			shown += (parts[i].StartsWith("[") ? "" : ".") + parts[i];
-		}
-		if (parts.Count == 1 && value != null)
-		{
-			Say(shown + ":");
-			ListMembers(value);
-			return;
 		}
 		Say(shown + " = " + Format(value));
 	}
@@ -292,43 +286,6 @@ public partial class Host
 		throw new CommandError(target.GetType().Name + " cannot be indexed");
 	}
 
-	static void ListMembers(object target)
-	{
-		Type type = target.GetType();
-		List<string> done = new List<string>();
-		foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			done.Add(f.Name);
-			Say("  " + f.Name + " = " + SafeFormat(() => f.GetValue(target)));
-		}
-		if (target is Component)
-		{
-			return;
-		}
-		foreach (PropertyInfo p in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
-		{
-			if (p.CanRead && p.GetIndexParameters().Length == 0 && !done.Contains(p.Name))
-			{
-				Say("  " + p.Name + " = " + SafeFormat(() => p.GetValue(target)));
-			}
-		}
-	}
-
-	static string SafeFormat(Func<object> read)
-	{
-		try
-		{
-			return Format(read());
-		}
-		catch (Exception e)
-		{
-			while (e is TargetInvocationException && e.InnerException != null)
-			{
-				e = e.InnerException;
-			}
-			return "(" + e.GetType().Name + ")";
-		}
-	}
 	#endregion
 
 	#region call
@@ -462,15 +419,6 @@ public partial class Host
 	/// </summary>
 	public static object ConvertText(string text, Type type)
 	{
-		Type nullable = Nullable.GetUnderlyingType(type);
-		if (nullable != null)
-		{
-			if (text == "null")
-			{
-				return null;
-			}
-			type = nullable;
-		}
 		if (type == typeof(string) || type == typeof(object))
 		{
 			return text;
@@ -589,7 +537,7 @@ public partial class Host
 				Say("server stopped");
 				break;
 			case "log":
-				ServerLog(args.Count > 1 && args[1].ToLowerInvariant() == "all");
+				ServerLog();
 				break;
 			case "send":
 				Need(args, 2, "server send CMD KEY=VALUE...");
@@ -602,57 +550,46 @@ public partial class Host
 				Say("server: user " + args[1] + " left (" + told + " told)");
 				break;
 			default:
-				Say("unknown server command: " + args[0] + " (start, stop, log [all], send CMD KEY=VALUE..., leave ID)");
+				Say("unknown server command: " + args[0] + " (start, stop, log, send CMD KEY=VALUE..., leave ID)");
 				break;
 		}
 	}
 
 	/// <summary>
-	/// Prints the requests the server received since the last `server log` (all of them with `server log all`);
-	/// a kind received more than three times prints its first, a count, and its last.
+	/// Prints the requests the server received since the last `server log`; a kind received more than three times
+	/// (the periodic updates) prints its first, a count, and its last.
 	/// </summary>
-	void ServerLog(bool all)
+	void ServerLog()
 	{
 		IReadOnlyList<string> log = ServerStandIn.Log;
 		if (log.Count < serverLogShown)
 		{
 			serverLogShown = 0;
 		}
-		int from = all ? 0 : serverLogShown;
-		Say("server log: " + (log.Count - from) + (all ? " requests" : " new requests") + " (" + log.Count + " in all)");
-		if (all)
+		int from = serverLogShown;
+		Say("server log: " + (log.Count - from) + " new requests (" + log.Count + " in all)");
+		Dictionary<string, int> counts = new Dictionary<string, int>();
+		Dictionary<string, int> lastAt = new Dictionary<string, int>();
+		for (int i = from; i < log.Count; i++)
 		{
-			for (int i = from; i < log.Count; i++)
+			string kind = FirstWord(log[i]);
+			int n;
+			counts.TryGetValue(kind, out n);
+			counts[kind] = n + 1;
+			lastAt[kind] = i;
+		}
+		HashSet<string> begun = new HashSet<string>();
+		for (int i = from; i < log.Count; i++)
+		{
+			string kind = FirstWord(log[i]);
+			if (counts[kind] <= 3 || begun.Add(kind))
 			{
 				Say("  " + log[i]);
 			}
-		}
-		else
-		{
-			// A kind sent more than three times in this stretch (the periodic updates) prints its first, a count, and its last.
-			Dictionary<string, int> counts = new Dictionary<string, int>();
-			Dictionary<string, int> lastAt = new Dictionary<string, int>();
-			for (int i = from; i < log.Count; i++)
+			else if (lastAt[kind] == i)
 			{
-				string kind = FirstWord(log[i]);
-				int n;
-				counts.TryGetValue(kind, out n);
-				counts[kind] = n + 1;
-				lastAt[kind] = i;
-			}
-			HashSet<string> begun = new HashSet<string>();
-			for (int i = from; i < log.Count; i++)
-			{
-				string kind = FirstWord(log[i]);
-				if (counts[kind] <= 3 || begun.Add(kind))
-				{
-					Say("  " + log[i]);
-				}
-				else if (lastAt[kind] == i)
-				{
-					Say("  ... " + (counts[kind] - 2) + " more " + kind + ", the last:");
-					Say("  " + log[i]);
-				}
+				Say("  ... " + (counts[kind] - 2) + " more " + kind + ", the last:");
+				Say("  " + log[i]);
 			}
 		}
 		serverLogShown = log.Count;

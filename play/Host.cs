@@ -56,10 +56,6 @@ public partial class Host
 	/// </summary>
 	public void Do(string line)
 	{
-		if (line == null)
-		{
-			return;
-		}
 		string text = line.Trim();
 		if (text.Length == 0 || text.StartsWith("#"))
 		{
@@ -120,11 +116,7 @@ public partial class Host
 		{
 			known = Input(command, args, rest);
 		}
-		catch (CommandError)
-		{
-			throw;
-		}
-		catch (Exception e)
+		catch (Exception e) when (!(e is CommandError))
 		{
 			// A handler's exception, as Unity logs it; the frame still runs.
 			Report(e);
@@ -283,42 +275,41 @@ public partial class Host
 		}
 		if (value is System.Collections.IDictionary dict)
 		{
-			StringBuilder sb = new StringBuilder();
-			sb.Append("{").Append(dict.Count).Append("}");
-			int n = 0;
-			foreach (System.Collections.DictionaryEntry entry in dict)
+			return Items("{" + dict.Count + "}", dict, item =>
 			{
-				sb.Append(n == 0 ? " " : ", ").Append(Format(entry.Key)).Append(": ").Append(Format(entry.Value));
-				if (++n == 20)
-				{
-					sb.Append(", ...");
-					break;
-				}
-			}
-			return sb.ToString();
+				System.Collections.DictionaryEntry entry = (System.Collections.DictionaryEntry)item;
+				return Format(entry.Key) + ": " + Format(entry.Value);
+			});
 		}
 		if (value is System.Collections.IEnumerable list && !(value is Component))
 		{
-			StringBuilder sb = new StringBuilder();
-			int n = 0;
 			System.Collections.ICollection collection = value as System.Collections.ICollection;
-			sb.Append("[").Append(collection != null ? collection.Count.ToString() : "?").Append("]");
-			foreach (object item in list)
-			{
-				sb.Append(n == 0 ? " " : ", ").Append(Format(item));
-				if (++n == 20)
-				{
-					sb.Append(", ...");
-					break;
-				}
-			}
-			return sb.ToString();
+			return Items("[" + (collection != null ? collection.Count.ToString() : "?") + "]", list, Format);
 		}
 		if (value is IFormattable formattable)
 		{
 			return formattable.ToString(null, CultureInfo.InvariantCulture);
 		}
 		return value.ToString();
+	}
+
+	/// <summary>
+	/// A count, then the first 20 items of a collection.
+	/// </summary>
+	static string Items(string count, System.Collections.IEnumerable items, Func<object, string> format)
+	{
+		StringBuilder sb = new StringBuilder(count);
+		int n = 0;
+		foreach (object item in items)
+		{
+			sb.Append(n == 0 ? " " : ", ").Append(format(item));
+			if (++n == 20)
+			{
+				sb.Append(", ...");
+				break;
+			}
+		}
+		return sb.ToString();
 	}
 
 	static string Quote(string s)

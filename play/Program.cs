@@ -9,9 +9,8 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string folder = args.Length > 0 ? args[0] : null;
 		bool echo = Console.IsInputRedirected;
-		Host host = new Host(folder);
+		Host host = new Host();
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.In.ReadLine()) != null)
 		{

@@ -41,11 +41,6 @@ static class Build
 		return (T)AddUi(go, typeof(T));
 	}
 
-	public static T Add<T>(GameObject go) where T : Component
-	{
-		return go.AddComponent<T>();
-	}
-
 	static void Place(GameObject go, Transform parent, string tag)
 	{
 		if (parent != null)
@@ -56,11 +51,6 @@ static class Build
 		{
 			go.tag = tag;
 		}
-	}
-
-	static bool IsUi(Transform holder)
-	{
-		return holder != null && holder is RectTransform;
 	}
 
 	static Component AddUi(GameObject go, Type type)
@@ -222,7 +212,7 @@ static class Build
 
 	static GameObject Child(string name, Transform holder)
 	{
-		if (IsUi(holder))
+		if (holder is RectTransform)
 		{
 			return Ui(name, holder);
 		}

@@ -28,7 +28,6 @@ public static class MainScene
 	/// </summary>
 	public class Shared
 	{
-		public Transform canvas;
 		public PackagesManager packagesManager;
 		public PlayerPrefs_Players playerPrefs_Players;
 		public Audio_Manager audio_Manager;
@@ -42,6 +41,21 @@ public static class MainScene
 		public Shapes_Manager shapes_Manager;
 		public Diamonds_Manager diamonds_Manager;
 		public ShareManager shareManager;
+
+		/// <summary>
+		/// Gives a menu manager (Ui_Manager, or MPUi_Manager with the same fields) the shared managers it uses.
+		/// </summary>
+		public void Serve(dynamic ui)
+		{
+			ui.gameValues_Manager = gameValues_Manager;
+			ui.gameUi_Manager = gameUi_Manager;
+			ui.gameController = gameController;
+			ui.playerPrefs_Players = playerPrefs_Players;
+			ui.packagesManager = packagesManager;
+			ui.audio_Manager = audio_Manager;
+			ui.smoothCameraFollow = smoothCameraFollow;
+			ui.shareManager = shareManager;
+		}
 	}
 
 	/// <summary>
@@ -132,15 +146,8 @@ public static class MainScene
 
 		ui_Manager.alManager = alManager;
 		ui_Manager.inAppManager = inAppManager;
-		ui_Manager.gameValues_Manager = shared.gameValues_Manager;
-		ui_Manager.gameUi_Manager = shared.gameUi_Manager;
-		ui_Manager.gameController = shared.gameController;
-		ui_Manager.playerPrefs_Players = shared.playerPrefs_Players;
-		ui_Manager.packagesManager = shared.packagesManager;
-		ui_Manager.audio_Manager = shared.audio_Manager;
-		ui_Manager.smoothCameraFollow = shared.smoothCameraFollow;
+		shared.Serve(ui_Manager);
 		ui_Manager.connectionScreen = connectionScreen;
-		ui_Manager.shareManager = shared.shareManager;
 		Menus(ui_Manager, canvas, shared);
 		connectionScreen.input = ui_Manager.main_Gui.playerNameInput;
 
@@ -156,7 +163,7 @@ public static class MainScene
 		aiEnemies_Manager.gameController = shared.gameController;
 		aiEnemies_Manager.gameValues_Manager = shared.gameValues_Manager;
 		aiEnemies_Manager.playerPrefs_Players = shared.playerPrefs_Players;
-		aiEnemies_Manager.Enemy = Prefab(Tank("Enemy", TankRole.AI, null).gameObject);
+		aiEnemies_Manager.Enemy = Prefab(Tank("Enemy", TankRole.AI).gameObject);
 		aiEnemies_Manager.enemyNumber = 10;
 		aiEnemies_Manager.minSpawnEnemyDistance = 20f;
 		aiEnemies_Manager.possibilityBodies = 0.3f;
@@ -208,7 +215,6 @@ public static class MainScene
 	public static Shared Common(Transform canvas)
 	{
 		Shared shared = new Shared();
-		shared.canvas = canvas;
 
 		shared.packagesManager = Make.Obj("PackagesManager").AddComponent<PackagesManager>();
 		shared.packagesManager.whichStore = App_Stores.Google;
@@ -246,7 +252,7 @@ public static class MainScene
 		Hud(shared.gameUi_Manager, canvas);
 
 		classTree = ClassTree();
-		shared.player = Tank("Player", TankRole.Player, null);
+		shared.player = Tank("Player", TankRole.Player);
 
 		GameObject controller = Make.Obj("GameController", null, "GameController");
 		shared.gameController = controller.AddComponent<GameController>();
@@ -291,7 +297,10 @@ public static class MainScene
 		return shared;
 	}
 
-	static GameObject Prefab(GameObject root)
+	/// <summary>
+	/// Makes root a prefab (kept out of the scene, cloned by Instantiate) and returns it.
+	/// </summary>
+	public static GameObject Prefab(GameObject root)
 	{
 		EngineHost.MakePrefab(root);
 		return root;
@@ -600,13 +609,9 @@ public static class MainScene
 	/// and AI's trigger is a child tagged Player or Enemy; an online tank's collider is on its root (tagged
 	/// MultiplayerEnemie), since the scripts read its name as the player's id. The class tree must be made first.
 	/// </summary>
-	public static AllReferencesManager Tank(string name, TankRole role, Transform parent)
+	public static AllReferencesManager Tank(string name, TankRole role)
 	{
-		if (classTree == null)
-		{
-			classTree = ClassTree();
-		}
-		GameObject root = Make.Obj(name, parent, role == TankRole.Player ? "Player" : role == TankRole.AI ? "Enemy" : "MultiplayerEnemie");
+		GameObject root = Make.Obj(name, null, role == TankRole.Player ? "Player" : role == TankRole.AI ? "Enemy" : "MultiplayerEnemie");
 		root.layer = TankLayer;
 		root.transform.position = new Vector3(0f, 2f, 0f);
 		AllReferencesManager arm = root.AddComponent<AllReferencesManager>();
@@ -812,32 +817,17 @@ public static class MainScene
 		BoxCollider collider = shape.AddComponent<BoxCollider>();
 		collider.isTrigger = true;
 		shape.AddComponent<Rigidbody>().isKinematic = true;
-		if (online)
-		{
-			MPShapeLogic logic = shape.AddComponent<MPShapeLogic>();
-			MPShapeTakeDamage damage = shape.AddComponent<MPShapeTakeDamage>();
-			damage.shape = type;
-			damage.healthCanvas = canvas;
-			damage.healthBar = bar.transform;
-			damage.shapeRenderer = renderer;
-			MPShapeEnabler enabler = mesh.AddComponent<MPShapeEnabler>();
-			enabler.shapeLogic = logic;
-			enabler.shapeTakeDamage = damage;
-			enabler.thisCollider = collider;
-		}
-		else
-		{
-			ShapeLogic logic = shape.AddComponent<ShapeLogic>();
-			ShapeTakeDamage damage = shape.AddComponent<ShapeTakeDamage>();
-			damage.shape = type;
-			damage.healthCanvas = canvas;
-			damage.healthBar = bar.transform;
-			damage.shapeRenderer = renderer;
-			ShapeEnabler enabler = mesh.AddComponent<ShapeEnabler>();
-			enabler.shapeLogic = logic;
-			enabler.shapeTakeDamage = damage;
-			enabler.thisCollider = collider;
-		}
+		// The online scripts have the same fields as the offline ones.
+		dynamic logic = shape.AddComponent(online ? typeof(MPShapeLogic) : typeof(ShapeLogic));
+		dynamic damage = shape.AddComponent(online ? typeof(MPShapeTakeDamage) : typeof(ShapeTakeDamage));
+		damage.shape = type;
+		damage.healthCanvas = canvas;
+		damage.healthBar = bar.transform;
+		damage.shapeRenderer = renderer;
+		dynamic enabler = mesh.AddComponent(online ? typeof(MPShapeEnabler) : typeof(ShapeEnabler));
+		enabler.shapeLogic = logic;
+		enabler.shapeTakeDamage = damage;
+		enabler.thisCollider = collider;
 		return shape;
 	}
 
@@ -936,18 +926,7 @@ public static class MainScene
 		Make.Fill(stats, statsPanel.transform);
 		ui.upgradeStas_Gui = stats;
 
-		GameOver_Gui gameOver = new GameOver_Gui();
-		GameObject gameOverPanel = Make.Ui("gameOver_Gui", canvas, 1920f, 1080f);
-		gameOver.thisPanel = gameOverPanel;
-		gameOver.thisRect = (RectTransform)gameOverPanel.transform;
-		gameOver.thisCanvasGroup = gameOverPanel.AddComponent<CanvasGroup>();
-		gameOver.revive_Btn = Make.Ui<Button>("revive_Btn", gameOverPanel.transform);
-		gameOver.revive_Btn.gameObject.AddComponent<CanvasGroup>();
-		gameOver.consumables_Btn = Make.Ui<Button>("consumables_Btn", gameOverPanel.transform);
-		gameOver.consumables_Btn.gameObject.AddComponent<CanvasGroup>();
-		gameOver.alphaAdButtons = 0.5f;
-		gameOver.finalReward = 10;
-		Make.Fill(gameOver, gameOverPanel.transform);
+		GameOver_Gui gameOver = GameOver<GameOver_Gui>("gameOver_Gui", canvas);
 		gameOver.HighScore.AddComponent<Image>().sprite = Make.Blank<Sprite>("HighScore");
 		gameOver.HighScore.SetActive(false);
 		ui.gameOver_Gui = gameOver;
@@ -975,20 +954,51 @@ public static class MainScene
 		tutorial.buffs_Toggle.group = tabs;
 		ui.tutorial_Gui = tutorial;
 
-		PopUpVideo_Gui popUp = new PopUpVideo_Gui();
-		GameObject popUpParent = Make.Ui("popUpVideo_Gui", canvas, 1920f, 1080f);
-		popUp.parent = popUpParent;
-		popUp.parent_Image = popUpParent.AddComponent<Image>();
-		popUp.panel = Make.Ui("panel", popUpParent.transform, 800f, 500f);
-		Make.Fill(popUp, popUp.panel.transform);
-		popUpParent.SetActive(false);
-		ui.popUpVideo_Gui = popUp;
+		ui.popUpVideo_Gui = PopUpVideo("popUpVideo_Gui", canvas);
 
 		// The rest only need their controls; the animation overlay and the loading screen come last, on top.
 		Make.Fill(ui, canvas);
 		ui.loading_Gui.Loading_Delay = 0.1f;
 		ui.GetConsumables = false;
 		ui.PlayOffline = false;
+	}
+
+	/// <summary>
+	/// A game-over panel (GameOver_Gui, or MPGameOver_Gui with the same fields) named name: the revive and
+	/// consumables buttons fade with their own CanvasGroups, the rest is filled under it.
+	/// </summary>
+	public static T GameOver<T>(string name, Transform canvas) where T : new()
+	{
+		T gui = new T();
+		dynamic gameOver = gui;
+		GameObject panel = Make.Ui(name, canvas, 1920f, 1080f);
+		gameOver.thisPanel = panel;
+		gameOver.thisRect = (RectTransform)panel.transform;
+		gameOver.thisCanvasGroup = panel.AddComponent<CanvasGroup>();
+		Button revive = Make.Ui<Button>("revive_Btn", panel.transform);
+		revive.gameObject.AddComponent<CanvasGroup>();
+		gameOver.revive_Btn = revive;
+		Button consumables = Make.Ui<Button>("consumables_Btn", panel.transform);
+		consumables.gameObject.AddComponent<CanvasGroup>();
+		gameOver.consumables_Btn = consumables;
+		gameOver.alphaAdButtons = 0.5f;
+		gameOver.finalReward = 10;
+		Make.Fill(gui, panel.transform);
+		return gui;
+	}
+
+	/// <summary>
+	/// The video pop-up named name, hidden: the shaded parent with the panel that holds its controls.
+	/// </summary>
+	public static PopUpVideo_Gui PopUpVideo(string name, Transform canvas)
+	{
+		PopUpVideo_Gui popUp = new PopUpVideo_Gui();
+		popUp.parent = Make.Ui(name, canvas, 1920f, 1080f);
+		popUp.parent_Image = popUp.parent.AddComponent<Image>();
+		popUp.panel = Make.Ui("panel", popUp.parent.transform, 800f, 500f);
+		Make.Fill(popUp, popUp.panel.transform);
+		popUp.parent.SetActive(false);
+		return popUp;
 	}
 
 	static RectTransform ScrollView(string name, Transform parent)

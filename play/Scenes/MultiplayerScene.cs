@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Make = Build;
 
 /// <summary>
@@ -19,15 +18,15 @@ public static class MultiplayerScene
 		MainScene.Shared shared = MainScene.Common(canvas);
 
 		// Online shapes and diamonds arrive from the server (SERVER.SPAWN.SHAPE, SERVER.SPAWN.DIAMONDS).
-		shared.shapes_Manager.MPCube = Prefab(MainScene.Shape(Shapes.Cube, true));
-		shared.shapes_Manager.MPPyramid = Prefab(MainScene.Shape(Shapes.Pyramid, true));
-		shared.shapes_Manager.MPIcoSphere = Prefab(MainScene.Shape(Shapes.IcoSphere, true));
-		shared.diamonds_Manager.MPDiamond = Prefab(MainScene.Diamond(true));
+		shared.shapes_Manager.MPCube = MainScene.Prefab(MainScene.Shape(Shapes.Cube, true));
+		shared.shapes_Manager.MPPyramid = MainScene.Prefab(MainScene.Shape(Shapes.Pyramid, true));
+		shared.shapes_Manager.MPIcoSphere = MainScene.Prefab(MainScene.Shape(Shapes.IcoSphere, true));
+		shared.diamonds_Manager.MPDiamond = MainScene.Prefab(MainScene.Diamond(true));
 
 		// The other players' bullets (named 1, 2, ... and given the server's bullet ids when fired).
 		MultiplayerBulletPoolManager bulletPool = Make.Obj("MultiplayerBulletPoolManager").AddComponent<MultiplayerBulletPoolManager>();
 		bulletPool.gameController = shared.gameController;
-		bulletPool.item = Prefab(OnlineBullet());
+		bulletPool.item = MainScene.Prefab(OnlineBullet());
 		bulletPool.startNumber = 30;
 
 		MultiplayerController controller = Make.Obj("MultiplayerController", null, "MultiplayerController").AddComponent<MultiplayerController>();
@@ -39,7 +38,7 @@ public static class MultiplayerScene
 		controller.multiplayerBulletPoolManager = bulletPool;
 		controller.particles_Manager = shared.particles_Manager;
 		// The other players' tank (its name becomes the player's id when the server adds one).
-		controller.enemy = Prefab(MainScene.Tank("OnlineTank", MainScene.TankRole.Online, null).gameObject);
+		controller.enemy = MainScene.Prefab(MainScene.Tank("OnlineTank", MainScene.TankRole.Online).gameObject);
 
 		MessageHandler messageHandler = Make.Obj("MessageHandler").AddComponent<MessageHandler>();
 		messageHandler.mc = controller;
@@ -54,22 +53,9 @@ public static class MultiplayerScene
 		GameObject mpUi = Make.Obj("MPUi_Manager");
 		MPUi_Manager mpUi_Manager = mpUi.AddComponent<MPUi_Manager>();
 		messageHandler.mpuimanager = mpUi_Manager;
-		mpUi_Manager.gameValues_Manager = shared.gameValues_Manager;
-		mpUi_Manager.gameUi_Manager = shared.gameUi_Manager;
-		mpUi_Manager.gameController = shared.gameController;
-		mpUi_Manager.playerPrefs_Players = shared.playerPrefs_Players;
-		mpUi_Manager.packagesManager = shared.packagesManager;
-		mpUi_Manager.audio_Manager = shared.audio_Manager;
-		mpUi_Manager.smoothCameraFollow = shared.smoothCameraFollow;
-		mpUi_Manager.shareManager = shared.shareManager;
+		shared.Serve(mpUi_Manager);
 		mpUi_Manager.messageHandler = messageHandler;
 		Menus(mpUi_Manager, canvas);
-	}
-
-	static GameObject Prefab(GameObject root)
-	{
-		EngineHost.MakePrefab(root);
-		return root;
 	}
 
 	/// <summary>
@@ -95,30 +81,12 @@ public static class MultiplayerScene
 	/// </summary>
 	static void Menus(MPUi_Manager ui, Transform canvas)
 	{
-		MPGameOver_Gui gameOver = new MPGameOver_Gui();
-		GameObject gameOverPanel = Make.Ui("mpGameOver_Gui", canvas, 1920f, 1080f);
-		gameOver.thisPanel = gameOverPanel;
-		gameOver.thisRect = (RectTransform)gameOverPanel.transform;
-		gameOver.thisCanvasGroup = gameOverPanel.AddComponent<CanvasGroup>();
-		gameOver.revive_Btn = Make.Ui<Button>("revive_Btn", gameOverPanel.transform);
-		gameOver.revive_Btn.gameObject.AddComponent<CanvasGroup>();
-		gameOver.consumables_Btn = Make.Ui<Button>("consumables_Btn", gameOverPanel.transform);
-		gameOver.consumables_Btn.gameObject.AddComponent<CanvasGroup>();
-		gameOver.alphaAdButtons = 0.5f;
-		gameOver.finalReward = 10;
-		Make.Fill(gameOver, gameOverPanel.transform);
+		MPGameOver_Gui gameOver = MainScene.GameOver<MPGameOver_Gui>("mpGameOver_Gui", canvas);
 		gameOver.HighScore.SetActive(false);
-		gameOverPanel.SetActive(false);
+		gameOver.thisPanel.SetActive(false);
 		ui.mpGameOver_Gui = gameOver;
 
-		PopUpVideo_Gui popUp = new PopUpVideo_Gui();
-		GameObject popUpParent = Make.Ui("mpPopUpVideo_Gui", canvas, 1920f, 1080f);
-		popUp.parent = popUpParent;
-		popUp.parent_Image = popUpParent.AddComponent<Image>();
-		popUp.panel = Make.Ui("panel", popUpParent.transform, 800f, 500f);
-		Make.Fill(popUp, popUp.panel.transform);
-		popUpParent.SetActive(false);
-		ui.mpPopUpVideo_Gui = popUp;
+		ui.mpPopUpVideo_Gui = MainScene.PopUpVideo("mpPopUpVideo_Gui", canvas);
 
 		ui.animation_Gui = (Animation_Gui)Make.Panel(typeof(Animation_Gui), "animation_Gui", canvas);
 		ui.animation_Gui.thisPanel.SetActive(false);

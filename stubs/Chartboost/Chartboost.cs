@@ -47,11 +47,7 @@ namespace ChartboostSDK
 
 		public static void cacheInterstitial(CBLocation location)
 		{
-			interstitials.Add(location);
-			if (didCacheInterstitial != null)
-			{
-				didCacheInterstitial(location);
-			}
+			Cache(interstitials, location, didCacheInterstitial);
 		}
 
 		public static bool hasInterstitial(CBLocation location)
@@ -61,33 +57,17 @@ namespace ChartboostSDK
 
 		public static void showInterstitial(CBLocation location)
 		{
-			if (shouldDisplayInterstitial != null && !shouldDisplayInterstitial(location))
+			if (Show(interstitials, location, shouldDisplayInterstitial, "interstitial shown at " + location))
 			{
-				return;
-			}
-			interstitials.Remove(location);
-			Console.WriteLine("[ad] Chartboost: interstitial shown at " + location);
-			if (didDisplayInterstitial != null)
-			{
-				didDisplayInterstitial(location);
-			}
-			if (didDismissInterstitial != null)
-			{
-				didDismissInterstitial(location);
-			}
-			if (didCloseInterstitial != null)
-			{
-				didCloseInterstitial(location);
+				didDisplayInterstitial?.Invoke(location);
+				didDismissInterstitial?.Invoke(location);
+				didCloseInterstitial?.Invoke(location);
 			}
 		}
 
 		public static void cacheRewardedVideo(CBLocation location)
 		{
-			rewardedVideos.Add(location);
-			if (didCacheRewardedVideo != null)
-			{
-				didCacheRewardedVideo(location);
-			}
+			Cache(rewardedVideos, location, didCacheRewardedVideo);
 		}
 
 		public static bool hasRewardedVideo(CBLocation location)
@@ -97,37 +77,18 @@ namespace ChartboostSDK
 
 		public static void showRewardedVideo(CBLocation location)
 		{
-			if (shouldDisplayRewardedVideo != null && !shouldDisplayRewardedVideo(location))
+			if (Show(rewardedVideos, location, shouldDisplayRewardedVideo, "rewarded video shown at " + location + " and watched to the end"))
 			{
-				return;
-			}
-			rewardedVideos.Remove(location);
-			Console.WriteLine("[ad] Chartboost: rewarded video shown at " + location + " and watched to the end");
-			if (didDisplayRewardedVideo != null)
-			{
-				didDisplayRewardedVideo(location);
-			}
-			if (didCompleteRewardedVideo != null)
-			{
-				didCompleteRewardedVideo(location, VideoReward);
-			}
-			if (didDismissRewardedVideo != null)
-			{
-				didDismissRewardedVideo(location);
-			}
-			if (didCloseRewardedVideo != null)
-			{
-				didCloseRewardedVideo(location);
+				didDisplayRewardedVideo?.Invoke(location);
+				didCompleteRewardedVideo?.Invoke(location, VideoReward);
+				didDismissRewardedVideo?.Invoke(location);
+				didCloseRewardedVideo?.Invoke(location);
 			}
 		}
 
 		public static void cacheMoreApps(CBLocation location)
 		{
-			moreApps.Add(location);
-			if (didCacheMoreApps != null)
-			{
-				didCacheMoreApps(location);
-			}
+			Cache(moreApps, location, didCacheMoreApps);
 		}
 
 		public static bool hasMoreApps(CBLocation location)
@@ -137,24 +98,30 @@ namespace ChartboostSDK
 
 		public static void showMoreApps(CBLocation location)
 		{
-			if (shouldDisplayMoreApps != null && !shouldDisplayMoreApps(location))
+			if (Show(moreApps, location, shouldDisplayMoreApps, "more apps page shown at " + location))
 			{
-				return;
+				didDisplayMoreApps?.Invoke(location);
+				didDismissMoreApps?.Invoke(location);
+				didCloseMoreApps?.Invoke(location);
 			}
-			moreApps.Remove(location);
-			Console.WriteLine("[ad] Chartboost: more apps page shown at " + location);
-			if (didDisplayMoreApps != null)
+		}
+
+		private static void Cache(HashSet<CBLocation> cached, CBLocation location, Action<CBLocation> didCache)
+		{
+			cached.Add(location);
+			didCache?.Invoke(location);
+		}
+
+		// Unless the game's shouldDisplay handler says no, the cached ad is used up and shown (returns true).
+		private static bool Show(HashSet<CBLocation> cached, CBLocation location, Func<CBLocation, bool> shouldDisplay, string shown)
+		{
+			if (shouldDisplay != null && !shouldDisplay(location))
 			{
-				didDisplayMoreApps(location);
+				return false;
 			}
-			if (didDismissMoreApps != null)
-			{
-				didDismissMoreApps(location);
-			}
-			if (didCloseMoreApps != null)
-			{
-				didCloseMoreApps(location);
-			}
+			cached.Remove(location);
+			Console.WriteLine("[ad] Chartboost: " + shown);
+			return true;
 		}
 	}
 }

@@ -94,23 +94,15 @@ namespace DG.Tweening
 		private Tween Make()
 		{
 			Component t = target;
+			Transform tr = t != null ? t.transform : transform;
 			switch (animationType)
 			{
 				case DOTweenAnimationType.Move:
-				{
-					Transform tr = t != null ? t.transform : transform;
 					return Tweens.To(tr, () => tr.position, x => tr.position = x, endValueV3, duration, Tweens.Lerp, Relative<Vector3>(Tweens.Add));
-				}
 				case DOTweenAnimationType.LocalMove:
-				{
-					Transform tr = t != null ? t.transform : transform;
 					return Tweens.To(tr, () => tr.localPosition, x => tr.localPosition = x, endValueV3, duration, Tweens.Lerp, Relative<Vector3>(Tweens.Add));
-				}
 				case DOTweenAnimationType.Scale:
-				{
-					Transform tr = t != null ? t.transform : transform;
 					return Tweens.To(tr, () => tr.localScale, x => tr.localScale = x, endValueV3, duration, Tweens.Lerp, Relative<Vector3>(Tweens.Add));
-				}
 				case DOTweenAnimationType.Color:
 					return MakeColor(t != null ? t : FindColorTarget(false));
 				case DOTweenAnimationType.Fade:

@@ -46,11 +46,7 @@ namespace DG.Tweening
 				}
 				dt = elapsedDelay - delay;
 			}
-			if (!startupDone)
-			{
-				Startup();
-				startupDone = true;
-			}
+			EnsureStartup();
 			elapsed += dt;
 			if (loops > 0 && elapsed >= (double)duration * loops)
 			{
@@ -64,6 +60,16 @@ namespace DG.Tweening
 			}
 			int loop = (int)Math.Floor(elapsed / duration);
 			Apply(loop, (float)(elapsed - (double)loop * duration));
+		}
+
+		// The start and end values are taken once, when the tween first moves.
+		void EnsureStartup()
+		{
+			if (!startupDone)
+			{
+				Startup();
+				startupDone = true;
+			}
 		}
 
 		internal void Finish()
@@ -112,11 +118,7 @@ namespace DG.Tweening
 			}
 			if (complete && playing && loops > 0)
 			{
-				if (!startupDone)
-				{
-					Startup();
-					startupDone = true;
-				}
+				EnsureStartup();
 				Apply(loops - 1, duration);
 				autoKill = true;
 				Finish();
@@ -172,15 +174,8 @@ namespace DG.Tweening
 		internal override void Apply(int loop, float time)
 		{
 			float eased = Eased(loop, time);
-			if (loopType == LoopType.Incremental)
-			{
-				// Each finished loop adds one more change on top of the start.
-				setter(lerp(startValue, endValue, loop + eased));
-			}
-			else
-			{
-				setter(lerp(startValue, endValue, eased));
-			}
+			// Incremental: each finished loop adds one more change on top of the start.
+			setter(lerp(startValue, endValue, loopType == LoopType.Incremental ? loop + eased : eased));
 		}
 	}
 }

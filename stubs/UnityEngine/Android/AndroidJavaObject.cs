@@ -33,15 +33,10 @@ namespace UnityEngine
 		private string type;
 		private readonly List<KeyValuePair<string, object>> extras = new List<KeyValuePair<string, object>>();
 
-		public AndroidJavaObject(string className, params object[] args)
+		public AndroidJavaObject(string className, params object[] args) : this(className, true)
 		{
-			this.className = className;
 			if (className != "android.content.Intent" || args.Length != 0)
 			{
-				if (!classes.Contains(className))
-				{
-					throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
-				}
 				throw new AndroidJavaException("java.lang.NoSuchMethodError: no constructor " + className + "(" + Format(args) + ")");
 			}
 		}

@@ -17,7 +17,7 @@ namespace UnityEngine
 			{
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
-			if (IsNullParent(parent))
+			if (Object.IsNull(parent))
 			{
 				parent = null;
 			}
@@ -68,11 +68,6 @@ namespace UnityEngine
 			return (Object)map[original];
 		}
 
-		static bool IsNullParent(Transform p)
-		{
-			return Object.IsNull(p);
-		}
-
 		static GameObject CopyTree(Transform src, Transform parentCopy, Dictionary<object, object> map, List<Component> sources)
 		{
 			GameObject s = src.gameObject;
@@ -83,11 +78,7 @@ namespace UnityEngine
 			map[s] = g;
 			if (src is RectTransform srcRect)
 			{
-				RectTransform rt = new RectTransform();
-				rt.TakeOver(g.transform);
-				g.ReplaceTransform(rt);
-				rt.owner = g;
-				EngineHost.RegisterComponent(rt);
+				RectTransform rt = g.MakeRect();
 				rt.rectSize = srcRect.rectSize;
 				rt.pivot = srcRect.pivot;
 			}

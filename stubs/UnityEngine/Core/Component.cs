@@ -163,7 +163,7 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			Scheduler.AddInvoke(this, methodName, time, -1f);
+			Scheduler.AddInvoke(this, methodName, time);
 		}
 	}
 }

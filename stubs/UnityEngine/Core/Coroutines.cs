@@ -63,7 +63,6 @@ namespace UnityEngine
 			internal MonoBehaviour owner;
 			internal string method;
 			internal float due;
-			internal float repeat;
 		}
 
 		static readonly List<Coroutine> running = new List<Coroutine>();
@@ -224,31 +223,23 @@ namespace UnityEngine
 
 		// Invoke
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
 			if (MessageCache.Find(owner.GetType(), method) is null)
 			{
 				Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called.");
 				return;
 			}
-			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, repeat = repeat });
+			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time });
 		}
 
 		internal static void RunInvokes()
 		{
 			foreach (InvokeEntry e in invokes.ToArray())
 			{
-				if (e.due > Time.time || !invokes.Contains(e))
+				if (e.due > Time.time || !invokes.Remove(e))
 				{
 					continue;
-				}
-				if (e.repeat > 0f)
-				{
-					e.due += e.repeat;
-				}
-				else
-				{
-					invokes.Remove(e);
 				}
 				if (!e.owner.destroyed)
 				{

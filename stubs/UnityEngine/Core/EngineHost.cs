@@ -122,7 +122,7 @@ namespace UnityEngine
 					DestroyNow(go);
 				}
 			}
-			destroyQueue.RemoveAll(p => IsDestroyed(p.Key));
+			destroyQueue.RemoveAll(p => p.Key.destroyed);
 			activeScene = name;
 			loading = true;
 			try
@@ -271,9 +271,15 @@ namespace UnityEngine
 			unstarted.RemoveAll(mb => mb.started || mb.destroyed);
 		}
 
+		// Awake, enabled and on a live object: it hears Start and the loop's messages.
+		static bool Runnable(MonoBehaviour mb)
+		{
+			return mb.awoken && !mb.destroyed && mb.enabledFlag && mb.owner.IsLive;
+		}
+
 		static void EnsureStarted(MonoBehaviour mb)
 		{
-			if (mb.started || !mb.awoken || mb.destroyed || !mb.enabledFlag || !mb.owner.IsLive)
+			if (mb.started || !Runnable(mb))
 			{
 				return;
 			}
@@ -285,20 +291,15 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour mb in Receivers(message))
 			{
-				if (!mb.awoken || mb.destroyed || !mb.enabledFlag)
-				{
-					continue;
-				}
-				if (!mb.owner.IsLive)
+				if (!Runnable(mb))
 				{
 					continue;
 				}
 				EnsureStarted(mb);
-				if (mb.destroyed || !mb.enabledFlag || !mb.owner.IsLive)
+				if (Runnable(mb))
 				{
-					continue;
+					Call(mb, message);
 				}
-				Call(mb, message);
 			}
 		}
 
@@ -309,7 +310,7 @@ namespace UnityEngine
 			{
 				if (mb.awoken && !mb.destroyed && mb.owner.IsLive)
 				{
-					SendTo(mb, message, null, true);
+					Call(mb, message);
 				}
 			}
 		}
@@ -318,18 +319,17 @@ namespace UnityEngine
 
 		internal static void Call(MonoBehaviour mb, string message)
 		{
-			SendTo(mb, message, null, false);
+			SendTo(mb, message, null);
 		}
 
-		internal static bool SendTo(MonoBehaviour mb, string message, object arg, bool hasArg)
+		internal static void SendTo(MonoBehaviour mb, string message, object arg)
 		{
 			MethodInfo m = MessageCache.Find(mb.GetType(), message);
 			if (m is null)
 			{
-				return false;
+				return;
 			}
-			int n = m.GetParameters().Length;
-			object[] args = n == 0 ? null : new object[] { hasArg ? arg : null };
+			object[] args = m.GetParameters().Length == 0 ? null : new object[] { arg };
 			try
 			{
 				object r = m.Invoke(mb, args);
@@ -342,7 +342,6 @@ namespace UnityEngine
 			{
 				ReportException(e.InnerException ?? e);
 			}
-			return true;
 		}
 
 		internal static void ReportException(Exception e)
@@ -482,20 +481,27 @@ namespace UnityEngine
 			}
 		}
 
-		static void Subtree(Transform t, List<GameObject> list)
+		// The object and all its descendants, parents first.
+		static List<GameObject> Subtree(GameObject go)
+		{
+			List<GameObject> list = new List<GameObject>();
+			AddSubtree(go.transform, list);
+			return list;
+		}
+
+		static void AddSubtree(Transform t, List<GameObject> list)
 		{
 			list.Add(t.gameObject);
 			foreach (Transform child in t.children)
 			{
-				Subtree(child, list);
+				AddSubtree(child, list);
 			}
 		}
 
 		// Runs a change of activity or parenting, then sends the activation and deactivation messages it causes.
 		internal static void ChangeHierarchy(GameObject go, Action mutate)
 		{
-			List<GameObject> sub = new List<GameObject>();
-			Subtree(go.transform, sub);
+			List<GameObject> sub = Subtree(go);
 			bool[] was = new bool[sub.Count];
 			for (int i = 0; i < sub.Count; i++)
 			{
@@ -552,9 +558,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			List<GameObject> sub = new List<GameObject>();
-			Subtree(root.transform, sub);
-			foreach (GameObject go in sub)
+			foreach (GameObject go in Subtree(root))
 			{
 				foreach (Component c in go.components.ToArray())
 				{
@@ -597,11 +601,6 @@ namespace UnityEngine
 
 		// Destruction
 
-		static bool IsDestroyed(Object o)
-		{
-			return o.destroyed;
-		}
-
 		internal static void ScheduleDestroy(Object obj, float t)
 		{
 			destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, t)));
@@ -628,14 +627,12 @@ namespace UnityEngine
 			}
 			if (obj is GameObject go)
 			{
-				List<GameObject> sub = new List<GameObject>();
-				Subtree(go.transform, sub);
-				bool live = !go.IsAsset && !loading;
-				foreach (GameObject g in sub)
+				List<GameObject> sub = Subtree(go);
+				if (!go.IsAsset && !loading)
 				{
-					foreach (Component c in g.components.ToArray())
+					foreach (GameObject g in sub)
 					{
-						if (live)
+						foreach (Component c in g.components.ToArray())
 						{
 							Retire(c);
 						}
@@ -683,26 +680,14 @@ namespace UnityEngine
 			Touch();
 		}
 
+		// Deactivation, then OnDestroy for a script that woke.
 		static void Retire(Component c)
 		{
-			if (c is MonoBehaviour mb)
+			Deactivate(c);
+			if (c is MonoBehaviour mb && mb.awoken)
 			{
+				Call(mb, "OnDestroy");
 				Scheduler.StopAll(mb);
-				if (mb.enableSent)
-				{
-					mb.enableSent = false;
-					Call(mb, "OnDisable");
-				}
-				if (mb.awoken)
-				{
-					Call(mb, "OnDestroy");
-				}
-				Scheduler.StopAll(mb);
-			}
-			else if (c.engineActive)
-			{
-				c.engineActive = false;
-				c.OnEngineDeactivated();
 			}
 		}
 	}

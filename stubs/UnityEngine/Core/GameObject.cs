@@ -137,10 +137,16 @@ namespace UnityEngine
 			EngineHost.RegisterComponent(c);
 		}
 
-		internal void ReplaceTransform(Transform t)
+		// Swaps the plain Transform for a RectTransform that takes its place in the hierarchy.
+		internal RectTransform MakeRect()
 		{
-			components[components.IndexOf(transformComponent)] = t;
-			transformComponent = t;
+			RectTransform rt = new RectTransform();
+			rt.TakeOver(transformComponent);
+			components[components.IndexOf(transformComponent)] = rt;
+			transformComponent = rt;
+			rt.owner = this;
+			EngineHost.RegisterComponent(rt);
+			return rt;
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -154,11 +160,7 @@ namespace UnityEngine
 			{
 				if (componentType == typeof(RectTransform) && !(transformComponent is RectTransform))
 				{
-					RectTransform rt = new RectTransform();
-					rt.TakeOver(transformComponent);
-					ReplaceTransform(rt);
-					rt.owner = this;
-					EngineHost.RegisterComponent(rt);
+					MakeRect();
 				}
 				return transformComponent;
 			}
@@ -196,11 +198,11 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> found = new List<T>();
-			CollectInChildren(transformComponent, includeInactive, found, false);
+			CollectInChildren(transformComponent, includeInactive, found);
 			return found.ToArray();
 		}
 
-		static void CollectInChildren<T>(Transform t, bool includeInactive, List<T> found, bool firstOnly)
+		static void CollectInChildren<T>(Transform t, bool includeInactive, List<T> found)
 		{
 			if (!includeInactive && !t.gameObject.activeInHierarchy)
 			{
@@ -211,19 +213,11 @@ namespace UnityEngine
 				if (c is T x)
 				{
 					found.Add(x);
-					if (firstOnly)
-					{
-						return;
-					}
 				}
 			}
 			foreach (Transform child in t.children.ToArray())
 			{
-				CollectInChildren(child, includeInactive, found, firstOnly);
-				if (firstOnly && found.Count > 0)
-				{
-					return;
-				}
+				CollectInChildren(child, includeInactive, found);
 			}
 		}
 

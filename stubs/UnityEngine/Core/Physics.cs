@@ -133,6 +133,15 @@ namespace UnityEngine
 			radius = -1f;
 		}
 
+		// A box of the given local center and size, scaled and turned with this object.
+		internal void BoxShape(Vector3 center, Vector3 size, out Vector3 c, out Quaternion rot, out Vector3 half, out float radius)
+		{
+			c = transform.TransformPoint(center);
+			rot = transform.rotation;
+			half = Abs(Vector3.Scale(transform.lossyScale, size)) * 0.5f;
+			radius = -1f;
+		}
+
 		internal static Vector3 Abs(Vector3 v)
 		{
 			return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
@@ -146,10 +155,7 @@ namespace UnityEngine
 
 		internal override void Shape(out Vector3 c, out Quaternion rot, out Vector3 half, out float radius)
 		{
-			c = transform.TransformPoint(center);
-			rot = transform.rotation;
-			half = Abs(Vector3.Scale(transform.lossyScale, size)) * 0.5f;
-			radius = -1f;
+			BoxShape(center, size, out c, out rot, out half, out radius);
 		}
 	}
 
@@ -181,10 +187,7 @@ namespace UnityEngine
 			float d = radius * 2f;
 			float h = Math.Max(height, d);
 			Vector3 size = direction == 0 ? new Vector3(h, d, d) : direction == 2 ? new Vector3(d, d, h) : new Vector3(d, h, d);
-			c = transform.TransformPoint(center);
-			rot = transform.rotation;
-			half = Abs(Vector3.Scale(transform.lossyScale, size)) * 0.5f;
-			r = -1f;
+			BoxShape(center, size, out c, out rot, out half, out r);
 		}
 	}
 
@@ -224,6 +227,12 @@ namespace UnityEngine
 		{
 			Body b = new Body { collider = c };
 			c.Shape(out b.center, out b.rot, out b.half, out b.radius);
+			return Bound(b);
+		}
+
+		// The body's world-axis box (min, max) around its shape.
+		static Body Bound(Body b)
+		{
 			Vector3 e = b.radius >= 0f ? b.half : BoxExtents(b.rot, b.half);
 			b.min = b.center - e;
 			b.max = b.center + e;
@@ -415,7 +424,7 @@ namespace UnityEngine
 			{
 				if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed && go.IsLive)
 				{
-					EngineHost.SendTo(mb, "OnTriggerEnter", other, true);
+					EngineHost.SendTo(mb, "OnTriggerEnter", other);
 				}
 			}
 		}
@@ -431,10 +440,7 @@ namespace UnityEngine
 
 		static List<Collider> Box(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask, QueryTriggerInteraction q)
 		{
-			Body query = new Body { center = center, rot = orientation, half = Collider.Abs(halfExtents), radius = -1f };
-			Vector3 e = BoxExtents(orientation, query.half);
-			query.min = center - e;
-			query.max = center + e;
+			Body query = Bound(new Body { center = center, rot = orientation, half = Collider.Abs(halfExtents), radius = -1f });
 			List<Collider> hits = new List<Collider>();
 			foreach (Body b in LiveBodies(true))
 			{

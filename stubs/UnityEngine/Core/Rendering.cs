@@ -64,7 +64,7 @@ namespace UnityEngine
 			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
 		}
 
-		// Whether a world box (center, extents) lies at least partly in the view; camRot / camPos are this camera's.
+		// Whether a world box lies at least partly in the view; inverseRot / camPos: this camera's inverse rotation and position.
 		internal bool Sees(Bounds b, Quaternion inverseRot, Vector3 camPos)
 		{
 			Vector3 c = inverseRot * (b.center - camPos);
@@ -142,7 +142,7 @@ namespace UnityEngine
 				{
 					if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed)
 					{
-						EngineHost.SendTo(mb, now ? "OnBecameVisible" : "OnBecameInvisible", null, false);
+						EngineHost.SendTo(mb, now ? "OnBecameVisible" : "OnBecameInvisible", null);
 					}
 				}
 			}
@@ -161,9 +161,7 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Color color { get; set; } = Color.white;
-		public Texture mainTexture { get; set; }
 		public Vector2 mainTextureOffset { get; set; }
-		public Vector2 mainTextureScale { get; set; } = Vector2.one;
 
 		public Material(Material source)
 		{
@@ -171,9 +169,7 @@ namespace UnityEngine
 			{
 				name = source.name;
 				color = source.color;
-				mainTexture = source.mainTexture;
 				mainTextureOffset = source.mainTextureOffset;
-				mainTextureScale = source.mainTextureScale;
 			}
 		}
 	}
