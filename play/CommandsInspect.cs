@@ -297,6 +297,11 @@ public partial class Host
 		GameObject go = Find(args[0]);
 		object component = ComponentOf(go, args[1]);
 		string methodName = args[2];
+		if (component is InAppManager || component is Ui_Manager && args.GetRange(2, args.Count - 2).Exists(a => a.StartsWith("Unlock", StringComparison.OrdinalIgnoreCase)))
+		{
+			Say("call: " + component.GetType().Name + "." + methodName + " grants what a product gives; that comes only through a purchase");
+			return;
+		}
 		List<string> values = args.GetRange(3, args.Count - 3);
 		List<MethodInfo> candidates = new List<MethodInfo>();
 		foreach (StringComparison comparison in new[] { StringComparison.Ordinal, StringComparison.OrdinalIgnoreCase })
