@@ -31,9 +31,6 @@ public static class Program
 				Host.Report(e);
 			}
 		}
-		Console.Out.Flush();
-		// Background threads (the server stand-in's sockets) must not keep the program alive.
-		Environment.Exit(0);
 		return 0;
 	}
 }

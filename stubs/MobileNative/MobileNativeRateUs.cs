@@ -45,7 +45,7 @@ public class MobileNativeRateUs
 		{
 			if (Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				Application.OpenURL("itms-apps://itunes.apple.com/app/id" + appleId);
+				Application.OpenURL(appleId);
 			}
 			else if (!string.IsNullOrEmpty(androidAppUrl))
 			{
