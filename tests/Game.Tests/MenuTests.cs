@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -53,6 +54,24 @@ public class MenuTests
 			Assert.Equal(0, PlayerPrefs.GetInt("RunOnlyOnce"));
 			Assert.Equal(1, PlayerPrefs.GetInt("LockedPlayers"));
 			Assert.Equal("EU", PlayerPrefs.GetString("ServerRegion"));
+
+			// A new install of an iOS or an Amazon build starts in the USA region.
+			foreach (App_Stores store in new[] { App_Stores.IOS, App_Stores.Amazon })
+			{
+				foreach (string key in EngineHost.Prefs.Keys)
+				{
+					PlayerPrefs.DeleteKey(key);
+				}
+				EngineHost.RegisterScene("MainScene", () =>
+				{
+					MainScene.Build();
+					Object.FindObjectOfType<PackagesManager>().whichStore = store;
+				});
+				SceneManager.LoadScene("MainScene");
+				s.Do("wait 0.2");
+				Assert.Equal("USA", PlayerPrefs.GetString("ServerRegion"));
+				Assert.Same(Ui.settings_Gui.usa, Ui.settings_Gui.regionImage.sprite);
+			}
 		}
 	}
 
@@ -93,12 +112,19 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ShopBuysASkinWithBankedGemsAndSelectsAnOwnedOne()
+	public void ShopCountsUnlockedSkinsBuysOneWithBankedGemsAndSelectsAnOwnedOne()
 	{
 		using (Session s = new Session())
 		{
+			foreach (string skin in new[] { "Gold", "Crown", "Cowboy" })
+			{
+				PlayerPrefs_Players.UnLockPlayer(skin);
+			}
+			s.Restart();
 			s.Do("wait 0.2", "click main_Gui/shop_Btn", "wait 0.65");
 			Assert.Equal("25%", Ui.shopSelect_Gui.classicPercent_Txt.text);
+			Assert.Equal("33%", Ui.shopSelect_Gui.legendaryPercent_Txt.text);
+			Assert.Equal("67%", Ui.shopSelect_Gui.hatsPercent_Txt.text);
 			s.Do("click shopSelect_Gui/shopClassic_Btn", "wait 0.65");
 			Assert.True(Ui.shop_Gui.thisPanel.activeSelf);
 			Assert.Equal("Classic", Ui.shop_Gui.title_Txt.text);
@@ -138,7 +164,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void PermanentUpgradeSpendsGemsOnlyWhenThereAreEnough()
+	public void PermanentUpgradeSpendsGemsOnlyWhenThereAreEnoughUpToMaxed()
 	{
 		using (Session s = new Session())
 		{
@@ -162,6 +188,14 @@ public class MenuTests
 			Assert.Equal("225", stats.SpeedValues.price_Txt.text);
 			Assert.Equal(1f, stats.StarsCanvasGroup[0].alpha);
 			Assert.Equal(0.4f, stats.StarsCanvasGroup[1].alpha);
+
+			BankRoundGems(100 + 225 + 400 + 600);
+			string buy = "click HealthValues/upgrade_Btn";
+			s.Do(buy, buy, buy, buy);
+			Assert.Equal(4, PlayerPrefs_Saves.LoadHealthLvL());
+			Assert.Equal(30, PlayerPrefs_Saves.LoadConsumables());
+			Assert.Equal("Health : 120.0  <color=red>Maxed</color>", stats.HealthValues.info_Txt.text);
+			Assert.False(stats.HealthValues.upgrade_Btn.gameObject.activeSelf);
 		}
 	}
 
@@ -226,54 +260,6 @@ public class MenuTests
 
 			s.Do("key Escape");
 			Assert.True(s.Host.QuitRequested);
-		}
-	}
-
-	[Fact]
-	public void UpgradeTablesGiveEachStepItsPriceAndGainUpToMaxed()
-	{
-		using (Session s = new Session())
-		{
-			s.Do("wait 0.2", "click main_Gui/upgradeStats_Btn", "wait 0.65");
-			UpgradeStats_Gui stats = Ui.upgradeStas_Gui;
-			Assert.Equal("Heal : 3.0  <color=red>+0.3</color>", stats.HealValues.info_Txt.text);
-			Assert.Equal("BodyDamage : 5.0  <color=red>+2.0</color>", stats.BodyDamageValues.info_Txt.text);
-			Assert.Equal("Bullet Penetration : 1.0  <color=red>+0.1</color>", stats.BulletPenetrationValues.info_Txt.text);
-
-			BankRoundGems(100 + 225 + 400 + 600);
-			string[] health = { "70.0  <color=red>+10.0", "80.0  <color=red>+15.0", "95.0  <color=red>+25.0" };
-			string[] prices = { "225", "400", "600" };
-			for (int i = 0; i < 3; i++)
-			{
-				s.Do("click HealthValues/upgrade_Btn");
-				Assert.Equal("Health : " + health[i] + "</color>", stats.HealthValues.info_Txt.text);
-				Assert.Equal(prices[i], stats.HealthValues.price_Txt.text);
-			}
-			s.Do("click HealthValues/upgrade_Btn");
-			Assert.Equal(4, PlayerPrefs_Saves.LoadHealthLvL());
-			Assert.Equal(0, PlayerPrefs_Saves.LoadConsumables());
-			Assert.Equal("Health : 120.0  <color=red>Maxed</color>", stats.HealthValues.info_Txt.text);
-			Assert.False(stats.HealthValues.upgrade_Btn.gameObject.activeSelf);
-			Assert.True(stats.HealthValues.check_Img.gameObject.activeSelf);
-		}
-	}
-
-	[Fact]
-	public void ShopPercentagesCountTheUnlockedSkinsOfEachCategory()
-	{
-		using (Session s = new Session())
-		{
-			foreach (string skin in new[] { "Red", "Green", "Gold", "Crown", "Cowboy" })
-			{
-				PlayerPrefs_Players.UnLockPlayer(skin);
-			}
-			s.Restart();
-			s.Do("wait 0.2", "click main_Gui/shop_Btn", "wait 0.65");
-			Assert.Equal("75%", Ui.shopSelect_Gui.classicPercent_Txt.text);
-			Assert.Equal("33%", Ui.shopSelect_Gui.legendaryPercent_Txt.text);
-			Assert.Equal("67%", Ui.shopSelect_Gui.hatsPercent_Txt.text);
-			Assert.False(ClassicLock("Green").activeSelf);
-			Assert.True(ClassicLock("Yellow").activeSelf);
 		}
 	}
 

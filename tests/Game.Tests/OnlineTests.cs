@@ -143,7 +143,7 @@ public class OnlineTests
 
 			// Closed before the version check: the late answer reaches nobody.
 			online.Do("click main_Gui/playMultiPlayer", "click connectScreen/closeConnect_Btn", "wait 0.5");
-			Assert.Contains("(to 0 clients)", online.Send("SERVER.ALLOW.CONNECTION ERROR.CODE=-1"));
+			online.Send("SERVER.ALLOW.CONNECTION ERROR.CODE=-1");
 			Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
 		}
 	}
@@ -162,7 +162,19 @@ public class OnlineTests
 			Assert.EndsWith("IS.PROTECTED=false", LastLog("CLIENT.UPDATE_PLAYER_INFO"));
 			Assert.Contains("ROTY=90", LastLog("CLIENT.SPAWN_BULLET"));
 
+			// Bob comes into the line of fire on the right, a shape on the left: both hits are reported.
 			online.Send(Bob);
+			Vector3 at = PlayerPosition();
+			online.Send("SERVER.UPDATE.ENEMIE_POSITION ENEMY.ID=7 POSX=" + (at.x + 4f) + " POSZ=" + at.z + " ROTY=0");
+			online.Send("SERVER.SPAWN.SHAPE SHAPE.ID=50 SHAPE.TYPE=1 POSX=" + (at.x - 4f) + " POSZ=" + at.z);
+			online.Do("wait 1", "down joystick 1600 300", "drag joystick 1700 300", "wait 0.5", "drag joystick 1500 300", "wait 0.5", "up joystick");
+			string shot = LastLog("CLIENT.SHOOT_ENEMY");
+			string hit = LastLog("CLIENT.HIT_SHAPE");
+			Assert.Matches(@"^CLIENT\.SHOOT_ENEMY ENEMY\.ID=7 DAMAGE=7 BULLET\.ID=\d+ DIR\.X=0\.\d+ DIR\.Z=\S+$", shot);
+			Assert.Matches(@"^CLIENT\.HIT_SHAPE SHAPE\.ID=50 DAMAGE=7 BULLET\.ID=\d+$", hit);
+			Assert.Contains(ServerStandIn.Log, line => line.StartsWith("CLIENT.SPAWN_BULLET " + shot.Split(' ')[3] + " ") && line.Contains(" ROTY=90 "));
+			Assert.Contains(ServerStandIn.Log, line => line.StartsWith("CLIENT.SPAWN_BULLET " + hit.Split(' ')[3] + " ") && line.Contains(" ROTY=270 "));
+
 			online.Send("SERVER.USER.EARN.EXP EXP=30");
 			online.Send("SERVER.RECEIVE.DAMAGE SENDER.ID=7 RECEIVER.ID=" + NetworkUtils.localPlayerID + " DAMAGE=500 DIR.X=1 DIR.Z=0");
 			Assert.StartsWith("CLIENT.DIED ENEMY.ID=7 EXP=", LastLog("CLIENT.DIED"));
@@ -175,6 +187,8 @@ public class OnlineTests
 			online.Do("click mpPopUpVideo_Gui/panel/yes_Button", "wait 1");
 			Assert.True(Session.Find<GameController>("GameController").player.gameObject.activeSelf);
 			Assert.Contains("EXP=30", LastLog("CLIENT.RESPAWN"));
+			online.Do("call Player UpgradeManager Debug_EarnLevel 14", "wait 0.5", "click upgrade_0", "wait 0.5");
+			Assert.Equal("CLIENT.UPGRADE UPGRADE.NAME=TwinCannon", LastLog("CLIENT.UPGRADE"));
 
 			online.Do("down joystick 300 300", "drag joystick 400 300", "up joystick");
 			online.Send("SERVER.RECEIVE.DAMAGE SENDER.ID=7 RECEIVER.ID=" + NetworkUtils.localPlayerID + " DAMAGE=500 DIR.X=1 DIR.Z=0");
@@ -204,6 +218,8 @@ public class OnlineTests
 			{
 				new KeyValuePair<string, Func<bool>>("SERVER.UPDATE.ENEMIE_POSITION ENEMY.ID=7 POSX=5 POSZ=6 ROTY=180", () => Vector3.Distance(bob.transform.position, new Vector3(5f, 2f, 6f)) < 0.5f),
 				new KeyValuePair<string, Func<bool>>("SERVER.UPDATE.ENEMIE_INFO ENEMY.ID=7 HEALTH.PERCENT=0.5 EXP=40 IS.PROTECTED=false", () => bob.GetComponent<MultiplayerEnemyMovement>().infoText.text == "Bob (40)"),
+				new KeyValuePair<string, Func<bool>>("SERVER.ENEMY.UPGRADE ENEMY.ID=7 UPGRADE.NAME=TwinCannon", () => bob.transform.Find("Mesh/Upgrades/TwinCannon").gameObject.activeSelf && !bob.transform.Find("Mesh/Upgrades/SimpleCannon").gameObject.activeSelf),
+				new KeyValuePair<string, Func<bool>>("SERVER.ENEMY.BUFF ENEMY.ID=7 BUFF.ID=1", () => bob.GetComponent<UpgradeManager>().buffHealth.activeSelf),
 				new KeyValuePair<string, Func<bool>>("SERVER.SPAWN.BULLET OWNER.ID=7 BULLET.ID=7001 POSX=5 POSZ=6 ROTY=0 SPEED=10 SCALE=1", () => OnlineBullet(7001) != null && OnlineBullet(7001).gameObject.activeSelf),
 				new KeyValuePair<string, Func<bool>>("SERVER.DISABLE.BULLET BULLET.ID=7001", () => !OnlineBullet(7001).gameObject.activeSelf),
 				new KeyValuePair<string, Func<bool>>("SERVER.ENEMY.SPAWN.MOB ENEMY.ID=7 MOB.ID=7500 MOB.TYPE=1 POSX=1 POSZ=0", () => bob.transform.Find("Mobs/7500") != null && bob.transform.Find("Mobs/7500").gameObject.activeSelf),

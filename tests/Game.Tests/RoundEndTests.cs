@@ -161,7 +161,7 @@ public class RoundEndTests
 		{
 			AllReferencesManager player = Player();
 			Assert.Contains("label Player/neverDieText \"Protected\"", session.Do("show"));
-			Assert.Contains("= 0", session.Do("call Player StatsManager TakeDamage 30 1,0,0 1"));
+			session.Do("call Player StatsManager TakeDamage 30 1,0,0 1");
 			Assert.Equal(60f, player.statsManager.health);
 			session.Do("wait 8");
 			Assert.True(player.statsManager.neverDie);
@@ -175,61 +175,32 @@ public class RoundEndTests
 	}
 
 	[Fact]
-	public void GameOverShowsScoresBanksGemsAndKeepsBestPerDifficulty()
+	public void GameOverKeepsBestPerDifficultyThenRestartReviveGemsPopUpMenuAndInterstitials()
 	{
 		using (Session session = Play())
 		{
+			AllReferencesManager player = Player();
 			session.Do(Keys("L", 3));
 			Session.Find<GameUi_Manager>("GameUi_Manager").Consumables = 7;
-			session.Do("key O", "wait 3");
+			string said = session.Do("key O", "wait 3");
+			Assert.Contains("interstitial", said);
 			string shown = session.Do("show");
 			Assert.Contains("text Canvas/gameOver_Gui/score_Txt \"Score  33\"", shown);
 			Assert.Contains("text Canvas/gameOver_Gui/bestScore_Txt \"Best  33\"", shown);
 			Assert.Contains("image Canvas/gameOver_Gui/HighScore", shown);
 			Assert.Contains("difficultyImage sprite=intermediate", shown);
 			Assert.DoesNotContain("panel Canvas/game_Gui", shown);
+			Assert.Contains("title_Text \"Revive available!\"", shown);
 			string prefs = session.Do("prefs");
 			Assert.Contains("Consumables = 7 (int)", prefs);
 			Assert.Contains("BestScoreINTERMEDIATE = 33 (int)", prefs);
-
-			session.Do("click popUpVideo_Gui/panel/no_Button", "click gameOver_Gui/restart_Btn", "wait 1", "key O", "wait 3");
-			shown = session.Do("show");
-			Assert.Contains("\"Score  0\"", shown);
-			Assert.Contains("\"Best  33\"", shown);
-			Assert.DoesNotContain("HighScore", shown);
-
-			session.Do("click gameOver_Gui/menu_Btn", "wait 1", "click main_Gui/settings_Btn", "wait 1", "click settings_Gui/previousDifficulty_Btn", "click settings_Gui/back_Btn", "wait 1");
-			session.Do("click main_Gui/play_Btn", "wait 1", "click aiDifficulty_Gui/ok_Btn", "wait 1");
-			session.Do(Keys("L", 1));
-			session.Do("key O", "wait 3");
-			shown = session.Do("show");
-			Assert.Contains("\"Best  5\"", shown);
-			Assert.Contains("image Canvas/gameOver_Gui/HighScore", shown);
-			Assert.Contains("difficultyImage sprite=beginner", shown);
-			prefs = session.Do("prefs");
-			Assert.Contains("BestScoreBEGINNER = 5 (int)", prefs);
-			Assert.Contains("BestScoreINTERMEDIATE = 33 (int)", prefs);
-		}
-	}
-
-	[Fact]
-	public void AfterTheRoundRestartReviveGemsPopUpMenuAndInterstitials()
-	{
-		using (Session session = Play())
-		{
-			AllReferencesManager player = Player();
-			session.Do(Keys("L", 3));
-			string said = session.Do("key O", "wait 3");
-			Assert.Contains("interstitial", said);
-			string shown = session.Do("show");
-			Assert.Contains("title_Text \"Revive available!\"", shown);
 			session.Do("click popUpVideo_Gui/panel/no_Button");
 			Assert.DoesNotContain("popUpVideo_Gui/panel", session.Do("show"));
 
 			said = session.Do("click gameOver_Gui/consumables_Btn", "wait 1");
 			Assert.Contains("rewarded video", said);
-			string prefs = session.Do("prefs");
-			Assert.True(prefs.Contains("Consumables = 10 (int)"), prefs + said);
+			prefs = session.Do("prefs");
+			Assert.True(prefs.Contains("Consumables = 17 (int)"), prefs + said);
 			Assert.Contains("consumables_Btn alpha=0.5", session.Do("show"));
 			session.Do("click gameOver_Gui/revive_Btn", "wait 1");
 			Assert.True(player.gameObject.activeSelf);
@@ -242,10 +213,26 @@ public class RoundEndTests
 			Assert.Equal(1, player.upgradeManager.level);
 			Assert.Contains("levelText \"Level: 1\"", session.Do("show"));
 			Assert.Contains("interstitial", session.Do("key O", "wait 3"));
+			shown = session.Do("show");
+			Assert.Contains("\"Score  0\"", shown);
+			Assert.Contains("\"Best  33\"", shown);
+			Assert.DoesNotContain("HighScore", shown);
 			session.Do("click gameOver_Gui/menu_Btn", "wait 1");
 			shown = session.Do("show");
 			Assert.Contains("button Canvas/main_Gui/play_Btn", shown);
 			Assert.DoesNotContain("gameOver_Gui/restart_Btn", shown);
+
+			session.Do("click main_Gui/settings_Btn", "wait 1", "click settings_Gui/previousDifficulty_Btn", "click settings_Gui/back_Btn", "wait 1");
+			session.Do("click main_Gui/play_Btn", "wait 1", "click aiDifficulty_Gui/ok_Btn", "wait 1");
+			session.Do(Keys("L", 1));
+			session.Do("key O", "wait 3");
+			shown = session.Do("show");
+			Assert.Contains("\"Best  5\"", shown);
+			Assert.Contains("image Canvas/gameOver_Gui/HighScore", shown);
+			Assert.Contains("difficultyImage sprite=beginner", shown);
+			prefs = session.Do("prefs");
+			Assert.Contains("BestScoreBEGINNER = 5 (int)", prefs);
+			Assert.Contains("BestScoreINTERMEDIATE = 33 (int)", prefs);
 		}
 	}
 

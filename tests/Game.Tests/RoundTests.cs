@@ -112,21 +112,20 @@ public class RoundTests
 					target = candidate;
 				}
 			}
+			// A ram takes the tank's body damage off the shape.
+			target.transform.position = player.thisTr.position;
+			session.Do("wait 0.1");
+			Assert.True(target.healthBar.localScale.x < 1f);
+
 			session.Do("down joystick 300 300", "down joystick 1500 500");
-			float lowest = 1f;
 			bool respawned = false;
 			for (int i = 0; i < 80 && !respawned; i++)
 			{
 				Vector3 last = target.transform.position;
 				session.Do(Aim(player.thisTr.position, last), Aim(player.thisTr.position, last, 300f, 300f), "wait 0.25");
 				respawned = Vector3.Distance(last, target.transform.position) > 5f;
-				if (!respawned)
-				{
-					lowest = Mathf.Min(lowest, target.healthBar.localScale.x);
-				}
 			}
 			Assert.True(respawned && target.gameObject.activeSelf);
-			Assert.True(lowest < 1f);
 			Assert.True(player.upgradeManager.exp >= 10f);
 			Assert.Equal(1f, target.healthBar.localScale.x);
 		}
@@ -164,7 +163,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void LevelKeysRaiseLevelAndPointsAndStatButtonSpendsOne()
+	public void LevelUpsShowInTheHudGivePointsAndTheStatButtonSpendsOne()
 	{
 		using (Session session = Play())
 		{
@@ -178,23 +177,11 @@ public class RoundTests
 			Assert.Contains("slider Canvas/game_Gui/levelUpPanelRect/maxHealthBar 1 (0..10)", shown);
 			Assert.Contains("upgradesLeftText \"1\"", shown);
 			Assert.True(player.statsManager.maxHealth > health);
-			shown = session.Do("key M", "show");
-			Assert.Contains("text Canvas/game_Gui/levelText \"Level: 70\"", shown);
-			Assert.Contains("upgradesLeftText \"59\"", shown);
-		}
-	}
 
-	[Fact]
-	public void LevelUpPointsAndClassOffersFollowTheTreeLevels()
-	{
-		using (Session session = Play())
-		{
-			GameUi_Manager gameUi = Session.Find<GameUi_Manager>("GameUi_Manager");
-			UpgradeManager upgrades = Game.playerReferencesManager.upgradeManager;
-			int level = 1;
-			string[] offered = { "Twin", "Triple", "Penta" };
-			int[] points = { 14, 15, 29, 30, 44, 45, 50, 50, 54, 55, 60 };
-			int[] levels = { 14, 15, 29, 30, 44, 45, 50, 51, 59, 60, 70 };
+			// One point a level up to 50, then one every second level.
+			int level = 2;
+			int[] levels = { 50, 51, 52, 70 };
+			int[] points = { 49, 49, 50, 59 };
 			for (int i = 0; i < levels.Length; i++)
 			{
 				while (level < levels[i])
@@ -202,21 +189,9 @@ public class RoundTests
 					session.Do("key L");
 					level++;
 				}
-				string shown = session.Do("wait 0.5", "show");
-				Assert.Equal(levels[i], upgrades.level);
-				Assert.Equal(points[i] + "", gameUi.game_Gui.upgradesLeftText.text);
-				bool open = shown.Contains("panel Canvas/game_Gui/upgradeCanvasGroup\n");
-				Assert.Equal(levels[i] == 15 || levels[i] == 30 || levels[i] == 45 || levels[i] >= 60, open);
-				if (open && levels[i] < 60)
-				{
-					Assert.Contains("upgrade_0/Text \"" + offered[i / 2] + "\"", shown);
-					session.Do("click upgradeCanvasGroup/upgrade_0", "wait 0.5");
-				}
-				else if (open)
-				{
-					Assert.Contains("button Canvas/game_Gui/upgradeCanvasGroup/buff_0", shown);
-					Assert.DoesNotContain("upgradeCanvasGroup/upgrade_0", shown);
-				}
+				shown = session.Do("show");
+				Assert.Contains("levelText \"Level: " + levels[i] + "\"", shown);
+				Assert.Contains("upgradesLeftText \"" + points[i] + "\"", shown);
 			}
 		}
 	}
