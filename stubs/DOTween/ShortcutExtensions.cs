@@ -10,12 +10,9 @@ namespace DG.Tweening
 			return Tweens.To(target, () => target.localScale, x => target.localScale = x, endValue, duration, Tweens.Lerp);
 		}
 
-		/// <summary>
-		/// snapping rounds every written position to whole numbers.
-		/// </summary>
-		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
 		{
-			return Tweens.To(target, () => target.localPosition, x => target.localPosition = snapping ? Tweens.Snap(x) : x, endValue, duration, Tweens.Lerp);
+			return Tweens.To(target, () => target.localPosition, x => target.localPosition = x, endValue, duration, Tweens.Lerp);
 		}
 
 		/// <summary>
@@ -27,12 +24,11 @@ namespace DG.Tweening
 		}
 
 		/// <summary>
-		/// Kills the tweens whose target is this component (complete: jumps them to their end first, with OnComplete).
-		/// Returns how many were killed.
+		/// Kills the tweens whose target is this component, where they stand. Returns how many were killed.
 		/// </summary>
-		public static int DOKill(this Component target, bool complete = false)
+		public static int DOKill(this Component target)
 		{
-			return TweenManager.Kill(target, complete);
+			return TweenManager.Kill(target);
 		}
 	}
 }

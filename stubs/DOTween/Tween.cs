@@ -16,7 +16,6 @@ namespace DG.Tweening
 		internal bool autoKill = true;
 		internal bool active = true;
 		internal bool playing = true;
-		internal bool creationLocked;
 		internal bool startupDone;
 		internal float elapsedDelay;
 		internal double elapsed;
@@ -36,7 +35,6 @@ namespace DG.Tweening
 
 		internal void Step(float dt)
 		{
-			creationLocked = true;
 			if (elapsedDelay < delay)
 			{
 				elapsedDelay += dt;
@@ -110,19 +108,8 @@ namespace DG.Tweening
 			TweenManager.Add(this);
 		}
 
-		internal void Kill(bool complete)
+		internal void Kill()
 		{
-			if (!active)
-			{
-				return;
-			}
-			if (complete && playing && loops > 0)
-			{
-				EnsureStartup();
-				Apply(loops - 1, duration);
-				autoKill = true;
-				Finish();
-			}
 			active = false;
 			playing = false;
 		}
@@ -149,26 +136,22 @@ namespace DG.Tweening
 		private readonly Func<T> getter;
 		private readonly Action<T> setter;
 		private readonly Func<T, T, float, T> lerp;
-		private readonly Func<T, T, T> relativeAdd;
-		private readonly T endSetting;
+		private readonly T endValue;
 		private T startValue;
-		private T endValue;
 
-		internal TweenerCore(object target, Func<T> getter, Action<T> setter, T endValue, float duration, Func<T, T, float, T> lerp, Func<T, T, T> relativeAdd)
+		internal TweenerCore(object target, Func<T> getter, Action<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)
 		{
 			this.target = target;
 			this.getter = getter;
 			this.setter = setter;
-			this.endSetting = endValue;
+			this.endValue = endValue;
 			this.duration = duration;
 			this.lerp = lerp;
-			this.relativeAdd = relativeAdd;
 		}
 
 		internal override void Startup()
 		{
 			startValue = getter();
-			endValue = relativeAdd != null ? relativeAdd(startValue, endSetting) : endSetting;
 		}
 
 		internal override void Apply(int loop, float time)

@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): the loop that moves every tween once a frame, on EngineHost.Updated.
+// Stand-in for DOTween (DG.Tweening): the loop that moves every tween once a frame (EngineHost.Frame calls it after Update).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,29 +23,24 @@ namespace DG.Tweening
 			{
 				tweens.Add(tween);
 			}
-			// Subscribed again on every add, so a host reset that drops the listeners does not stop tweening.
-			EngineHost.Updated -= Update;
-			EngineHost.Updated += Update;
 		}
 
-		internal static int Kill(object target, bool complete)
+		internal static int Kill(object target)
 		{
 			int count = 0;
-			// Only the tweens that exist now: one made by an OnComplete fired here is not killed with them.
-			int existing = tweens.Count;
-			for (int i = 0; i < existing; i++)
+			for (int i = 0; i < tweens.Count; i++)
 			{
 				Tween tween = tweens[i];
 				if (tween.active && ReferenceEquals(tween.target, target))
 				{
-					tween.Kill(complete);
+					tween.Kill();
 					count++;
 				}
 			}
 			return count;
 		}
 
-		private static void Update()
+		internal static void Update()
 		{
 			float dt = Time.deltaTime;
 			// Tweens made during this pass (in a callback) start moving next frame.

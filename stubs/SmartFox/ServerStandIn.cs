@@ -193,16 +193,12 @@ namespace Sfs2X
 			if (session.room != null)
 				LeaveRoom(session);
 
-			List<User> others = new List<User>(room.users);
 			room.users.Add(session.user);
 			session.room = room;
 
 			Dictionary<string, object> args = new Dictionary<string, object>();
 			args["room"] = room;
 			session.client.Receive(SFSEvent.ROOM_JOIN, args);
-
-			foreach (User other in others)
-				SessionOf(other).client.Receive(SFSEvent.USER_ENTER_ROOM, UserArgs(session.user, room));
 		}
 
 		internal static bool InitUdp(Session session, string host, int port)
@@ -289,11 +285,12 @@ namespace Sfs2X
 			return null;
 		}
 
+		// The game joins rooms by name.
 		private static Room FindRoom(object id)
 		{
 			foreach (Room room in rooms)
 			{
-				if ((id is string && room.Name == (string)id) || (id is int && room.Id == (int)id))
+				if (id is string && room.Name == (string)id)
 					return room;
 			}
 			return null;

@@ -11,7 +11,6 @@ namespace Sfs2X.Core
 		public static readonly string LOGIN_ERROR = "loginError";
 		public static readonly string ROOM_JOIN = "roomJoin";
 		public static readonly string ROOM_JOIN_ERROR = "roomJoinError";
-		public static readonly string USER_ENTER_ROOM = "userEnterRoom";
 		public static readonly string USER_EXIT_ROOM = "userExitRoom";
 		public static readonly string UDP_INIT = "udpInit";
 		public static readonly string PING_PONG = "pingPong";

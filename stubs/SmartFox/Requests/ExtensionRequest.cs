@@ -19,7 +19,6 @@ namespace Sfs2X.Requests
 			Cmd = extCmd;
 			Parameters = parameters ?? new SFSObject();
 			Room = room;
-			UseUDP = useUDP;
 		}
 
 		internal string Cmd { get; private set; }
@@ -27,7 +26,5 @@ namespace Sfs2X.Requests
 		internal ISFSObject Parameters { get; private set; }
 
 		internal Room Room { get; private set; }
-
-		internal bool UseUDP { get; private set; }
 	}
 }

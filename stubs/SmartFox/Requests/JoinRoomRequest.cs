@@ -1,4 +1,4 @@
-// Stand-in for the SmartFoxServer 2X client (Sfs2X): join a room, given by name or id (leaves the room joined before).
+// Stand-in for the SmartFoxServer 2X client (Sfs2X): join a room (the game gives its name; leaves the room joined before).
 namespace Sfs2X.Requests
 {
 	public class JoinRoomRequest : IRequest

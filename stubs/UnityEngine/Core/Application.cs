@@ -18,9 +18,10 @@ namespace UnityEngine
 			get { return EngineHost.Platform; }
 		}
 
+		// The player's bundle id (Unity's default for a new project).
 		public static string identifier
 		{
-			get { return EngineHost.ApplicationIdentifier; }
+			get { return "com.DefaultCompany.Game"; }
 		}
 
 		public static string persistentDataPath

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public bool playOnAwake { get; set; } = true;
 		public bool ignoreListenerVolume { get; set; }
 
 		// How many times Play has been called (a test checks that a sound played).
@@ -20,9 +19,10 @@ namespace UnityEngine
 			timesPlayed++;
 		}
 
+		// Play On Awake (on by default, and no scene turns it off).
 		internal override void OnEngineActivated()
 		{
-			if (playOnAwake && enabled && !(clip is null))
+			if (enabled && !(clip is null))
 			{
 				Play();
 			}

@@ -11,15 +11,12 @@ namespace UnityEngine
 	{
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation, bool worldSpace)
+		// A new root object (no parent), at the original's world placement or at the given one.
+		internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
 		{
 			if (Object.IsNull(original))
 			{
 				throw new ArgumentException("The Object you want to instantiate is null.");
-			}
-			if (Object.IsNull(parent))
-			{
-				parent = null;
 			}
 			GameObject srcRoot = original as GameObject;
 			if (original is Component comp)
@@ -41,22 +38,8 @@ namespace UnityEngine
 			Transform t = copyRoot.transform;
 			Transform s = srcRoot.transform;
 			Transform.version++;
-			if (parent is null)
-			{
-				t.localPos = s.position;
-				t.localRot = s.rotation;
-			}
-			else
-			{
-				t.parentTransform = parent;
-				parent.children.Add(t);
-				Transform.version++;
-				if (worldSpace)
-				{
-					t.position = s.position;
-					t.rotation = s.rotation;
-				}
-			}
+			t.localPos = s.position;
+			t.localRot = s.rotation;
 			if (place)
 			{
 				t.position = position;
@@ -80,7 +63,6 @@ namespace UnityEngine
 			{
 				RectTransform rt = g.MakeRect();
 				rt.rectSize = srcRect.rectSize;
-				rt.pivot = srcRect.pivot;
 			}
 			Transform t = g.transform;
 			t.localPos = src.localPos;

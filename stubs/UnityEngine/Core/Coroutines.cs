@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -118,7 +117,7 @@ namespace UnityEngine
 					continue;
 				}
 				object y = top.Current;
-				co.yieldFrame = Time.frameCount;
+				co.yieldFrame = Time.frames;
 				if (y is WaitForSeconds w)
 				{
 					co.wait = Coroutine.Wait.Seconds;
@@ -212,7 +211,7 @@ namespace UnityEngine
 
 		internal static void ResumeFrame()
 		{
-			int frame = Time.frameCount;
+			int frame = Time.frames;
 			Resume(co => co.yieldFrame < frame && (co.wait == Coroutine.Wait.Frame || (co.wait == Coroutine.Wait.Seconds && Time.time >= co.until)));
 		}
 

@@ -70,12 +70,6 @@ namespace UnityEngine
 			return list;
 		}
 
-		// Raised once a frame after Update (tweens tick here, with Time.deltaTime).
-		public static event Action Updated;
-
-		// What Application.identifier returns (the player's bundle id; Unity's default for a new project).
-		public static string ApplicationIdentifier { get; set; } = "com.DefaultCompany.Game";
-
 		// What Application.platform returns: the device the player runs on.
 		public static RuntimePlatform Platform { get; set; } = RuntimePlatform.Android;
 
@@ -218,14 +212,14 @@ namespace UnityEngine
 			Time.BeginFrame(dt);
 			Input.BeginFrame();
 			RunStarts();
-			while (Time.fixedDeltaTime > 0f && Time.fixedTimeValue + Time.fixedDeltaTime <= Time.frameTime + 0.00001f)
+			while (Time.fixedTimeValue + Time.FixedStep <= Time.frameTime + 0.00001f)
 			{
-				Time.fixedTimeValue += Time.fixedDeltaTime;
+				Time.fixedTimeValue += Time.FixedStep;
 				Time.inFixedStep = true;
 				try
 				{
 					Dispatch("FixedUpdate");
-					Physics.Step(Time.fixedDeltaTime);
+					Physics.Step(Time.FixedStep);
 					Scheduler.ResumeFixed();
 				}
 				finally
@@ -237,9 +231,10 @@ namespace UnityEngine
 			Dispatch("Update");
 			Scheduler.ResumeFrame();
 			Scheduler.RunInvokes();
+			// Tweens tick here, with Time.deltaTime.
 			try
 			{
-				Updated?.Invoke();
+				DG.Tweening.TweenManager.Update();
 			}
 			catch (Exception e)
 			{
@@ -601,9 +596,9 @@ namespace UnityEngine
 
 		// Destruction
 
-		internal static void ScheduleDestroy(Object obj, float t)
+		internal static void ScheduleDestroy(Object obj)
 		{
-			destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, t)));
+			destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time));
 		}
 
 		static void ProcessDestroys()

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Object, the base of every engine object (null rule, Instantiate, Destroy).
 using System;
-using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -68,34 +67,18 @@ namespace UnityEngine
 
 		// Instantiate: a copy made the way Unity's serializer copies (see Cloner).
 
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity, true);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Clone(original, null, true, position, rotation, true);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Instantiate((Object)original);
+			return (T)Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return (T)Instantiate((Object)original, position, rotation);
+			return (T)Cloner.Clone(original, true, position, rotation);
 		}
 
-		// Destroy: at the end of the frame (or after t seconds, then at the end of that frame).
-
+		// Destroy: at the end of the frame.
 		public static void Destroy(Object obj)
-		{
-			Destroy(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float t)
 		{
 			if (IsNull(obj))
 			{
@@ -106,7 +89,7 @@ namespace UnityEngine
 				Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
 				return;
 			}
-			EngineHost.ScheduleDestroy(obj, t);
+			EngineHost.ScheduleDestroy(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -125,14 +108,9 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (Object o in EngineHost.FindObjects(type))
+			foreach (Object o in EngineHost.FindObjects(typeof(T)))
 			{
-				return o;
+				return (T)o;
 			}
 			return null;
 		}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): plain physics (rigidbody motion, collider shapes, trigger messages, box queries).
+// Stand-in for the Unity engine (UnityEngine): plain physics (rigidbody motion, box colliders, trigger messages, box queries).
 using System;
 using System.Collections.Generic;
 
@@ -7,13 +7,11 @@ namespace UnityEngine
 	public enum ForceMode
 	{
 		Force = 0,
-		Acceleration = 5,
 		Impulse = 1
 	}
 
 	public enum QueryTriggerInteraction
 	{
-		Ignore = 1,
 		Collide = 2
 	}
 
@@ -66,20 +64,13 @@ namespace UnityEngine
 				return;
 			}
 			float m = mass <= 0f ? 1f : mass;
-			switch (mode)
+			if (mode == ForceMode.Impulse)
 			{
-				case ForceMode.Force:
-					force += f / m;
-					break;
-				case ForceMode.Acceleration:
-					force += f;
-					break;
-				case ForceMode.Impulse:
-					velocityChange += f / m;
-					break;
-				default:
-					velocityChange += f;
-					break;
+				velocityChange += f / m;
+			}
+			else
+			{
+				force += f / m;
 			}
 		}
 
@@ -119,76 +110,15 @@ namespace UnityEngine
 			Physics.Forget(this);
 		}
 
-		public Rigidbody attachedRigidbody
-		{
-			get { return gameObject.GetComponentInParent<Rigidbody>(); }
-		}
-
-		// World shape: an oriented box (center, axes, half sizes) or a sphere.
-		internal virtual void Shape(out Vector3 center, out Quaternion rot, out Vector3 half, out float radius)
-		{
-			center = transform.position;
-			rot = transform.rotation;
-			half = Abs(transform.lossyScale) * 0.5f;
-			radius = -1f;
-		}
-
-		// A box of the given local center and size, scaled and turned with this object.
-		internal void BoxShape(Vector3 center, Vector3 size, out Vector3 c, out Quaternion rot, out Vector3 half, out float radius)
-		{
-			c = transform.TransformPoint(center);
-			rot = transform.rotation;
-			half = Abs(Vector3.Scale(transform.lossyScale, size)) * 0.5f;
-			radius = -1f;
-		}
-
 		internal static Vector3 Abs(Vector3 v)
 		{
 			return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
 		}
 	}
 
+	// The unit box (center zero, size one), scaled and turned with its object.
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
-
-		internal override void Shape(out Vector3 c, out Quaternion rot, out Vector3 half, out float radius)
-		{
-			BoxShape(center, size, out c, out rot, out half, out radius);
-		}
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-
-		internal override void Shape(out Vector3 c, out Quaternion rot, out Vector3 half, out float r)
-		{
-			Vector3 s = Abs(transform.lossyScale);
-			c = transform.TransformPoint(center);
-			rot = transform.rotation;
-			r = Math.Abs(radius) * Math.Max(s.x, Math.Max(s.y, s.z));
-			half = new Vector3(r, r, r);
-		}
-	}
-
-	// Treated as its bounding box.
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-		public int direction { get; set; } = 1;
-
-		internal override void Shape(out Vector3 c, out Quaternion rot, out Vector3 half, out float r)
-		{
-			float d = radius * 2f;
-			float h = Math.Max(height, d);
-			Vector3 size = direction == 0 ? new Vector3(h, d, d) : direction == 2 ? new Vector3(d, d, h) : new Vector3(d, h, d);
-			BoxShape(center, size, out c, out rot, out half, out r);
-		}
 	}
 
 	public static class Physics
@@ -199,7 +129,6 @@ namespace UnityEngine
 			internal Vector3 center;
 			internal Quaternion rot;
 			internal Vector3 half;
-			internal float radius;
 			internal Vector3 min;
 			internal Vector3 max;
 		}
@@ -225,15 +154,14 @@ namespace UnityEngine
 
 		static Body Make(Collider c)
 		{
-			Body b = new Body { collider = c };
-			c.Shape(out b.center, out b.rot, out b.half, out b.radius);
-			return Bound(b);
+			Transform t = c.transform;
+			return Bound(new Body { collider = c, center = t.position, rot = t.rotation, half = Collider.Abs(t.lossyScale) * 0.5f });
 		}
 
 		// The body's world-axis box (min, max) around its shape.
 		static Body Bound(Body b)
 		{
-			Vector3 e = b.radius >= 0f ? b.half : BoxExtents(b.rot, b.half);
+			Vector3 e = BoxExtents(b.rot, b.half);
 			b.min = b.center - e;
 			b.max = b.center + e;
 			return b;
@@ -257,34 +185,7 @@ namespace UnityEngine
 
 		static bool Overlap(Body a, Body b)
 		{
-			if (!AabbOverlap(a, b))
-			{
-				return false;
-			}
-			if (a.radius >= 0f && b.radius >= 0f)
-			{
-				float r = a.radius + b.radius;
-				return (a.center - b.center).sqrMagnitude <= r * r;
-			}
-			if (a.radius >= 0f)
-			{
-				return SphereBox(a, b);
-			}
-			if (b.radius >= 0f)
-			{
-				return SphereBox(b, a);
-			}
-			return BoxBox(a, b);
-		}
-
-		static bool SphereBox(Body s, Body box)
-		{
-			Vector3 local = Quaternion.Inverse(box.rot) * (s.center - box.center);
-			Vector3 closest = new Vector3(
-				Math.Max(-box.half.x, Math.Min(box.half.x, local.x)),
-				Math.Max(-box.half.y, Math.Min(box.half.y, local.y)),
-				Math.Max(-box.half.z, Math.Min(box.half.z, local.z)));
-			return (local - closest).sqrMagnitude <= s.radius * s.radius;
+			return AabbOverlap(a, b) && BoxBox(a, b);
 		}
 
 		// Separating axis test of two oriented boxes.
@@ -410,7 +311,7 @@ namespace UnityEngine
 		{
 			GameObject go = self.gameObject;
 			Receive(go, other);
-			Rigidbody rb = self.attachedRigidbody;
+			Rigidbody rb = go.GetComponentInParent<Rigidbody>();
 			if (!(rb is null) && !ReferenceEquals(rb.gameObject, go))
 			{
 				Receive(rb.gameObject, other);
@@ -429,22 +330,14 @@ namespace UnityEngine
 			}
 		}
 
-		static bool Accepts(Collider c, int layerMask, QueryTriggerInteraction q)
+		// Triggers are hit too (the scripts ask with QueryTriggerInteraction.Collide).
+		static List<Collider> Box(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask)
 		{
-			if ((layerMask & (1 << c.gameObject.layer)) == 0)
-			{
-				return false;
-			}
-			return !(c.isTrigger && q == QueryTriggerInteraction.Ignore);
-		}
-
-		static List<Collider> Box(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask, QueryTriggerInteraction q)
-		{
-			Body query = Bound(new Body { center = center, rot = orientation, half = Collider.Abs(halfExtents), radius = -1f });
+			Body query = Bound(new Body { center = center, rot = orientation, half = Collider.Abs(halfExtents) });
 			List<Collider> hits = new List<Collider>();
 			foreach (Body b in LiveBodies(true))
 			{
-				if (Accepts(b.collider, layerMask, q) && Overlap(query, b))
+				if ((layerMask & (1 << b.collider.gameObject.layer)) != 0 && Overlap(query, b))
 				{
 					hits.Add(b.collider);
 				}
@@ -454,12 +347,12 @@ namespace UnityEngine
 
 		public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
 		{
-			return Box(center, halfExtents, orientation, layerMask, queryTriggerInteraction).Count > 0;
+			return Box(center, halfExtents, orientation, layerMask).Count > 0;
 		}
 
 		public static int OverlapBoxNonAlloc(Vector3 center, Vector3 halfExtents, Collider[] results, Quaternion orientation, int mask, QueryTriggerInteraction queryTriggerInteraction)
 		{
-			List<Collider> hits = Box(center, halfExtents, orientation, mask, queryTriggerInteraction);
+			List<Collider> hits = Box(center, halfExtents, orientation, mask);
 			int n = Math.Min(hits.Count, results.Length);
 			for (int i = 0; i < n; i++)
 			{

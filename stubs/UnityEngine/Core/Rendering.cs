@@ -1,21 +1,18 @@
-// Stand-in for the Unity engine (UnityEngine): Camera, renderers and their visibility, materials, sprites, Gizmos (no picture is made).
+// Stand-in for the Unity engine (UnityEngine): Camera (orthographic), renderers and their visibility, materials, sprites, Gizmos
+// (no picture is made).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	// Every camera of the game is orthographic: the view's half height is orthographicSize, its depth lies between Unity's
+	// default clip planes.
 	public class Camera : Behaviour
 	{
+		const float NearClipPlane = 0.3f;
+		const float FarClipPlane = 1000f;
+
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
-		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-
-		public float aspect
-		{
-			get { return (float)Screen.width / Screen.height; }
-		}
 
 		// The first enabled camera on an active object tagged "MainCamera".
 		public static Camera main
@@ -33,11 +30,11 @@ namespace UnityEngine
 			}
 		}
 
-		// Half width and height of the view at a distance in front of the camera.
-		void HalfView(float depth, out float halfW, out float halfH)
+		// Half width and height of the view.
+		void HalfView(out float halfW, out float halfH)
 		{
-			halfH = orthographic ? orthographicSize : depth * (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180.0);
-			halfW = halfH * aspect;
+			halfH = orthographicSize;
+			halfW = halfH * ((float)Screen.width / Screen.height);
 		}
 
 		internal Vector3 ToCameraSpace(Vector3 world)
@@ -50,7 +47,7 @@ namespace UnityEngine
 			Vector3 local = ToCameraSpace(position);
 			float halfW;
 			float halfH;
-			HalfView(local.z, out halfW, out halfH);
+			HalfView(out halfW, out halfH);
 			if (halfW == 0f || halfH == 0f)
 			{
 				return new Vector3(0.5f, 0.5f, local.z);
@@ -69,13 +66,13 @@ namespace UnityEngine
 		{
 			Vector3 c = inverseRot * (b.center - camPos);
 			Vector3 e = Physics.BoxExtents(inverseRot, b.extents);
-			if (c.z + e.z < nearClipPlane || c.z - e.z > farClipPlane)
+			if (c.z + e.z < NearClipPlane || c.z - e.z > FarClipPlane)
 			{
 				return false;
 			}
 			float halfW;
 			float halfH;
-			HalfView(Math.Max(c.z + e.z, nearClipPlane), out halfW, out halfH);
+			HalfView(out halfW, out halfH);
 			return c.x + e.x >= -halfW && c.x - e.x <= halfW && c.y + e.y >= -halfH && c.y - e.y <= halfH;
 		}
 	}
@@ -87,30 +84,21 @@ namespace UnityEngine
 		[NonSerialized]
 		Material instance;
 
-		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get; set; }
-
 		public bool isVisible
 		{
 			get { return visible; }
 		}
 
-		// Like Unity: the first read makes this renderer its own copy of the shared material.
+		// Like Unity: the first read makes this renderer its own material (no material is set, so it starts blank).
 		public Material material
 		{
 			get
 			{
 				if (instance is null)
 				{
-					instance = sharedMaterial is null ? new Material((Material)null) : new Material(sharedMaterial);
-					sharedMaterial = instance;
+					instance = new Material();
 				}
 				return instance;
-			}
-			set
-			{
-				instance = value;
-				sharedMaterial = value;
 			}
 		}
 
@@ -132,7 +120,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				bool now = !(cam is null) && r.enabled && r.owner.IsLive && cam.Sees(r.bounds, inverseRot, camPos);
+				bool now = !(cam is null) && r.owner.IsLive && cam.Sees(r.bounds, inverseRot, camPos);
 				if (now == r.visible)
 				{
 					continue;
@@ -160,17 +148,10 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Color color { get; set; } = Color.white;
 		public Vector2 mainTextureOffset { get; set; }
 
-		public Material(Material source)
+		internal Material()
 		{
-			if (!(source is null))
-			{
-				name = source.name;
-				color = source.color;
-				mainTextureOffset = source.mainTextureOffset;
-			}
 		}
 	}
 

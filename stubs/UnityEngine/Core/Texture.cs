@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): Texture and Texture2D (ReadPixels of a blank screen, a real PNG from EncodeToPNG).
-using System;
+// Stand-in for the Unity engine (UnityEngine): Texture and Texture2D (RGB24: ReadPixels of a blank screen, a real PNG from
+// EncodeToPNG).
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -17,75 +17,34 @@ namespace UnityEngine
 		public virtual int height { get; protected set; }
 	}
 
+	// Every pixel is black: a new texture's are, and so are those read from the blank screen.
 	public class Texture2D : Texture
 	{
-		// RGBA, bottom row first as in Unity.
-		readonly Color32[] pixels;
-
-		public TextureFormat format { get; private set; }
-
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
 			this.width = width;
 			this.height = height;
-			format = textureFormat;
-			pixels = new Color32[width * height];
 		}
 
-		// The screen here is blank: the pixels read are black.
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
-			ReadPixels(source, destX, destY, true);
-		}
-
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-		{
-			for (int y = 0; y < (int)source.height; y++)
-			{
-				for (int x = 0; x < (int)source.width; x++)
-				{
-					int px = destX + x;
-					int py = destY + y;
-					if (px >= 0 && py >= 0 && px < width && py < height)
-					{
-						pixels[py * width + px] = new Color32(0, 0, 0, 255);
-					}
-				}
-			}
 		}
 
 		public void Apply()
 		{
 		}
 
+		// Each row: filter byte 0, then RGB; all zero.
 		public byte[] EncodeToPNG()
 		{
-			bool alpha = format != TextureFormat.RGB24;
-			int channels = alpha ? 4 : 3;
-			byte[] raw = new byte[height * (1 + width * channels)];
-			int i = 0;
-			for (int row = height - 1; row >= 0; row--)
-			{
-				raw[i++] = 0;
-				for (int x = 0; x < width; x++)
-				{
-					Color32 c = pixels[row * width + x];
-					raw[i++] = c.r;
-					raw[i++] = c.g;
-					raw[i++] = c.b;
-					if (alpha)
-					{
-						raw[i++] = c.a;
-					}
-				}
-			}
+			byte[] raw = new byte[height * (1 + width * 3)];
 			MemoryStream png = new MemoryStream();
 			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
 			byte[] header = new byte[13];
 			WriteInt(header, 0, width);
 			WriteInt(header, 4, height);
 			header[8] = 8;
-			header[9] = (byte)(alpha ? 6 : 2);
+			header[9] = 2;
 			Chunk(png, "IHDR", header);
 			MemoryStream z = new MemoryStream();
 			using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true))

@@ -7,9 +7,11 @@ namespace UnityEngine
 		internal static float frameDelta;
 		internal static float fixedTimeValue;
 		internal static bool inFixedStep;
-		static int frames;
+		internal static int frames;
 		static float scale = 1f;
-		static float fixedStep = 0.02f;
+
+		// The fixed step's length (Unity's default fixedDeltaTime).
+		internal const float FixedStep = 0.02f;
 
 		// In FixedUpdate these give the fixed step's time and length, as in Unity.
 		public static float time
@@ -19,24 +21,13 @@ namespace UnityEngine
 
 		public static float deltaTime
 		{
-			get { return inFixedStep ? fixedStep : frameDelta; }
-		}
-
-		public static float fixedDeltaTime
-		{
-			get { return fixedStep; }
-			set { fixedStep = value; }
+			get { return inFixedStep ? FixedStep : frameDelta; }
 		}
 
 		public static float timeScale
 		{
 			get { return scale; }
 			set { scale = value < 0f ? 0f : value; }
-		}
-
-		public static int frameCount
-		{
-			get { return frames; }
 		}
 
 		internal static void BeginFrame(float dt)
@@ -54,7 +45,6 @@ namespace UnityEngine
 			inFixedStep = false;
 			frames = 0;
 			scale = 1f;
-			fixedStep = 0.02f;
 		}
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Transform and RectTransform (hierarchy, local and world placement).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,7 +10,7 @@ namespace UnityEngine
 		Self = 1
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized]
 		internal Transform parentTransform;
@@ -149,11 +148,6 @@ namespace UnityEngine
 			return Find(n);
 		}
 
-		public IEnumerator GetEnumerator()
-		{
-			return children.ToArray().GetEnumerator();
-		}
-
 		// Placement
 
 		public Vector3 localPosition
@@ -281,19 +275,11 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation(value); }
-		}
-
-		public Vector3 TransformPoint(Vector3 p)
-		{
-			UpdateWorld();
-			return worldPos + Apply(p);
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -308,20 +294,16 @@ namespace UnityEngine
 			return rotation * d;
 		}
 
+		// In the object's own axes.
 		public void Translate(Vector3 translation)
 		{
-			Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
+			position += TransformDirection(translation);
 		}
 
 		// Called by reflection (the host's `call NAME Transform Translate X Y Z`).
 		public void Translate(float x, float y, float z)
 		{
-			Translate(new Vector3(x, y, z), Space.Self);
+			Translate(new Vector3(x, y, z));
 		}
 
 		public void Rotate(Vector3 eulers)
@@ -344,14 +326,14 @@ namespace UnityEngine
 			}
 		}
 
+		// The scripts turn around a world axis (Space.World).
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
-			Vector3 worldAxis = relativeTo == Space.Self ? TransformDirection(axis) : axis;
-			rotation = Quaternion.AngleAxis(angle, worldAxis.normalized) * rotation;
+			rotation = Quaternion.AngleAxis(angle, axis.normalized) * rotation;
 		}
 	}
 
-	// A plain rectangle: its size, a pivot, and anchoredPosition as the local x/y.
+	// A plain rectangle: its size around its centre (pivot 0.5, 0.5), and anchoredPosition as the local x/y.
 	public sealed class RectTransform : Transform
 	{
 		public enum Axis
@@ -362,8 +344,6 @@ namespace UnityEngine
 
 		[NonSerialized]
 		internal Vector2 rectSize = new Vector2(100f, 100f);
-
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
 		internal RectTransform()
 		{
@@ -393,7 +373,7 @@ namespace UnityEngine
 
 		public Rect rect
 		{
-			get { return new Rect(-rectSize.x * pivot.x, -rectSize.y * pivot.y, rectSize.x, rectSize.y); }
+			get { return new Rect(-rectSize.x * 0.5f, -rectSize.y * 0.5f, rectSize.x, rectSize.y); }
 		}
 
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)

@@ -15,17 +15,8 @@ namespace UnityEngine
 			m_Extents = size * 0.5f;
 		}
 
-		public Vector3 center
-		{
-			get => m_Center;
-			set => m_Center = value;
-		}
-
-		public Vector3 extents
-		{
-			get => m_Extents;
-			set => m_Extents = value;
-		}
+		public Vector3 center => m_Center;
+		public Vector3 extents => m_Extents;
 
 		public bool Equals(Bounds other) => center.Equals(other.center) && extents.Equals(other.extents);
 

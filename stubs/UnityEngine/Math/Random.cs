@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Random, a seedable generator with Unity's ranges.
-using System;
-
 namespace UnityEngine
 {
 	public static class Random

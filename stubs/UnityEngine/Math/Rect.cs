@@ -20,39 +20,11 @@ namespace UnityEngine
 			m_Height = height;
 		}
 
-		public float x
-		{
-			get => m_XMin;
-			set => m_XMin = value;
-		}
-
-		public float y
-		{
-			get => m_YMin;
-			set => m_YMin = value;
-		}
-
-		public float width
-		{
-			get => m_Width;
-			set => m_Width = value;
-		}
-
-		public float height
-		{
-			get => m_Height;
-			set => m_Height = value;
-		}
-
-		public Vector2 size
-		{
-			get => new Vector2(m_Width, m_Height);
-			set
-			{
-				m_Width = value.x;
-				m_Height = value.y;
-			}
-		}
+		public float x => m_XMin;
+		public float y => m_YMin;
+		public float width => m_Width;
+		public float height => m_Height;
+		public Vector2 size => new Vector2(m_Width, m_Height);
 
 		public bool Equals(Rect other) => x == other.x && y == other.y && width == other.width && height == other.height;
 

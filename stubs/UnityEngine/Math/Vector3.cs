@@ -101,12 +101,10 @@ namespace UnityEngine
 
 		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
 
-		public override string ToString() => ToString("F1");
-
-		public string ToString(string format)
+		public override string ToString()
 		{
 			CultureInfo c = CultureInfo.InvariantCulture;
-			return "(" + x.ToString(format, c) + ", " + y.ToString(format, c) + ", " + z.ToString(format, c) + ")";
+			return "(" + x.ToString("F1", c) + ", " + y.ToString("F1", c) + ", " + z.ToString("F1", c) + ")";
 		}
 	}
 }

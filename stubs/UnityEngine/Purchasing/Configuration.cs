@@ -35,7 +35,8 @@ namespace UnityEngine.Purchasing
 	}
 
 	// Store name -> the product's identifier on that store.
-	public class IDs : IEnumerable<KeyValuePair<string, string>>
+	// Enumerable only so that the game can fill it with a collection initializer.
+	public class IDs : IEnumerable
 	{
 		private readonly Dictionary<string, string> ids = new Dictionary<string, string>();
 
@@ -53,14 +54,9 @@ namespace UnityEngine.Purchasing
 			return ids.TryGetValue(store, out id) ? id : fallback;
 		}
 
-		public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
-		{
-			return ids.GetEnumerator();
-		}
-
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return GetEnumerator();
+			return ids.GetEnumerator();
 		}
 	}
 

@@ -21,10 +21,6 @@ namespace UnityEngine.UI
 			{
 				return m_OnClick;
 			}
-			set
-			{
-				m_OnClick = value;
-			}
 		}
 
 		void Press()

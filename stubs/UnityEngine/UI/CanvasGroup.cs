@@ -36,15 +36,12 @@ namespace UnityEngine
 			}
 		}
 
+		// No scene sets it.
 		public bool ignoreParentGroups
 		{
 			get
 			{
 				return m_IgnoreParentGroups;
-			}
-			set
-			{
-				m_IgnoreParentGroups = value;
 			}
 		}
 	}

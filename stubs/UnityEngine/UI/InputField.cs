@@ -23,10 +23,6 @@ namespace UnityEngine.UI
 			{
 				return m_OnEndEdit;
 			}
-			set
-			{
-				m_OnEndEdit = value;
-			}
 		}
 
 		public string text
@@ -37,13 +33,8 @@ namespace UnityEngine.UI
 			}
 			set
 			{
-				SetText(value);
+				m_Text = value ?? string.Empty;
 			}
-		}
-
-		void SetText(string value)
-		{
-			m_Text = value ?? string.Empty;
 		}
 	}
 }

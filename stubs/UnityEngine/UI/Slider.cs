@@ -18,15 +18,6 @@ namespace UnityEngine.UI
 			{
 				return m_MinValue;
 			}
-			set
-			{
-				if (m_MinValue == value)
-				{
-					return;
-				}
-				m_MinValue = value;
-				Set(m_Value);
-			}
 		}
 
 		public float maxValue
@@ -58,14 +49,9 @@ namespace UnityEngine.UI
 			}
 		}
 
-		float ClampValue(float input)
-		{
-			return Mathf.Clamp(input, m_MinValue, m_MaxValue);
-		}
-
 		void Set(float input)
 		{
-			m_Value = ClampValue(input);
+			m_Value = Mathf.Clamp(input, m_MinValue, m_MaxValue);
 		}
 	}
 }
