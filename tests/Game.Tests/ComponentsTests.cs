@@ -70,9 +70,9 @@ public class ComponentsTests
 			Assert.InRange(label.position.x, overPlayer.x - 10f, overPlayer.x + 10f);
 			Assert.InRange(label.position.y, overPlayer.y - 10f, overPlayer.y + 10f);
 			// The camera jumps far from the player: the label stops at the screen's edges (half its 120x40 size in).
-			session.Do("call \"Main Camera\" Transform Translate 200 0 0", "wait 0.016");
+			session.Do("call \"Main Camera\" Transform Translate 200,0,0", "wait 0.016");
 			Assert.Equal(60f, label.position.x, 3);
-			session.Do("call \"Main Camera\" Transform Translate -400 -400 0", "wait 0.016");
+			session.Do("call \"Main Camera\" Transform Translate -400,-400,0", "wait 0.016");
 			Assert.Equal(new Vector3(1860f, 1060f, 0f), label.position);
 		}
 	}

@@ -300,12 +300,6 @@ namespace UnityEngine
 			position += TransformDirection(translation);
 		}
 
-		// Called by reflection (the host's `call NAME Transform Translate X Y Z`).
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z));
-		}
-
 		public void Rotate(Vector3 eulers)
 		{
 			Rotate(eulers, Space.Self);
