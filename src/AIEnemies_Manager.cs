@@ -97,7 +97,8 @@ public class AIEnemies_Manager : MonoBehaviour
     }
 
     //Spawns Enemie Randomly in the world
-    public void SetEnemy(AIMovement enemyAI)
+    //After 100 tries the last position is taken, so a full level cannot overflow the stack
+    public void SetEnemy(AIMovement enemyAI, int tries = 0)
     {
         //Set Enemy position
         float newXPosition = Random.Range(-gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
@@ -113,9 +114,9 @@ public class AIEnemies_Manager : MonoBehaviour
         }
 
         //Check if enemy will be colliding with shape, then find a new position
-        if(Physics.CheckBox(enemyAI.transform.position, Vector3.one *5f, Quaternion.identity, gameValues_Manager.spawnMask,QueryTriggerInteraction.Collide) || distancePlayer < minSpawnEnemyDistance  )
+        if((Physics.CheckBox(enemyAI.transform.position, Vector3.one *5f, Quaternion.identity, gameValues_Manager.spawnMask,QueryTriggerInteraction.Collide) || distancePlayer < minSpawnEnemyDistance) && tries < 100)
         {
-            SetEnemy(enemyAI); 
+            SetEnemy(enemyAI, tries + 1); 
         } 
 
         //Activate Enemy

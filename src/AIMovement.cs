@@ -182,22 +182,19 @@ public class AIMovement : MonoBehaviour
         }
         if (referencesManager.thisRb.position.z < -referencesManager.gameValues_Manager.ReturnLevelBounds().z)
         {
-            // The z clamp places the body at the x bound, not the z bound. The two only match when
-            // the level is square.
-            referencesManager.thisRb.position = new Vector3(referencesManager.thisRb.position.x, referencesManager.thisRb.position.y, -referencesManager.gameValues_Manager.ReturnLevelBounds().x);
+            referencesManager.thisRb.position = new Vector3(referencesManager.thisRb.position.x, referencesManager.thisRb.position.y, -referencesManager.gameValues_Manager.ReturnLevelBounds().z);
             referencesManager.thisRb.velocity = new Vector3(referencesManager.thisRb.velocity.x, 0f, 0f);
         }
         else if (referencesManager.thisRb.position.z > referencesManager.gameValues_Manager.ReturnLevelBounds().z)
         {
-            referencesManager.thisRb.position = new Vector3(referencesManager.thisRb.position.x, referencesManager.thisRb.position.y, referencesManager.gameValues_Manager.ReturnLevelBounds().x);
+            referencesManager.thisRb.position = new Vector3(referencesManager.thisRb.position.x, referencesManager.thisRb.position.y, referencesManager.gameValues_Manager.ReturnLevelBounds().z);
             referencesManager.thisRb.velocity = new Vector3(referencesManager.thisRb.velocity.x, 0f, 0f);
         }
     }
 
     /// <summary>
-    /// Respawns the AI around the player's level. In 75% of cases a random offset is added that is
-    /// itself drawn from player level ±10, so the result is about twice the player level ±10, and
-    /// never below 1.
+    /// Respawns the AI around the player's level. In 75% of cases a random offset of -10 to +9 is
+    /// added, and the result is never below 1.
     /// </summary>
     public void InitializeValues()
     {
@@ -219,7 +216,7 @@ public class AIMovement : MonoBehaviour
         int randomAddLevel = 0;
         if (rndValue <= 0.75f)
         {
-            randomAddLevel = UnityEngine.Random.Range(playerLevel - 10, playerLevel + 10);
+            randomAddLevel = UnityEngine.Random.Range(-10, 10);
         }
         playerLevel = playerLevel + randomAddLevel;
         if (playerLevel < 1)
@@ -360,6 +357,7 @@ public class AIMovement : MonoBehaviour
     float rotSpeedFarmingMove = 90f;
     void FarmingMove()
     {
+        speedMultiplayer = 0.2f;
         moveDir = targetShape.position - referencesManager.thisTr.position;
         moveDir.y = 0f;
         lookDir = moveDir;
@@ -617,7 +615,7 @@ public class AIMovement : MonoBehaviour
         bool brray = false;
         bool crray = false;
         bool drray = false;
-        // Flags a side when within 5 units of a wall. The top z check uses the x bound.
+        // Flags a side when within 5 units of a wall.
         if (referencesManager.thisTr.position.x <= -referencesManager.gameValues_Manager.ReturnLevelBounds().x + 5f) 
         {
             array = true;
@@ -631,7 +629,7 @@ public class AIMovement : MonoBehaviour
         {
             crray = true;
         }
-        else if (referencesManager.thisTr.position.z >= referencesManager.gameValues_Manager.ReturnLevelBounds().x - 5f)
+        else if (referencesManager.thisTr.position.z >= referencesManager.gameValues_Manager.ReturnLevelBounds().z - 5f)
         {
             drray = true;
         }

@@ -61,7 +61,7 @@ public class Diamonds_Manager : MonoBehaviour {
 		}
 	}
 
-	public void SetDiamond (GameObject diamond)
+	public void SetDiamond (GameObject diamond, int tries = 0)
 	{
 
 		// Y keeps the prefab's height; only X and Z are randomised across the spawn bounds.
@@ -71,10 +71,10 @@ public class Diamonds_Manager : MonoBehaviour {
 
 		diamond.transform.position = new Vector3 (randomX, randomY, randomZ);
 
-		// Retries recursively until a 6x6x6 box is free of spawnMask colliders; a field with no
-		// free spot recurses without limit.
-		if (Physics.CheckBox (diamond.transform.position, Vector3.one * 3, Quaternion.identity, gameValues_Manager.spawnMask, QueryTriggerInteraction.Collide)) {
-			SetDiamond (diamond);
+		// Retries recursively until a 6x6x6 box is free of spawnMask colliders; after 100 tries the
+		// last position is taken, so a field with no free spot cannot overflow the stack.
+		if (Physics.CheckBox (diamond.transform.position, Vector3.one * 3, Quaternion.identity, gameValues_Manager.spawnMask, QueryTriggerInteraction.Collide) && tries < 100) {
+			SetDiamond (diamond, tries + 1);
 		} else
 			diamond.SetActive (true);
 	}

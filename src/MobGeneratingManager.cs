@@ -211,7 +211,8 @@ public class MobGeneratingManager : MonoBehaviour
         StartCoroutine("MobGeneration");
     }
     /// <summary>
-    /// Stops pending spawns and respawns too, since both run as coroutines here.
+    /// Stops pending spawns and respawns too, since both run as coroutines here. The disabled mobs
+    /// are marked as generating, so the next Begin brings them back one per interval.
     /// </summary>
     public void Stop() 
     {
@@ -222,6 +223,7 @@ public class MobGeneratingManager : MonoBehaviour
         for (int i = 0; i < currentMobs.Length; i++) 
         {
             DisableMob(currentMobs[i].ID);
+            currentMobs[i].isGenerating = true;
         }
     }
 

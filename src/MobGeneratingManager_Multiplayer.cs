@@ -65,6 +65,7 @@ public class MobGeneratingManager_Multiplayer : MonoBehaviour
                 {
                     tempMob = customMobTriangles[i];
                     tempMob.ID = ID;
+                    if (tempMob.bulletLogic != null) tempMob.bulletLogic.ID = ID;
                     tempMob.gameObject.name = ID + "";
                     localReferencesManager.gameController.AddMob(tempMob.ID + "", tempMob);
                     break; 
@@ -79,6 +80,7 @@ public class MobGeneratingManager_Multiplayer : MonoBehaviour
                 {
                     tempMob = customMobSquares[i];
                     tempMob.ID = ID;
+                    if (tempMob.bulletLogic != null) tempMob.bulletLogic.ID = ID;
                     tempMob.gameObject.name = ID + "";
                     localReferencesManager.gameController.AddMob(tempMob.ID + "", tempMob); 
                     break;

@@ -78,7 +78,11 @@ public class RoundEndTests
 			Assert.Equal(30, player.upgradeManager.level);
 			Assert.Contains("upgrade_0/Text \"Overseer\"", shown);
 			Assert.Contains("upgrade_1/Text \"Factory\"", shown);
-			session.Do("click upgrade_1", "key M", "wait 1");
+			// An evolution to another spawner brings its mobs back one per interval, not all at once.
+			session.Do("click upgrade_1", "wait 0.8");
+			Assert.True(generator.mobTriangles[0].activeSelf);
+			Assert.False(generator.mobTriangles[3].activeSelf);
+			session.Do("key M", "wait 1");
 			Assert.Contains("upgrade_0/Text \"Necromancer\"", session.Do("show"));
 			session.Do("click upgrade_0", "wait 1");
 			Assert.True(upgrades.Find("Necromancer").gameObject.activeSelf);
@@ -141,6 +145,18 @@ public class RoundEndTests
 			{
 				Assert.True(ai.gameObject.activeSelf);
 			}
+
+			// A respawned AI takes the player's level give or take 10; a spawn distance that no spot passes still spawns it.
+			session.Do(Keys("L", 19));
+			Assert.Equal(20, Player().upgradeManager.level);
+			foreach (AIMovement ai in manager.EnemiesAI.Values)
+			{
+				ai.Die();
+				Assert.InRange(ai.referencesManager.upgradeManager.level, 10, 29);
+			}
+			manager.minSpawnEnemyDistance = 1000f;
+			manager.EnemiesAI["Enemy_0"].Die();
+			Assert.True(manager.EnemiesAI["Enemy_0"].gameObject.activeSelf);
 		}
 	}
 
