@@ -20,6 +20,9 @@ public class Chartboost_Manager : MonoBehaviour {
     public static event CacheEvent FailedCacheEvent_MoreGames;
     public static event CacheEvent SucceededCacheEvent_MoreGames;
 
+    // The instance kept across scenes; only it subscribes to the SDK handlers.
+    static Chartboost_Manager instance;
+
 	#region Delegates
 	void didFailToLoadInterstitial(CBLocation location, CBImpressionError error) {
 		Debug.Log(string.Format("taltenor didFailToLoadInterstitial: {0} at location: {1}", error, location));
@@ -246,8 +249,14 @@ public class Chartboost_Manager : MonoBehaviour {
     }
     void Awake()
     {
-        // Survives scene loads so the SDK handlers stay subscribed. A second instance would add
-        // its own handlers, and each completed video would then raise rewardedEvent twice.
+        // Survives scene loads so the SDK handlers stay subscribed. The copy that a reloaded scene
+        // brings is disabled before OnEnable, so each completed video raises rewardedEvent once.
+        if (instance != null && instance != this)
+        {
+            enabled = false;
+            return;
+        }
+        instance = this;
         DontDestroyOnLoad(gameObject);
 
         // The first rewarded-video request runs one second after Awake. Invoke finds the method by

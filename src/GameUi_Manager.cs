@@ -200,7 +200,7 @@ public class GameUi_Manager : MonoBehaviour {
 		float animationTime = 0.5f;
 
 		// Kills the fade still running from a close so the open fade is not overridden.
-		game_Gui.upgradeCanvasGroup.transform.DOKill ();
+		game_Gui.upgradeCanvasGroup.DOKill ();
 		game_Gui.upgradeCanvasGroup.interactable = true;
 		game_Gui.upgradeCanvasGroup.DOFade (1.0f, animationTime).SetEase (Ease.OutCirc);
 
@@ -218,7 +218,7 @@ public class GameUi_Manager : MonoBehaviour {
 	{
 		float animationTime = 0.5f;
 
-		game_Gui.upgradeCanvasGroup.transform.DOKill ();
+		game_Gui.upgradeCanvasGroup.DOKill ();
 		// Turning interactable off at once stops further clicks while the panel is still fading
 		// out.
 		game_Gui.upgradeCanvasGroup.interactable = false;
@@ -228,7 +228,7 @@ public class GameUi_Manager : MonoBehaviour {
 	public void ResetUpgradePanel ()
 	{
 		// Instant hide with no tween, for resetting state between rounds.
-		game_Gui.upgradeCanvasGroup.transform.DOKill ();
+		game_Gui.upgradeCanvasGroup.DOKill ();
 		game_Gui.upgradeCanvasGroup.interactable = false;
 		game_Gui.upgradeCanvasGroup.alpha = 0f;
 	}

@@ -107,8 +107,8 @@ public class MPUi_Manager : MonoBehaviour {
     WaitForSeconds delay = new WaitForSeconds(1f);
 
     /// <summary>
-    /// Ad managers are optional; a field stays null when no object with its tag exists, and the ad
-    /// methods below then call through that null field.
+    /// Ad managers are optional; a field stays null when no object with its tag exists, and the
+    /// rewarded and interstitial methods below then skip that network.
     /// </summary>
     void Awake()
     {
@@ -488,6 +488,8 @@ public class MPUi_Manager : MonoBehaviour {
     {
         SetWhichGuiIsOpen(WhichGuiIsOpen.CanQuit);
 
+        messageHandler.isGameOverUI = false;
+
         gameUi_Manager.Consumables = 0;
 
         mpGameOver_Gui.thisCanvasGroup.interactable = false;
@@ -647,11 +649,11 @@ public class MPUi_Manager : MonoBehaviour {
             return;
         }
 
-        if(chartboost_Manager.HasRewardedVideo())
+        if(chartboost_Manager != null && chartboost_Manager.HasRewardedVideo())
         {
             chartboost_Manager.ShowRewardedVideo();
         }
-        else if(unityAds_Manager.HasRewardedVideo())
+        else if(unityAds_Manager != null && unityAds_Manager.HasRewardedVideo())
         {
             unityAds_Manager.ShowRewardAds();
         }
@@ -669,8 +671,8 @@ public class MPUi_Manager : MonoBehaviour {
             return;
         }
 
-        bool a = chartboost_Manager.HasRewardedVideo();
-        bool b = unityAds_Manager.HasRewardedVideo();
+        bool a = chartboost_Manager != null && chartboost_Manager.HasRewardedVideo();
+        bool b = unityAds_Manager != null && unityAds_Manager.HasRewardedVideo();
 
         if(!a && !b)
         {
@@ -833,12 +835,12 @@ public class MPUi_Manager : MonoBehaviour {
 
         roundsCounter++;
 
-        if(!chartboost_Manager.HasInterstitial())
+        if(chartboost_Manager != null && !chartboost_Manager.HasInterstitial())
         {
             chartboost_Manager.CacheIntersitial();
         }
 
-        if(!admob_Manager.HasInterstitial())
+        if(admob_Manager != null && !admob_Manager.HasInterstitial())
         {
             admob_Manager.RequestInterstitial();
         }
@@ -858,8 +860,8 @@ public class MPUi_Manager : MonoBehaviour {
         // Waits one second so the game-over panel can start appearing before the ad.
         yield return delay;
 
-        bool chartboostHas = chartboost_Manager.HasInterstitial();
-        bool admobHas = admob_Manager.HasInterstitial();
+        bool chartboostHas = chartboost_Manager != null && chartboost_Manager.HasInterstitial();
+        bool admobHas = admob_Manager != null && admob_Manager.HasInterstitial();
 
         // Chartboost interstitials are skipped on the Google store, where only AdMob is used.
         if(chartboostHas && (packagesManager.whichStore != App_Stores.Google))

@@ -19,7 +19,9 @@ public class Protection_Manager : MonoBehaviour {
         isProtected = true;
         neverDieParticle.Play();
 
-        // Resets full alpha, since the previous fade-out left the label transparent.
+        // Stops a fade-out still running from the last stop, then resets full alpha, since the
+        // previous fade-out left the label transparent.
+        StopCoroutine("NeverDieTextAnimation_CR");
         neverDieText.color = Color.white;
         neverDieText.gameObject.SetActive(true);
     }

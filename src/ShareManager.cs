@@ -76,6 +76,10 @@ public class ShareManager : MonoBehaviour {
 	}
 
 	private void TakeScreenshot(){
+		// The previous capture's texture is released before a new full-screen one is made.
+		if(screenTexture != null){
+			Destroy(screenTexture);
+		}
 		screenTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
 		screenTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		screenTexture.Apply();
@@ -91,7 +95,7 @@ public class ShareManager : MonoBehaviour {
 		AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
 		AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent"); 
 		intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND")); 
-		intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+		intentObject.Call<AndroidJavaObject>("setType", "image/png");
 		AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri"); 
 		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse","file://" + destination);
 		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);

@@ -84,7 +84,7 @@ public class Ui_Manager : MonoBehaviour
 		}
 
 		// Ad and store managers are found by tag, and the fields stay null if those objects are
-		// absent. The ad logic later calls them without checks.
+		// absent. The rewarded and interstitial logic then skips a missing ad network.
 		if (GameObject.FindWithTag ("ALManager") != null) {
 			alManager = GameObject.FindWithTag ("ALManager").GetComponent<ALManager> ();
 		}
@@ -3409,11 +3409,11 @@ public class Ui_Manager : MonoBehaviour
 		
 		// Chartboost is tried before Unity Ads. If neither has a video ready, nothing happens and
 		// no reward is given.
-		if (chartboost_Manager.HasRewardedVideo ()) 
+		if (chartboost_Manager != null && chartboost_Manager.HasRewardedVideo ()) 
 		{
 			chartboost_Manager.ShowRewardedVideo ();
 		} 
-		else if(unityAds_Manager.HasRewardedVideo ())
+		else if(unityAds_Manager != null && unityAds_Manager.HasRewardedVideo ())
 		{
 			unityAds_Manager.ShowRewardAds ();
 		} 
@@ -3428,8 +3428,8 @@ public class Ui_Manager : MonoBehaviour
 			return;
 		}
 
-		bool chartBoostHasRV = chartboost_Manager.HasRewardedVideo ();
-		bool unityAdsHasRV = unityAds_Manager.HasRewardedVideo ();
+		bool chartBoostHasRV = chartboost_Manager != null && chartboost_Manager.HasRewardedVideo ();
+		bool unityAdsHasRV = unityAds_Manager != null && unityAds_Manager.HasRewardedVideo ();
 
 		if (!chartBoostHasRV && !unityAdsHasRV) 
 		{
@@ -3576,11 +3576,11 @@ public class Ui_Manager : MonoBehaviour
 		roundsCounter++;
 		// Missing interstitials are requested on every game over so one is likely ready when the
 		// show condition is next met.
-		if (!chartboost_Manager.HasInterstitial ()) 
+		if (chartboost_Manager != null && !chartboost_Manager.HasInterstitial ()) 
 		{
 			chartboost_Manager.CacheIntersitial ();
 		}
-		if (!admob_Manager.HasInterstitial ()) 
+		if (admob_Manager != null && !admob_Manager.HasInterstitial ()) 
 		{
 			admob_Manager.RequestInterstitial ();
 		}
@@ -3601,8 +3601,8 @@ public class Ui_Manager : MonoBehaviour
 		// the screen.
 		yield return delay;
 		
-		bool chartboostHas = chartboost_Manager.HasInterstitial ();
-		bool admobHas = admob_Manager.HasInterstitial ();
+		bool chartboostHas = chartboost_Manager != null && chartboost_Manager.HasInterstitial ();
+		bool admobHas = admob_Manager != null && admob_Manager.HasInterstitial ();
 
 		// Chartboost interstitials are not used on the Google store build; that build falls
 		// through to AdMob.

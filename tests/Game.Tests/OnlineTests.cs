@@ -153,6 +153,8 @@ public class OnlineTests
 	{
 		using (Online online = new Online())
 		{
+			// The scenes lack the tagged Chartboost manager: rewarded videos come from Unity Ads, interstitials from AdMob.
+			GameObject.FindWithTag("ChartBoost_Manager").tag = "Untagged";
 			online.Join("Ann");
 			Vector3 start = PlayerPosition();
 			online.Do("down joystick 300 300", "drag joystick 400 300", "wait 0.5", "up joystick",
@@ -187,6 +189,7 @@ public class OnlineTests
 			online.Do("click mpPopUpVideo_Gui/panel/yes_Button", "wait 1");
 			Assert.True(Session.Find<GameController>("GameController").player.gameObject.activeSelf);
 			Assert.Contains("EXP=30", LastLog("CLIENT.RESPAWN"));
+			Assert.False(GameObject.Find("MessageHandler").GetComponent<MessageHandler>().isGameOverUI);
 			online.Do("call Player UpgradeManager Debug_EarnLevel 14", "wait 0.5", "click upgrade_0", "wait 0.5");
 			Assert.Equal("CLIENT.UPGRADE UPGRADE.NAME=TwinCannon", LastLog("CLIENT.UPGRADE"));
 
@@ -194,10 +197,20 @@ public class OnlineTests
 			online.Send("SERVER.RECEIVE.DAMAGE SENDER.ID=7 RECEIVER.ID=" + NetworkUtils.localPlayerID + " DAMAGE=500 DIR.X=1 DIR.Z=0");
 			online.Do("wait 2.5", "click mpGameOver_Gui/consumables_Btn", "wait 0.5");
 			Assert.Equal(10, PlayerPrefs.GetInt("Consumables"));
-			online.Do("click mpGameOver_Gui/menu_Btn", "wait 0.2");
+			// Experience arriving during the game over opens the class choice; a restart at once hides it.
+			AllReferencesManager me = Session.Find<GameController>("GameController").playerReferencesManager;
+			online.Send("SERVER.USER.EARN.EXP EXP=" + (int)System.Math.Ceiling(me.gameController.GetTotalExpForLevel(30) - me.upgradeManager.exp));
+			Assert.Equal(30, me.upgradeManager.level);
+			online.Do("click mpGameOver_Gui/restart_Btn", "wait 1");
+			Assert.Contains("upgradeCanvasGroup alpha=0 (not interactable)", online.Do("show"));
+			online.Do("down joystick 300 300", "drag joystick 400 300", "up joystick");
+			online.Send("SERVER.RECEIVE.DAMAGE SENDER.ID=7 RECEIVER.ID=" + NetworkUtils.localPlayerID + " DAMAGE=5000 DIR.X=1 DIR.Z=0");
+			online.Do("wait 2.5", "click mpGameOver_Gui/menu_Btn", "wait 0.2");
 			Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
 			Assert.False(NetworkUtils.IsConnected());
 			Assert.Empty(NetworkUtils.PlayersInRoom);
+			online.Do("click main_Gui/play_Btn", "wait 1", "click aiDifficulty_Gui/ok_Btn", "wait 1", "key O", "wait 3");
+			Assert.Contains("panel Canvas/gameOver_Gui", online.Do("show"));
 		}
 	}
 

@@ -213,6 +213,8 @@ public class RoundEndTests
 			session.Do("click popUpVideo_Gui/panel/no_Button");
 			Assert.DoesNotContain("popUpVideo_Gui/panel", session.Do("show"));
 
+			// A scene loaded again brings its own ad manager, as Unity's does; the video below still pays once.
+			new GameObject("Chartboost_Manager").AddComponent<Chartboost_Manager>();
 			said = session.Do("click gameOver_Gui/consumables_Btn", "wait 1");
 			Assert.Contains("rewarded video", said);
 			prefs = session.Do("prefs");

@@ -147,7 +147,7 @@ public class RoundTests
 					target = diamonds.GetChild(i);
 				}
 			}
-			int sounds = player.audio_Manager.PlayerSelect_Audio.timesPlayed;
+			int sounds = player.audio_Manager.Consumable_Audio.timesPlayed;
 			session.Do("down joystick 300 300", "down joystick 1500 500");
 			Vector3 last = target.position;
 			for (int i = 0; i < 80 && gameUi.Consumables == 0; i++)
@@ -157,7 +157,7 @@ public class RoundTests
 			}
 			Assert.Equal(1, gameUi.Consumables);
 			Assert.True(target.gameObject.activeSelf && Vector3.Distance(last, target.position) > 3f);
-			Assert.True(player.audio_Manager.PlayerSelect_Audio.timesPlayed > sounds);
+			Assert.True(player.audio_Manager.Consumable_Audio.timesPlayed > sounds);
 			Assert.Contains("= true", session.Do("get Particles_Manager Particles_Manager.DiamondParticleValues[0].thisParticle.isPlaying"));
 		}
 	}

@@ -74,7 +74,7 @@ public class ServicesTests
 			string shared = session.Do("click popUpVideo_Gui/panel/no_Button", "click gameOver_Gui/share_Btn", "wait 1");
 			byte[] png = File.ReadAllBytes(Path.Combine(session.DataPath, "cannons.png"));
 			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 }, png.Take(8).ToArray());
-			Assert.Contains("[android] startActivity: action=android.intent.action.SEND type=image/jpeg", shared);
+			Assert.Contains("[android] startActivity: action=android.intent.action.SEND type=image/png", shared);
 			Assert.Contains("android.intent.extra.STREAM=file://" + Path.Combine(session.DataPath, "cannons.png"), shared);
 			Assert.Contains("android.intent.extra.TEXT=I just scored " + score + " on ", shared);
 		}
