@@ -156,10 +156,10 @@ public class DiamondLogic : MonoBehaviour
 
         #endregion
         //Move Direction
-        thisTransform.position += tempTranslate;
+        thisTransform.position = tempCalculate;
 
         //Rotation
-        thisTransform.Rotate(new Vector3(0,rotationSpeed, 0) * Time.deltaTime, Space.World);
+        thisTransform.Rotate(new Vector3(0,rotationSpeed * rotationDirection, 0) * Time.deltaTime, Space.World);
 
         //Change Direction with time
         timeCounter += Time.deltaTime;

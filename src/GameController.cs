@@ -181,9 +181,9 @@ public class GameController : MonoBehaviour {
 				return bullet_mob_counter;
 			}
 			else{
-				// Joins player ID and counter as digits, e.g. player 3 and counter 100 give 3100.
-				// Convert.ToInt32 throws OverflowException if the joined digits pass int.MaxValue.
-				return Convert.ToInt32(String.Format("{0}{1}", NetworkUtils.localPlayerID, bullet_mob_counter));
+				// A block of 1000 IDs per player, read back as ID / 1000 (see ResetWithID), e.g. player 3
+				// and counter 100 give 3100; past 999 the counter wraps inside the player's own block.
+				return NetworkUtils.localPlayerID * 1000 + bullet_mob_counter % 1000;
 			}
 		}
 	}

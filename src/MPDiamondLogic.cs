@@ -12,10 +12,6 @@ public class MPDiamondLogic : MonoBehaviour
     //Rotation
     [Header ("Values")]
     public SpriteRenderer diamondRenderer;
-    /// <summary>
-    /// rotationDirection is flipped at random but not applied in Update, so the spin speed alone
-    /// sets the direction.
-    /// </summary>
     private float rotationSpeed;
     private float rotationDirection = 1f;
     private float rotationMinSpeed = 40f;
@@ -41,7 +37,7 @@ public class MPDiamondLogic : MonoBehaviour
 
     void Update()
     {
-        thisTransform.Rotate(new Vector3(0, rotationSpeed, 0) * Time.deltaTime);
+        thisTransform.Rotate(new Vector3(0, rotationSpeed * rotationDirection, 0) * Time.deltaTime);
     }
 
     void SetRotation()

@@ -33,14 +33,12 @@ public class MPShapeLogic : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        thisMesh.Rotate(new Vector3(0,rotationSpeed, 0) * Time.deltaTime);        
+        thisMesh.Rotate(new Vector3(0,rotationSpeed * rotationDirection, 0) * Time.deltaTime);        
     }
 
     //Set Rotation of Shape
     void SetRotation()
     {
-        // rotationDirection is flipped at random but never applied, so the spin is always positive
-        // about Y.
         rotationSpeed = Random.Range(rotationMinSpeed, rotationMaxSpeed);
         if(Random.value < 0.5f)
         {

@@ -126,10 +126,10 @@ public class ShapeLogic : MonoBehaviour
         #endregion
         
         //Move Direction
-        thisTransform.Translate(tempTranslate);
+        thisTransform.position = tempCalculate;
 
         //Rotation
-        thisMesh.Rotate(new Vector3(0,rotationSpeed, 0) * Time.deltaTime, Space.World);
+        thisMesh.Rotate(new Vector3(0,rotationSpeed * rotationDirection, 0) * Time.deltaTime, Space.World);
 
         //Change Direction with time
         timeCounter += Time.deltaTime;
@@ -179,12 +179,10 @@ public class ShapeLogic : MonoBehaviour
         float time = 0;
         float duration = 0.5f;
 
-        // It waits 0.1 s between steps but adds only one frame's deltaTime each time, so the decay
-        // takes far longer than 0.5 s. For example, at 60 fps it needs about 30 steps, which is
-        // about 3 s.
+        // Each step waits 0.1 s (delay) and adds that much, so the decay takes 5 steps, 0.5 s.
         while(time < 1)
         {
-            time += Time.deltaTime / duration;
+            time += 0.1f / duration;
             boost = Mathf.Lerp(tempBoost, startBoost, time);
             yield return delay;
         }

@@ -130,7 +130,7 @@ public class Shapes_Manager : MonoBehaviour
 
                 pyramidCounter++;
             }
-            else if (value >= pyramid && value < icoSphere)
+            else if (value >= pyramid && value <= icoSphere)
             {
                 var icoSphereObject = Instantiate(IcoSphere, new Vector3(0, 100, 0), Quaternion.identity);
 

@@ -505,6 +505,8 @@ public class StatsManager : MonoBehaviour
 
 		//The buff is actual buff
 		currentBuff = buff;
+		// The new buff may lower maxHealth, so health is kept within it.
+		health = Mathf.Min(health, maxHealth);
 
 		//Changes Slider
 		InitSlider();

@@ -159,6 +159,17 @@ public class RoundTests
 			Assert.True(target.gameObject.activeSelf && Vector3.Distance(last, target.position) > 3f);
 			Assert.True(player.audio_Manager.Consumable_Audio.timesPlayed > sounds);
 			Assert.Contains("= true", session.Do("get Particles_Manager Particles_Manager.DiamondParticleValues[0].thisParticle.isPlaying"));
+
+			// Heading out over the level's edge, the diamond stops at the bound (it moves only in view, and
+			// coming into view picks a new direction, so it is steered once it is seen).
+			float bound = Session.Find<GameValues_Manager>("GameValues_Manager").ReturnLevelBounds().x;
+			player.thisTr.position = new Vector3(bound - 4f, player.thisTr.position.y, player.thisTr.position.z);
+			target.position = new Vector3(bound - 0.001f, target.position.y, player.thisTr.position.z + 4f);
+			session.Do("wait 0.5");
+			target.position = new Vector3(bound - 0.001f, target.position.y, target.position.z);
+			target.GetComponent<DiamondLogic>().MoveAwayFromShape(Vector3.right);
+			session.Do("wait 0.017");
+			Assert.True(target.position.x <= bound);
 		}
 	}
 
@@ -245,6 +256,18 @@ public class RoundTests
 			try
 			{
 				Assert.Equal(int.Parse("3" + (next + 2)), game.GetNextBulletID());
+				// Player 11's early bullet and player 1's a thousand bullets later get different IDs, and
+				// player 1's still reads back as its own (ID / 1000, as ResetWithID reads it).
+				NetworkUtils.localPlayerID = 11;
+				int early = game.GetNextBulletID();
+				NetworkUtils.localPlayerID = 1;
+				for (int i = 0; i < 999; i++)
+				{
+					game.GetNextBulletID();
+				}
+				int late = game.GetNextBulletID();
+				Assert.NotEqual(early, late);
+				Assert.Equal(1, late / 1000);
 			}
 			finally
 			{
