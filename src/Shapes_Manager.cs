@@ -160,9 +160,10 @@ public class Shapes_Manager : MonoBehaviour
 
     /// <summary>
     /// Picks a random point inside the level bounds at spawn height and activates the shape only
-    /// once that point is free.
+    /// once that point is free; after 100 tries the last point is taken, so a full level cannot
+    /// overflow the stack.
     /// </summary>
-    public void SetShape(GameObject shape)
+    public void SetShape(GameObject shape, int tries = 0)
     {
         // X is drawn from -bounds.x to +bounds.x, so the level is taken as centred on the origin.
         float width = Random.Range(-gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
@@ -172,7 +173,7 @@ public class Shapes_Manager : MonoBehaviour
       
         // The box has half-extents of 3, a 6x6x6 volume; trigger colliders on spawnMask count as
         // blocking, and each retry draws a fresh random point.
-        if (Physics.CheckBox(shape.transform.position, Vector3.one * 3, Quaternion.identity, gameValues_Manager.spawnMask, QueryTriggerInteraction.Collide)) SetShape(shape);
+        if (Physics.CheckBox(shape.transform.position, Vector3.one * 3, Quaternion.identity, gameValues_Manager.spawnMask, QueryTriggerInteraction.Collide) && tries < 100) SetShape(shape, tries + 1);
         else shape.SetActive(true);
     }
 

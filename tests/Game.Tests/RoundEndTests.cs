@@ -157,6 +157,22 @@ public class RoundEndTests
 			manager.minSpawnEnemyDistance = 1000f;
 			manager.EnemiesAI["Enemy_0"].Die();
 			Assert.True(manager.EnemiesAI["Enemy_0"].gameObject.activeSelf);
+
+			// A level with no free spot still places shapes and diamonds.
+			GameObject full = new GameObject("full");
+			full.layer = MainScene.TankLayer;
+			full.AddComponent<BoxCollider>().isTrigger = true;
+			full.transform.localScale = Vector3.one * 1000f;
+			GameObject shape = null, diamond = GameObject.Find("Diamonds Parent").transform.GetChild(0).gameObject;
+			foreach (ShapeValues value in Session.Find<Shapes_Manager>("Shapes_Manager").ShapesValues.Values)
+			{
+				shape = value.shapeLogic.gameObject;
+			}
+			shape.SetActive(false);
+			diamond.SetActive(false);
+			Session.Find<Shapes_Manager>("Shapes_Manager").SetShape(shape);
+			Session.Find<Diamonds_Manager>("Diamonds_Manager").SetDiamond(diamond);
+			Assert.True(shape.activeSelf && diamond.activeSelf);
 		}
 	}
 
