@@ -163,14 +163,15 @@ public class RoundEndTests
 			full.layer = MainScene.TankLayer;
 			full.AddComponent<BoxCollider>().isTrigger = true;
 			full.transform.localScale = Vector3.one * 1000f;
+			Shapes_Manager shapes = Session.Find<Shapes_Manager>("Shapes_Manager");
 			GameObject shape = null, diamond = GameObject.Find("Diamonds Parent").transform.GetChild(0).gameObject;
-			foreach (ShapeValues value in Session.Find<Shapes_Manager>("Shapes_Manager").ShapesValues.Values)
+			foreach (ShapeValues value in shapes.ShapesValues.Values)
 			{
 				shape = value.shapeLogic.gameObject;
 			}
 			shape.SetActive(false);
 			diamond.SetActive(false);
-			Session.Find<Shapes_Manager>("Shapes_Manager").SetShape(shape);
+			shapes.SetShape(shape);
 			Session.Find<Diamonds_Manager>("Diamonds_Manager").SetDiamond(diamond);
 			Assert.True(shape.activeSelf && diamond.activeSelf);
 		}
