@@ -107,9 +107,9 @@ public class MessageHandler : MonoBehaviour
         mc.Receive_RemoveEnemie(user.Id);
     }
 
-    private void HandleMessage(string e, SFSObject objIn)
+    private void HandleMessage(string cmd, SFSObject objIn)
     {
-        switch (e)
+        switch (cmd)
         {
             // The server sends joins to everyone, including the sender, so the local player's own
             // id is skipped to avoid spawning a copy of itself.
@@ -166,17 +166,17 @@ public class MessageHandler : MonoBehaviour
 
             case "SERVER.SPAWN.BULLET":
 
-                int bulletID = objIn.GetInt("OWNER.ID");
+                int bulletOwnerID = objIn.GetInt("OWNER.ID");
 
-                if (bulletID != NetworkUtils.localPlayerID)
+                if (bulletOwnerID != NetworkUtils.localPlayerID)
                 {
-                    int id = objIn.GetInt("BULLET.ID");
+                    int bulletID = objIn.GetInt("BULLET.ID");
                     Vector3 pos = new Vector3(objIn.GetFloat("POSX"), 2, objIn.GetFloat("POSZ"));
                     float rot = objIn.GetFloat("ROTY");
                     float speed = objIn.GetFloat("SPEED");
                     float scale = objIn.GetFloat("SCALE");
 
-                    mc.Receive_SpawnBullet(bulletID, id, pos, Quaternion.Euler(Vector3.up * rot), speed, Vector3.one * scale);
+                    mc.Receive_SpawnBullet(bulletOwnerID, bulletID, pos, Quaternion.Euler(Vector3.up * rot), speed, Vector3.one * scale);
                 }
 
                 break;
@@ -185,12 +185,12 @@ public class MessageHandler : MonoBehaviour
             // on this client come through here.
             case "SERVER.RECEIVE.DAMAGE":
 
-                int senderIDD = objIn.GetInt("SENDER.ID");
-                int receiverIDD = objIn.GetInt("RECEIVER.ID");
+                int senderID = objIn.GetInt("SENDER.ID");
+                int receiverID = objIn.GetInt("RECEIVER.ID");
                 float damage = objIn.GetFloat("DAMAGE");
                 Vector3 direction = new Vector3(objIn.GetFloat("DIR.X"), 0, objIn.GetFloat("DIR.Z"));
 
-                mc.Receive_ReceiveDamage(senderIDD, receiverIDD, damage, direction);
+                mc.Receive_ReceiveDamage(senderID, receiverID, damage, direction);
 
                 break;
 
@@ -198,7 +198,7 @@ public class MessageHandler : MonoBehaviour
 
                 // OWNER.ID is read but not passed on; only the dead player's id is used.
                 int deadEnemieID = objIn.GetInt("ENEMY.ID");
-                int senderIDD1 = objIn.GetInt("OWNER.ID");
+                int ownerID = objIn.GetInt("OWNER.ID");
                 
                 mc.Receive_EnemyDied(deadEnemieID);
 
