@@ -80,7 +80,7 @@ public class MultiplayerBulletPoolManager : MonoBehaviour {
 	BulletInfo AddToList(){
 		int cbID = gameController.GetNextMultiplayerBulletID();
 
-		GameObject go = (GameObject)Instantiate(item);
+		GameObject go = Instantiate(item);
 		go.name = cbID + string.Empty;
 		go.transform.SetParent(this.transform,true);
 		go.SetActive(false);

@@ -56,7 +56,7 @@ public class MultiplayerController : MonoBehaviour {
 	/// </summary>
 	public void Receive_AddEnemie(int ID, string name, Vector3 position, Vector3 rotation, float healthPercent, int exp, bool isProtected, string upgradeName, int buffID, string bodyName, int stars){
 		if (!NetworkUtils.PlayersInRoom.ContainsKey (ID)) {
-			AllReferencesManager rm = ((GameObject)Instantiate (enemy, position, Quaternion.identity)).GetComponent<AllReferencesManager> ();
+			AllReferencesManager rm = Instantiate (enemy, position, Quaternion.identity).GetComponent<AllReferencesManager> ();
 
 			// Clear upgrade state before applying the server's upgrade and buff, so the spawned
 			// object starts from a known base.
