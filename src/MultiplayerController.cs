@@ -33,7 +33,7 @@ public class MultiplayerController : MonoBehaviour {
 	/// Fraction of the value returned by TakeDamage that is reported as exp on death; for example,
 	/// 400 from TakeDamage sends 100.
 	/// </summary>
-	private float expMultiplayer = 0.25f;
+	private float expMultiplier = 0.25f;
 	/// <summary>
 	/// Starting at -100 means the first throttled send always passes, since Time.time minus -100 is
 	/// at least 100.
@@ -219,7 +219,7 @@ public class MultiplayerController : MonoBehaviour {
 			// A result above zero after scaling is treated as a kill: the killer is told first,
 			// then the local player dies. A result that scales below 1 truncates to 0 and does not
 			// count as a death.
-			int exp = (int)(gc.playerReferencesManager.statsManager.TakeDamage (damage, pushDir, 3)*expMultiplayer);
+			int exp = (int)(gc.playerReferencesManager.statsManager.TakeDamage (damage, pushDir, 3)*expMultiplier);
 			if (exp > 0) {
 				Send_Died (senderID, exp);
 				gc.playerReferencesManager.playerMovement.Die ();
