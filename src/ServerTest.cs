@@ -75,10 +75,10 @@ public class ServerTest : MonoBehaviour {
 		bool PosEnter = true;
 
 		for (int i = 0, j = AvailablePositions.Count; i < j; i++) {
-			float xPos = posX - AvailablePositions [i].xPos;
-			float zPos = posZ - AvailablePositions [i].zPos;
+			float xOffset = posX - AvailablePositions [i].xPos;
+			float zOffset = posZ - AvailablePositions [i].zPos;
 			// Compares squared distances to avoid a square root: 3 becomes 9.
-			if ((xPos * xPos) + (zPos * zPos) < (distance * distance)) {
+			if ((xOffset * xOffset) + (zOffset * zOffset) < (distance * distance)) {
 				PosEnter = false;
 				break;
 			} 
@@ -178,9 +178,9 @@ public class ServerTest : MonoBehaviour {
 
 		// Cumulative thresholds 0.6, 0.85 and 1.0 give the chances of 60% cube, 25% pyramid and
 		// 15% IcoSphere.
-		float possibilityCubeText = possibilityCube;
-		float possibilityPyramidText = possibilityCube + possibilityPyramid;
-		float possibilityIcoSphereText = possibilityCube + possibilityPyramid + possibilityIcoSphere;
+		float cubeThreshold = possibilityCube;
+		float pyramidThreshold = possibilityCube + possibilityPyramid;
+		float icoSphereThreshold = possibilityCube + possibilityPyramid + possibilityIcoSphere;
 
 		for (int i = 0, j = ServerShapes.Length; i < j; i++) {
 			float TypeSpawn = Random.value;
@@ -188,15 +188,15 @@ public class ServerTest : MonoBehaviour {
 			newShape.ID = i;
 			newShape.positionValues = RandomPosition ();
 
-			if (TypeSpawn < possibilityCubeText) {
+			if (TypeSpawn < cubeThreshold) {
 				newShape.shapeType = Shapes.Cube;
 				newShape.maxHealth = 10;
 				newShape.currentHealth = 10;			
-			} else if (TypeSpawn >= possibilityCubeText && TypeSpawn < possibilityPyramidText) {
+			} else if (TypeSpawn >= cubeThreshold && TypeSpawn < pyramidThreshold) {
 				newShape.shapeType = Shapes.Pyramid;
 				newShape.maxHealth = 20;
 				newShape.currentHealth = 20;
-			} else if (TypeSpawn >= possibilityPyramidText && TypeSpawn < possibilityIcoSphereText) {
+			} else if (TypeSpawn >= pyramidThreshold && TypeSpawn < icoSphereThreshold) {
 				newShape.shapeType = Shapes.IcoSphere;
 				newShape.maxHealth = 100;
 				newShape.currentHealth = 100;
