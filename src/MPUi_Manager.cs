@@ -671,14 +671,14 @@ public class MPUi_Manager : MonoBehaviour {
             return;
         }
 
-        bool a = chartboost_Manager != null && chartboost_Manager.HasRewardedVideo();
-        bool b = unityAds_Manager != null && unityAds_Manager.HasRewardedVideo();
+        bool chartboostHas = chartboost_Manager != null && chartboost_Manager.HasRewardedVideo();
+        bool unityAdsHas = unityAds_Manager != null && unityAds_Manager.HasRewardedVideo();
 
-        if(!a && !b)
+        if(!chartboostHas && !unityAdsHas)
         {
             SetState_RewardedButtons(false);
         }
-        else if(a || b)
+        else if(chartboostHas || unityAdsHas)
         {
             SetState_RewardedButtons(true);
         }
