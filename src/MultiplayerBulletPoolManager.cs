@@ -66,11 +66,11 @@ public class MultiplayerBulletPoolManager : MonoBehaviour {
 	}
 
 	public void ResetWithID(int ID){
-		int id;
+		int ownerID;
 		foreach(KeyValuePair<string, BulletInfo> pair in gameController.bulletsInRoom){
 			// Bullet IDs are grouped in blocks of 1000 per owner; ID 3012 belongs to owner 3.
-			id = pair.Value.ID/1000;
-			if(id == ID){
+			ownerID = pair.Value.ID/1000;
+			if(ownerID == ID){
 				// Frees every bullet of that owner for reuse by any ID.
 				pair.Value.ID = -1;
 			}
