@@ -66,8 +66,7 @@ public class MPShapeTakeDamage : MonoBehaviour
     {
         //Health
         Vector3 healthScale = healthBar.localScale;
-        float healthValue = 1f;
-        healthBar.localScale = new Vector3(healthValue, healthScale.y, healthScale.z);
+        healthBar.localScale = new Vector3(1f, healthScale.y, healthScale.z);
     }
 
     //Plays Audio --> Shape
@@ -126,8 +125,7 @@ public class MPShapeTakeDamage : MonoBehaviour
 
         //Health
         Vector3 healthScale = healthBar.localScale;
-        float healthValue = healthPercent;
-        healthBar.localScale = new Vector3(healthValue, healthScale.y, healthScale.z);
+        healthBar.localScale = new Vector3(healthPercent, healthScale.y, healthScale.z);
     }
 
     //Respawn Logic
