@@ -52,10 +52,10 @@ public class MobGeneratingManager_Multiplayer : MonoBehaviour
     public void SpawnMob(int ID, int mobType, Vector3 startPositionRange) 
     {
         Init(mobType);
-        MobInfo tempMob = null;
+        MobInfo mob = null;
         if (localReferencesManager.gameController.mobsInRoom.ContainsKey(ID + ""))
         {
-            tempMob = localReferencesManager.gameController.mobsInRoom[ID + ""];
+            mob = localReferencesManager.gameController.mobsInRoom[ID + ""];
         }
         else if (mobType == 0)
         {
@@ -63,11 +63,11 @@ public class MobGeneratingManager_Multiplayer : MonoBehaviour
             {
                 if (customMobTriangles[i].ID == -1)
                 {
-                    tempMob = customMobTriangles[i];
-                    tempMob.ID = ID;
-                    if (tempMob.bulletLogic != null) tempMob.bulletLogic.ID = ID;
-                    tempMob.gameObject.name = ID + "";
-                    localReferencesManager.gameController.AddMob(tempMob.ID + "", tempMob);
+                    mob = customMobTriangles[i];
+                    mob.ID = ID;
+                    if (mob.bulletLogic != null) mob.bulletLogic.ID = ID;
+                    mob.gameObject.name = ID + "";
+                    localReferencesManager.gameController.AddMob(mob.ID + "", mob);
                     break; 
                 }
             }
@@ -78,26 +78,26 @@ public class MobGeneratingManager_Multiplayer : MonoBehaviour
             {
                 if (customMobSquares[i].ID == -1)
                 {
-                    tempMob = customMobSquares[i];
-                    tempMob.ID = ID;
-                    if (tempMob.bulletLogic != null) tempMob.bulletLogic.ID = ID;
-                    tempMob.gameObject.name = ID + "";
-                    localReferencesManager.gameController.AddMob(tempMob.ID + "", tempMob); 
+                    mob = customMobSquares[i];
+                    mob.ID = ID;
+                    if (mob.bulletLogic != null) mob.bulletLogic.ID = ID;
+                    mob.gameObject.name = ID + "";
+                    localReferencesManager.gameController.AddMob(mob.ID + "", mob); 
                     break;
                 }
             }
         }
 
         // All slots of that type are already bound to other IDs, so the spawn is dropped.
-        if (tempMob == null)
+        if (mob == null)
         {
             DebugCanvas.Log("ERROR FINDING MOB!");
             return;
         }
 
-        tempMob.startPosRange = startPositionRange;
-        tempMob.transform.localPosition = tempMob.mobMovement.GetRealStartPosition();
-        tempMob.gameObject.SetActive(true);
+        mob.startPosRange = startPositionRange;
+        mob.transform.localPosition = mob.mobMovement.GetRealStartPosition();
+        mob.gameObject.SetActive(true);
     }
 
     public void StartShooting() 
