@@ -18,7 +18,7 @@ namespace Com.Google.Android.Gms.Games.Stats
 		/// Returns a PendingResult, so the stats arrive later through its result and are not
 		/// available when this call returns.
 		/// </summary>
-		Com.Google.Android.Gms.Common.Api.PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(Com.Google.Android.Gms.Common.Api.GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
+		Com.Google.Android.Gms.Common.Api.PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(Com.Google.Android.Gms.Common.Api.GoogleApiClient apiClient, bool forceReload);
 	}
 
 	/// <summary>
