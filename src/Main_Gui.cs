@@ -227,16 +227,16 @@ using System.Linq;
         // component only leaves that field null.
         for (int i = 0; i < UpgradeButtonsGO.Length; i++)
         {
-            UpgradeButton upgradeButoon = new UpgradeButton ();
+            UpgradeButton upgradeButton = new UpgradeButton ();
 
-            upgradeButoon.btn = UpgradeButtonsGO [i].GetComponent<Button> ();
-            upgradeButoon.btnRect = UpgradeButtonsGO [i].GetComponent<RectTransform> ();
-            upgradeButoon.btnImg = UpgradeButtonsGO [i].GetComponent<Image> ();
-            upgradeButoon.btnText = UpgradeButtonsGO [i].transform.GetChild (0).GetComponent<TextMeshProUGUI> ();
+            upgradeButton.btn = UpgradeButtonsGO [i].GetComponent<Button> ();
+            upgradeButton.btnRect = UpgradeButtonsGO [i].GetComponent<RectTransform> ();
+            upgradeButton.btnImg = UpgradeButtonsGO [i].GetComponent<Image> ();
+            upgradeButton.btnText = UpgradeButtonsGO [i].transform.GetChild (0).GetComponent<TextMeshProUGUI> ();
             // Every slot starts without an upgrade attached until something assigns one.
-            upgradeButoon.baseUpgrade = null;
+            upgradeButton.baseUpgrade = null;
 
-            UpgradeButtons.SetValue (upgradeButoon, i);
+            UpgradeButtons.SetValue (upgradeButton, i);
         }
     }
 
@@ -256,16 +256,16 @@ using System.Linq;
         // TextMeshProUGUI on its first child.
         for (int i = 0; i < BuffButtonsGO.Length; i++)
         {
-            BuffButton BuffButton = new BuffButton ();
+            BuffButton buffButton = new BuffButton ();
 
-            BuffButton.btn = BuffButtonsGO [i].GetComponent<Button> ();
-            BuffButton.btnRect = BuffButtonsGO [i].GetComponent<RectTransform> ();
-            BuffButton.btnImg = BuffButtonsGO [i].GetComponent<Image> ();
-            BuffButton.btnText = BuffButtonsGO [i].transform.GetChild (0).GetComponent<TextMeshProUGUI> ();
+            buffButton.btn = BuffButtonsGO [i].GetComponent<Button> ();
+            buffButton.btnRect = BuffButtonsGO [i].GetComponent<RectTransform> ();
+            buffButton.btnImg = BuffButtonsGO [i].GetComponent<Image> ();
+            buffButton.btnText = BuffButtonsGO [i].transform.GetChild (0).GetComponent<TextMeshProUGUI> ();
             // Every buff slot starts without a buff attached.
-            BuffButton.baseBuff = null;
+            buffButton.baseBuff = null;
 
-            BuffsButtons.SetValue (BuffButton, i);
+            BuffsButtons.SetValue (buffButton, i);
         }
     }
 }
@@ -611,14 +611,14 @@ using System.Linq;
         // empty array.
         for (int i = 0; i < UpgradeButtonsGOs.Length; i++)
         {
-            UpgradeButton upgradeButoon = new UpgradeButton ();
+            UpgradeButton upgradeButton = new UpgradeButton ();
 
-            upgradeButoon.btn = UpgradeButtonsGOs [i].GetComponent<Button> ();
-            upgradeButoon.btnRect = UpgradeButtonsGOs [i].GetComponent<RectTransform> ();
-            upgradeButoon.btnImg = UpgradeButtonsGOs [i].GetComponent<Image> ();
-            upgradeButoon.btnText = UpgradeButtonsGOs [i].transform.GetChild (0).GetComponent<TextMeshProUGUI> ();
+            upgradeButton.btn = UpgradeButtonsGOs [i].GetComponent<Button> ();
+            upgradeButton.btnRect = UpgradeButtonsGOs [i].GetComponent<RectTransform> ();
+            upgradeButton.btnImg = UpgradeButtonsGOs [i].GetComponent<Image> ();
+            upgradeButton.btnText = UpgradeButtonsGOs [i].transform.GetChild (0).GetComponent<TextMeshProUGUI> ();
 
-            UpgradeButtons.SetValue (upgradeButoon, i);
+            UpgradeButtons.SetValue (upgradeButton, i);
         }
     }
 }
