@@ -194,19 +194,19 @@ using System.Linq;
         // parentSize is taken from the root RectTransform, so the positions line up with the
         // screen edge only when the panel's local space is centred on the root and has the same
         // height.
-        Vector2 pointsSize = levelUpPanelRect.rect.size;
+        Vector2 panelSize = levelUpPanelRect.rect.size;
 
         // Margin in local units. The start position sits this far below the top edge, and the
         // top-out position clears that edge by the panel height plus this margin.
-        float additionalPos = 5f;
+        float margin = 5f;
 
         // ... and places both positions accordingly
-        StartPosition = new Vector3 (levelUpPanelRect.localPosition.x, parentSize.y / 2f - additionalPos, levelUpPanelRect.localPosition.z);
+        StartPosition = new Vector3 (levelUpPanelRect.localPosition.x, parentSize.y / 2f - margin, levelUpPanelRect.localPosition.z);
         // Example: a root height of 1920 and a panel height of 300 give StartPosition.y = 955 and
         // TopOutPosition.y = 1265, a travel of 310 (panel height plus twice the margin). Both
         // positions copy the panel's current x and z, so the panel must already be placed
         // horizontally when this runs.
-        TopOutPosition = new Vector3 (StartPosition.x, parentSize.y / 2f + pointsSize.y + additionalPos, StartPosition.z);
+        TopOutPosition = new Vector3 (StartPosition.x, parentSize.y / 2f + panelSize.y + margin, StartPosition.z);
 
     }
 
