@@ -527,7 +527,7 @@ using System.Linq;
     public void SetRewardNumber (float score)
     {
         // Values
-        float divider = 0.001f;
+        float gemsPerPoint = 0.001f;
         int minGems = 10;
         int maxGems = 40;
 
@@ -535,7 +535,7 @@ using System.Linq;
         // The cast truncates toward zero, giving one gem per full 1000 points: 25,999 gives 25.
         // Scores under 10,000, negative ones included, are raised to the 10 gem floor below, and
         // anything from 41,000 up is capped at 40.
-        finalReward = (int)(score * divider);                               // Determines how many gems should be rewarded
+        finalReward = (int)(score * gemsPerPoint);                          // Determines how many gems should be rewarded
 
         // After this clamp, finalReward always lies within 10..40 inclusive, whatever score is
         // passed in.
