@@ -155,13 +155,13 @@ public class GameUi_Manager : MonoBehaviour {
 		// Total span from the first to the last button centre, so centres sit symmetric around
 		// zero. Example: 3 buttons of width 100 with spacing 10 give 220, placing them at -110, 0
 		// and 110.
-		float headLine = (buttonSize * (size - 1)) + (spacing * (size - 1));
+		float span = (buttonSize * (size - 1)) + (spacing * (size - 1));
 
 		for (int i = 0; i < size; i++) {
-			float animationPosition = (-headLine / 2) + (i * (buttonSize + spacing));
+			float positionX = (-span / 2) + (i * (buttonSize + spacing));
 
 			game_Gui.BuffsButtons [i].btn.gameObject.SetActive (true);
-			game_Gui.BuffsButtons [i].btnRect.localPosition = new Vector3 (animationPosition, 0, 0);
+			game_Gui.BuffsButtons [i].btnRect.localPosition = new Vector3 (positionX, 0, 0);
 			game_Gui.BuffsButtons [i].btnImg.sprite = buffs [i].sprite;
 			game_Gui.BuffsButtons [i].btnText.text = buffs [i].title;
 
@@ -181,13 +181,13 @@ public class GameUi_Manager : MonoBehaviour {
 		float buttonSize = game_Gui.UpgradeButtons [0].btnRect.rect.size.x;
 		float spacing = 10;
 
-		float headLine = (buttonSize * (size - 1)) + (spacing * (size - 1));
+		float span = (buttonSize * (size - 1)) + (spacing * (size - 1));
 
 		for (int i = 0; i < size; i++) {
-			float animationPosition = (-headLine / 2) + (i * (buttonSize + spacing));
+			float positionX = (-span / 2) + (i * (buttonSize + spacing));
 
 			game_Gui.UpgradeButtons [i].btn.gameObject.SetActive (true);
-			game_Gui.UpgradeButtons [i].btnRect.localPosition = new Vector3 (animationPosition, 0, 0);
+			game_Gui.UpgradeButtons [i].btnRect.localPosition = new Vector3 (positionX, 0, 0);
 			game_Gui.UpgradeButtons [i].btnImg.sprite = upgradesList [i].sprite;
 			game_Gui.UpgradeButtons [i].btnText.text = upgradesList [i].title;
 
