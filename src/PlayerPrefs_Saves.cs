@@ -153,8 +153,7 @@ public class PlayerPrefs_Saves
 
 	public static string LoadPlayer_Name()
 	{
-		string name = PlayerPrefs.GetString(PlayerName);
-		return name;
+		return PlayerPrefs.GetString(PlayerName);
 	}
 
 	public static void SaveLockedPlayers(bool status)
@@ -212,8 +211,7 @@ public class PlayerPrefs_Saves
 
 	public static string LoadDifficulty()
 	{
-		string name = PlayerPrefs.GetString(PlayerPrefs_Saves.Difficutly);
-		return name;
+		return PlayerPrefs.GetString(PlayerPrefs_Saves.Difficutly);
 	}
 
 	/// <summary>
@@ -384,19 +382,16 @@ public class PlayerPrefs_Saves
 
 	public static string LoadServerRegion()
 	{
-		string region = PlayerPrefs.GetString(PlayerPrefs_Saves.ServerRegion);
-		return region;
+		return PlayerPrefs.GetString(PlayerPrefs_Saves.ServerRegion);
 	}
 
 	public static void SaveRunOnlyOnce(bool status)
 	{
-		int runOnlyOnceInt = status ? 1 : 0;
-		PlayerPrefs.SetInt(RunOnlyOnce, runOnlyOnceInt);
+		PlayerPrefs.SetInt(RunOnlyOnce, status ? 1 : 0);
 	}
 
 	public static bool LoadRunOnlyOnce()
 	{
-		bool runOnlyOnceBool = PlayerPrefs.GetInt(RunOnlyOnce) == 1 ? true : false;
-		return runOnlyOnceBool;
+		return PlayerPrefs.GetInt(RunOnlyOnce) == 1 ? true : false;
 	}
 }
