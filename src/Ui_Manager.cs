@@ -3168,7 +3168,7 @@ public class Ui_Manager : MonoBehaviour
 		// The buttons are centred on zero. Example: width 200, gap 100 and three children give a
 		// total of 600, so the centres sit at -300, 0 and 300. With one child the total is 0 and
 		// the child is centred.
-		float totalWidth = ((float)btnWidth * ((float)numberOfUpgrades - 1.0f)) + (float)btnDiff * ((float)numberOfUpgrades - 1.0f);
+		float totalWidth = (btnWidth * ((float)numberOfUpgrades - 1.0f)) + btnDiff * ((float)numberOfUpgrades - 1.0f);
 
 		for (int i = 0; i < numberOfUpgrades; i++) 
 		{
