@@ -1053,15 +1053,15 @@ public class Ui_Manager : MonoBehaviour
 	/// </summary>
 	void ChangeRegion()
 	{
-		ServerRegion tempRegion = connectionScreen.region;
+		ServerRegion region = connectionScreen.region;
 
-		if (tempRegion == ServerRegion.EU) 
+		if (region == ServerRegion.EU) 
 		{
 			connectionScreen.region = ServerRegion.USA;
 			settings_Gui.regionImage.sprite = settings_Gui.usa;
 			PlayerPrefs_Saves.SaveServerRegion ("USA");
 		} 
-		else if(tempRegion == ServerRegion.USA) 
+		else if(region == ServerRegion.USA) 
 		{
 			connectionScreen.region = ServerRegion.EU;
 			settings_Gui.regionImage.sprite = settings_Gui.eu;
@@ -1071,14 +1071,14 @@ public class Ui_Manager : MonoBehaviour
 
 	void SetUpRegionImage()
 	{
-		ServerRegion tempRegion = ReturnServerRegion ();
-		connectionScreen.region = tempRegion;
+		ServerRegion region = ReturnServerRegion ();
+		connectionScreen.region = region;
 				
-		if (tempRegion == ServerRegion.USA) 
+		if (region == ServerRegion.USA) 
 		{
 			settings_Gui.regionImage.sprite = settings_Gui.usa;
 		} 
-		else if(tempRegion == ServerRegion.EU) 
+		else if(region == ServerRegion.EU) 
 		{
 			settings_Gui.regionImage.sprite = settings_Gui.eu;
 		}
@@ -1525,7 +1525,7 @@ public class Ui_Manager : MonoBehaviour
 	}
 	
 	//Shop
-	void SetSelectedShop(ShopSelected tempShop)
+	void SetSelectedShop(ShopSelected shop)
 	{
 		// The shop transition starts before the content is set. Both happen in the same frame, so
 		// the panel appears with the chosen grid.
@@ -1539,21 +1539,21 @@ public class Ui_Manager : MonoBehaviour
 		shop_Gui.unlockLegendary.gameObject.SetActive (false);
 		shop_Gui.unlockHats.gameObject.SetActive (false);
 
-		if (tempShop == ShopSelected.Classic) 
+		if (shop == ShopSelected.Classic) 
 		{
 			shop_Gui.maskScroll.content = shop_Gui.scrollViewClassic;
 			shop_Gui.scrollViewClassic.gameObject.SetActive (true);
 			shop_Gui.unlockClassic.gameObject.SetActive (true);
 			shop_Gui.title_Txt.text = "Classic";
 		} 
-		else if (tempShop == ShopSelected.Legendary) 
+		else if (shop == ShopSelected.Legendary) 
 		{
 			shop_Gui.maskScroll.content = shop_Gui.scrollViewLegendary;
 			shop_Gui.scrollViewLegendary.gameObject.SetActive (true);
 			shop_Gui.unlockLegendary.gameObject.SetActive (true);
 			shop_Gui.title_Txt.text = "Stylish";
 		} 
-		else if (tempShop == ShopSelected.Hats) 
+		else if (shop == ShopSelected.Hats) 
 		{
 			shop_Gui.maskScroll.content = shop_Gui.scrollViewHats;
 			shop_Gui.scrollViewHats.gameObject.SetActive (true);
@@ -2131,7 +2131,7 @@ public class Ui_Manager : MonoBehaviour
 		}
 	}
 
-	IEnumerator FailBuy_CR (Image tempImage)
+	IEnumerator FailBuy_CR (Image image)
 	{
 		Color startColor = shop_Gui.failBuyStart;
 		Color targetColor = shop_Gui.failBuyTarget;
@@ -2140,14 +2140,14 @@ public class Ui_Manager : MonoBehaviour
 		float lerpDuration = 0.1f;
 		while (t < 1.0f) {
 			t += Time.deltaTime / lerpDuration;
-			tempImage.color = Color.Lerp (startColor, targetColor, t);
+			image.color = Color.Lerp (startColor, targetColor, t);
 			yield return null;
 		}
 		
 		t = 0.0f;
 		while (t < 1.0f) {
 			t += Time.deltaTime / lerpDuration;
-			tempImage.color = Color.Lerp (targetColor, startColor, t);
+			image.color = Color.Lerp (targetColor, startColor, t);
 			yield return null;
 		}
 	}
@@ -2761,20 +2761,20 @@ public class Ui_Manager : MonoBehaviour
 		PlayerPrefs_Saves.SaveConsumables(gameUi_Manager.Consumables);
 		
 		bool isAHighScore = false;
-		int tempScore = gameUi_Manager.Score;
+		int score = gameUi_Manager.Score;
 		
 		if (gameController.ReturnDifficulty () == Difficutly.BEGINNER) 
 		{
-			isAHighScore = PlayerPrefs_Saves.SaveBestScoreBEGINNER (tempScore);
+			isAHighScore = PlayerPrefs_Saves.SaveBestScoreBEGINNER (score);
 		}
 		else if(gameController.ReturnDifficulty () == Difficutly.INTERMEDIATE) 
 		{
-			isAHighScore = PlayerPrefs_Saves.SaveBestScoreINTERMEDIATE (tempScore);
+			isAHighScore = PlayerPrefs_Saves.SaveBestScoreINTERMEDIATE (score);
 		}
 		else if(gameController.ReturnDifficulty () == Difficutly.RANKED) 
 		{
 			// Only ranked scores trigger a sync through alManager.
-			isAHighScore = PlayerPrefs_Saves.SaveBestScoreRANKED (tempScore);
+			isAHighScore = PlayerPrefs_Saves.SaveBestScoreRANKED (score);
 			alManager.Synchronize ();
 		}
 
