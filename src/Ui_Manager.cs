@@ -2158,7 +2158,7 @@ public class Ui_Manager : MonoBehaviour
 		//Find if the PlayerName is correct
 		string playerName = PlayerPrefs_Players.LoadSelectedPlayer_Name();
 		string foundPlayerName = null;
-		bool actualPlayerName = false;
+		bool nameFound = false;
 
 		// The saved skin name is checked against the shop list. An unknown or missing name falls
 		// back to the first entry, and that fallback is written back, so the list must hold at
@@ -2168,13 +2168,13 @@ public class Ui_Manager : MonoBehaviour
 			if (playerPrefs_Players.AllShopPlayers[i].columnName.Equals (playerName)) 
 			{
 				foundPlayerName = playerPrefs_Players.AllShopPlayers[i].columnName;
-				actualPlayerName = true;
+				nameFound = true;
 				break;
 			}
 		}
 
 		//Not found
-		if (!actualPlayerName) 
+		if (!nameFound) 
 		{
 			PlayerPrefs_Players.SaveSelectedPlayer_Name(playerPrefs_Players.AllShopPlayers[0].columnName);
 			foundPlayerName = playerPrefs_Players.AllShopPlayers[0].columnName;
