@@ -1822,7 +1822,7 @@ public class Ui_Manager : MonoBehaviour
 			}
 
 			//Create the Button
-			GameObject button = Instantiate (shop_Gui.btn1_Row1.gameObject) as GameObject; 
+			GameObject button = Instantiate (shop_Gui.btn1_Row1.gameObject); 
 			button.transform.SetParent (shop_Gui.scrollViewClassic.transform, true);
 			button.SetActive (true);
 			
@@ -1932,7 +1932,7 @@ public class Ui_Manager : MonoBehaviour
 			}
 			
 			//Create the Button
-			GameObject button = Instantiate (shop_Gui.btn1_Row1.gameObject) as GameObject; 
+			GameObject button = Instantiate (shop_Gui.btn1_Row1.gameObject); 
 			button.transform.SetParent (shop_Gui.scrollViewLegendary.transform, true);
 			button.SetActive (true);
 			
@@ -2034,7 +2034,7 @@ public class Ui_Manager : MonoBehaviour
 			}
 			
 			//Create the Button
-			GameObject button = Instantiate (shop_Gui.btn1_Row1.gameObject) as GameObject; 
+			GameObject button = Instantiate (shop_Gui.btn1_Row1.gameObject); 
 			button.transform.SetParent (shop_Gui.scrollViewHats.transform, true);
 			button.SetActive (true);
 			
