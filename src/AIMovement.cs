@@ -611,50 +611,50 @@ public class AIMovement : MonoBehaviour
 
     void AvoidWall()
     {
-        bool array = false;
-        bool brray = false;
-        bool crray = false;
-        bool drray = false;
+        bool nearLeftWall = false;
+        bool nearRightWall = false;
+        bool nearBottomWall = false;
+        bool nearTopWall = false;
         // Flags a side when within 5 units of a wall.
         if (referencesManager.thisTr.position.x <= -referencesManager.gameValues_Manager.ReturnLevelBounds().x + 5f) 
         {
-            array = true;
+            nearLeftWall = true;
         }
         else if (referencesManager.thisTr.position.x >= referencesManager.gameValues_Manager.ReturnLevelBounds().x - 5f)
         {
-            brray = true;
+            nearRightWall = true;
         }
 
         if (referencesManager.thisTr.position.z <= -referencesManager.gameValues_Manager.ReturnLevelBounds().z + 5f)
         {
-            crray = true;
+            nearBottomWall = true;
         }
         else if (referencesManager.thisTr.position.z >= referencesManager.gameValues_Manager.ReturnLevelBounds().z - 5f)
         {
-            drray = true;
+            nearTopWall = true;
         }
 
-        if (array == false &&
-            brray == false &&
-            crray == false &&
-            drray == false)
+        if (nearLeftWall == false &&
+            nearRightWall == false &&
+            nearBottomWall == false &&
+            nearTopWall == false)
         {
             return;
         }
         Vector3 wallDir = Vector3.zero;
-        if (array == true)
+        if (nearLeftWall == true)
         {
             wallDir = Vector3.right;
         }
-        else if (brray == true)
+        else if (nearRightWall == true)
         {
             wallDir = Vector3.left;
         }
-        if (crray == true)
+        if (nearBottomWall == true)
         {
             wallDir = wallDir + Vector3.forward;
         }
-        else if (drray == true)
+        else if (nearTopWall == true)
         {
             wallDir = wallDir + Vector3.back;
         }
