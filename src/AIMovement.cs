@@ -33,7 +33,7 @@ public class AIMovement : MonoBehaviour
     private Quaternion destRot;
     private float rotSpeedSimpleMove;
     private float tempDist;
-    private float speedMultiplayer = 1f;
+    private float speedMultiplier = 1f;
     public string displayName { get; set; }
     public bool canPlay { get; set; }
     private DOTweenAnimation tweenDamage;
@@ -254,8 +254,8 @@ public class AIMovement : MonoBehaviour
             AvoidWall();
         }
         // The stage method only sets the direction. The force is applied here, scaled by
-        // speedMultiplayer as left by the latest stage method.
-        referencesManager.thisRb.AddForce(moveDir.normalized * referencesManager.statsManager.movementSpeed * speedMultiplayer);
+        // speedMultiplier as left by the latest stage method.
+        referencesManager.thisRb.AddForce(moveDir.normalized * referencesManager.statsManager.movementSpeed * speedMultiplier);
         if (currentStage == MovementStages.HUNT || 
             currentStage == MovementStages.FARM || 
             currentStage == MovementStages.RUN)
@@ -276,7 +276,7 @@ public class AIMovement : MonoBehaviour
     float timeBetweenSimpleMove = 1f;
     void SimpleMove()
     {
-        speedMultiplayer = 1f;
+        speedMultiplier = 1f;
         if (Time.time - lastTimeSimpleMove >= timeBetweenSimpleMove)
         {
             lastTimeSimpleMove = Time.time;
@@ -313,7 +313,7 @@ public class AIMovement : MonoBehaviour
     Quaternion lookDirRotation = Quaternion.identity;
     void HuntingMove()
     {
-        speedMultiplayer = 1f;
+        speedMultiplier = 1f;
         // lookDir is the chase direction turned by a difficulty-dependent random offset, so aim
         // can lag or miss on purpose.
         moveDir = targetEnemy.position - referencesManager.thisTr.position;
@@ -357,7 +357,7 @@ public class AIMovement : MonoBehaviour
     float rotSpeedFarmingMove = 90f;
     void FarmingMove()
     {
-        speedMultiplayer = 0.2f;
+        speedMultiplier = 0.2f;
         moveDir = targetShape.position - referencesManager.thisTr.position;
         moveDir.y = 0f;
         lookDir = moveDir;
@@ -366,12 +366,12 @@ public class AIMovement : MonoBehaviour
         // strafes at 90 degrees and 0.2 speed, re-rolled every 0.5 to 1 second.
         if (tempDist <= 6f)
         {
-            speedMultiplayer = 0.5f;
+            speedMultiplier = 0.5f;
             rotSpeedFarmingMove = 120f;
         }
         else if (tempDist >= 10f)
         {
-            speedMultiplayer = 0.5f;
+            speedMultiplier = 0.5f;
             rotSpeedFarmingMove = 0f;
         }
         else if (Time.time - lastTimeFarmingMove >= timeBetweenFarmingMove)
@@ -379,7 +379,7 @@ public class AIMovement : MonoBehaviour
             timeBetweenFarmingMove = Random.Range(0.5f, 1f);
             lastTimeFarmingMove = Time.time;
             rotSpeedFarmingMove = 90f;
-            speedMultiplayer = 0.2f;
+            speedMultiplier = 0.2f;
         }
         moveDir = Quaternion.Euler(0f, rotSpeedFarmingMove, 0f) * moveDir;
         moveDir.y = 0f;
@@ -415,7 +415,7 @@ public class AIMovement : MonoBehaviour
             {
                 rotSpeedRunningMove = Random.Range(-80f, 80f);
             }
-            speedMultiplayer = referencesManager.gameController.GetDifficulty_RunSpeedMultiplier(tempDist);
+            speedMultiplier = referencesManager.gameController.GetDifficulty_RunSpeedMultiplier(tempDist);
             lookDirRotation = referencesManager.gameController.GetDifficulty_RandomLookDir();
         }
         moveDir = Quaternion.Euler(0f, rotSpeedRunningMove, 0f) * moveDir;
@@ -527,8 +527,8 @@ public class AIMovement : MonoBehaviour
         if (availableUpgrades.Count > 0)
         {
             // Picks one random available upgrade per level. Nothing happens when none are left.
-            int randomUpgrage = Random.Range(0, availableUpgrades.Count);
-            referencesManager.upgradeManager.Upgrade(availableUpgrades[randomUpgrage]);
+            int randomUpgrade = Random.Range(0, availableUpgrades.Count);
+            referencesManager.upgradeManager.Upgrade(availableUpgrades[randomUpgrade]);
         }
     }
     #endregion /Level+Exp
