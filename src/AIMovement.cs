@@ -541,7 +541,7 @@ public class AIMovement : MonoBehaviour
         targetEnemy = null;
         float minShape = referencesManager.gameController.huntDistance;
         float minEnemy = referencesManager.gameController.huntDistance;
-        float temp;
+        float distance;
         // Box half-extent equals huntDistance, so corners reach about 1.41 times that. The
         // distance checks below still keep only hits within huntDistance.
         int count = Physics.OverlapBoxNonAlloc(
@@ -571,10 +571,10 @@ public class AIMovement : MonoBehaviour
             // found earlier, so enemies always win over shapes.
             if (targetEnemy == null && hitColliders[i].CompareTag("Shape"))
             {
-                temp = Vector3.Distance(referencesManager.thisTr.position, hitColliders[i].transform.position);
-                if (temp <= minShape)
+                distance = Vector3.Distance(referencesManager.thisTr.position, hitColliders[i].transform.position);
+                if (distance <= minShape)
                 {
-                    minShape = temp;
+                    minShape = distance;
                     targetShape = hitColliders[i].transform;
                 }
             }
@@ -586,10 +586,10 @@ public class AIMovement : MonoBehaviour
                 // exclude this AI itself.
                 if (tempTr.gameObject != this.gameObject)
                 {
-                    temp = Vector3.Distance(referencesManager.thisTr.position, tempTr.position);
-                    if (temp <= minEnemy)
+                    distance = Vector3.Distance(referencesManager.thisTr.position, tempTr.position);
+                    if (distance <= minEnemy)
                     {
-                        minEnemy = temp;
+                        minEnemy = distance;
                         targetShape = null;
                         targetEnemy = tempTr;
                     }
@@ -599,10 +599,10 @@ public class AIMovement : MonoBehaviour
         // The player only counts as a target while this AI is visible.
         if (referencesManager.visibilityManager.isVisible == true && referencesManager.gameController.player.gameObject.activeInHierarchy == true)
         {
-            temp = Vector3.Distance(referencesManager.thisTr.position, referencesManager.gameController.player.position);
-            if (temp <= minEnemy)
+            distance = Vector3.Distance(referencesManager.thisTr.position, referencesManager.gameController.player.position);
+            if (distance <= minEnemy)
             {
-                minEnemy = temp;
+                minEnemy = distance;
                 targetShape = null;
                 targetEnemy = referencesManager.gameController.player;
             }
