@@ -46,7 +46,7 @@ public class AIEnemies_Manager : MonoBehaviour
         for (int i = 0; i < enemyNumber; i++)
         {
             //Instantiate Enemy
-            GameObject tempEnemy= (GameObject)Instantiate(Enemy, new Vector3(0,100,0), Quaternion.identity);
+            GameObject tempEnemy= Instantiate(Enemy, new Vector3(0,100,0), Quaternion.identity);
             tempEnemy.name = "Enemy_" + i;
             tempEnemy.transform.SetParent(Parent.transform);
 
@@ -78,7 +78,7 @@ public class AIEnemies_Manager : MonoBehaviour
             if(tempBody == "Default")
             {
                 //Define Enemy Color
-                Color32 enemyColor =(Color32) EnemiesColor[Random.Range(0, EnemiesColor.Length)];
+                Color32 enemyColor = EnemiesColor[Random.Range(0, EnemiesColor.Length)];
 
                 // Here tempBody is "Default", so this colors the default sprite.
                 gameController.Enemies[i].Find("Mesh").Find("Bodies").Find(tempBody).GetComponent<SpriteRenderer>().color = enemyColor;

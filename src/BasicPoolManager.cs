@@ -49,7 +49,7 @@ public class BasicPoolManager : MonoBehaviour {
 	}
 
 	GameObject AddToList(){
-		GameObject go = (GameObject)Instantiate(item);
+		GameObject go = Instantiate(item);
 		go.transform.SetParent(this.transform,true);
 		list.Add(go);
 		return go;

@@ -54,7 +54,7 @@ public class BulletPoolManager : MonoBehaviour {
 		// the room.
 		int cbID = gameController.GetNextBulletID();
 
-		GameObject go = (GameObject)Instantiate(item);
+		GameObject go = Instantiate(item);
 		go.name = cbID + string.Empty;
 		go.transform.SetParent(this.transform,true);
 		// Created inactive so Trigger can activate it once it is placed.

@@ -47,7 +47,7 @@ public class Diamonds_Manager : MonoBehaviour {
 		// diamonds that are not yet positioned.
 		for (int i = 0; i < startDiamond; i++) {
 			
-			GameObject diamond = (GameObject)Instantiate (Diamond);
+			GameObject diamond = Instantiate (Diamond);
 			diamond.name = "Diamond_" + i;
 			diamond.transform.SetParent (DiamondsParent.transform);
 			diamond.SetActive (false);
@@ -81,7 +81,7 @@ public class Diamonds_Manager : MonoBehaviour {
 
 	public void MPInitDiamonds (ServerDiamond Diamonds)
 	{
-		GameObject diamond = (GameObject)Instantiate (MPDiamond);
+		GameObject diamond = Instantiate (MPDiamond);
 		diamond.name = Diamonds.ID + "";
 		diamond.transform.SetParent (DiamondsParent.transform);
 

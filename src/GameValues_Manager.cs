@@ -89,7 +89,7 @@ public class GameValues_Manager : MonoBehaviour {
 		//WALLS
 
 		//Left
-		var LeftWall = (GameObject)Instantiate (wall);
+		var LeftWall = Instantiate (wall);
 		LeftWall.name = "Left Wall";
 		LeftWall.transform.SetParent (floor.transform.parent);
 		// Side walls run LevelSize.z + wallSize long so they overlap the top and bottom walls at
@@ -101,7 +101,7 @@ public class GameValues_Manager : MonoBehaviour {
 		LeftWall.transform.FindChild ("Quad_Left").gameObject.SetActive (true);
 
 		//Right
-		var RightWall = (GameObject)Instantiate (wall);
+		var RightWall = Instantiate (wall);
 		RightWall.name = "Right Wall";
 		RightWall.transform.SetParent (floor.transform.parent);
 		RightWall.transform.localScale = new Vector3 (2, 0.01f, LevelSize.z + wallSize);
@@ -109,7 +109,7 @@ public class GameValues_Manager : MonoBehaviour {
 		RightWall.transform.FindChild ("Quad_Right").gameObject.SetActive (true);
 
 		//Top
-		var TopWall = (GameObject)Instantiate (wall);
+		var TopWall = Instantiate (wall);
 		TopWall.name = "Top Wall";
 		TopWall.transform.SetParent (floor.transform.parent);
 		TopWall.transform.localScale = new Vector3 (LevelSize.x, 0.01f, 2);
@@ -117,7 +117,7 @@ public class GameValues_Manager : MonoBehaviour {
 		TopWall.transform.FindChild ("Quad_Top").gameObject.SetActive (true);
 
 		//Bottom
-		var BottomWall = (GameObject)Instantiate (wall);
+		var BottomWall = Instantiate (wall);
 		BottomWall.name = "Bottom Wall";
 		BottomWall.transform.SetParent (floor.transform.parent);
 		BottomWall.transform.localScale = new Vector3 (LevelSize.x, 0.01f, 2);
