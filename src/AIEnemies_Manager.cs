@@ -134,8 +134,6 @@ public class AIEnemies_Manager : MonoBehaviour
         string[] AllPlayers = playerPrefs_Players.ReturnAllPlayers();
         // Needs at least one player entry, or Random.Range(0, 0) returns 0 and the index is out of
         // range.
-        string bodyName = AllPlayers[Random.Range(0, AllPlayers.Length)];
-
-        return bodyName;
+        return AllPlayers[Random.Range(0, AllPlayers.Length)];
     }
 }

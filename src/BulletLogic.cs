@@ -190,15 +190,13 @@ public class BulletLogic : MonoBehaviour
             DebugCanvas.Log("ERROR ON BULLET TRIGGER");
             return;
         }
-        int myID = ID;
-        localReferencesManager.multiplayerController.Send_BulletHitBullet(otherID, myID);
+        localReferencesManager.multiplayerController.Send_BulletHitBullet(otherID, ID);
     }
 
     void HandleMultiplayerMob(Collider other)
     {
         int otherID = int.Parse(other.name);
-        int myID = ID;
-        localReferencesManager.multiplayerController.Send_BulletHitBullet(otherID, myID);
+        localReferencesManager.multiplayerController.Send_BulletHitBullet(otherID, ID);
     }
 
     void CheckDisableBullet(float penetrationCost)

@@ -142,8 +142,7 @@ public class MobGeneratingManager : MonoBehaviour
         float z = (1f - x);
         if (Random.Range(0, 2) == 0) x *= -1f;
         if (Random.Range(0, 2) == 0) z *= -1f;
-        Vector3 result = new Vector3(z, 0, x) * Random.Range(3f, 6f) * localReferencesManager.thisTr.lossyScale.x * 2;
-        return result;
+        return new Vector3(z, 0, x) * Random.Range(3f, 6f) * localReferencesManager.thisTr.lossyScale.x * 2;
     }
 
     private Vector3 GetSphericalPosition(int i, MobType type) 

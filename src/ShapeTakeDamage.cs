@@ -56,8 +56,6 @@ public class ShapeTakeDamage : MonoBehaviour
     //Takes shape health
     public float TakeDamage(float damage)
     {
-        float tempExperience = 0f;
-
         //Damage received
         health -= (int)damage;
 
@@ -76,7 +74,7 @@ public class ShapeTakeDamage : MonoBehaviour
             return exp;
         }
 
-        return tempExperience;
+        return 0f;
     }
 
     //Sets gameValues as the respective shape
