@@ -12,7 +12,7 @@ public class BulletLogic : MonoBehaviour
     [HideInInspector]
     public int ID = -1;
     float penetrationEaten;
-    float expMultiplayer = 0.25f;
+    float expMultiplier = 0.25f;
     float exp;
     Transform thisTr;
     AIMovement triggerAIM;
@@ -76,7 +76,7 @@ public class BulletLogic : MonoBehaviour
         triggerAIM = localReferencesManager.aiEnemies_Manager.EnemiesAI[other.transform.parent.name];
         if (triggerAIM != localReferencesManager.aiMovement)
         {
-            exp = triggerAIM.referencesManager.statsManager.TakeDamage(localReferencesManager.statsManager.bulletDamage, other.transform.position - thisTr.position, 3f) * expMultiplayer;
+            exp = triggerAIM.referencesManager.statsManager.TakeDamage(localReferencesManager.statsManager.bulletDamage, other.transform.position - thisTr.position, 3f) * expMultiplier;
             // TakeDamage returning above 0 means a kill; the reward is a quarter of that.
             if (exp > 0f)
             {
@@ -92,7 +92,7 @@ public class BulletLogic : MonoBehaviour
         // Player bullets are not handled here, only AI shots at the player.
         if (localReferencesManager.isAI == true)
         {
-            exp = localReferencesManager.gameController.playerReferencesManager.statsManager.TakeDamage(localReferencesManager.statsManager.bulletDamage, other.transform.position - thisTr.position, 3f) * expMultiplayer;
+            exp = localReferencesManager.gameController.playerReferencesManager.statsManager.TakeDamage(localReferencesManager.statsManager.bulletDamage, other.transform.position - thisTr.position, 3f) * expMultiplier;
             if (exp > 0f)
             {
                 localReferencesManager.upgradeManager.EarnExp(exp);
