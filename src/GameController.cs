@@ -131,7 +131,7 @@ public class GameController : MonoBehaviour {
 	public int maxUpgradeStats = 5;
 
 	private UnityEngine.Object lockOBJ = new UnityEngine.Object ();
-	private WaitForSeconds wait_1 = new WaitForSeconds (1f);
+	private WaitForSeconds waitOneSecond = new WaitForSeconds (1f);
 	private float minDistance = 30;
 	private float maxDistance = 50;
 	private int maxAI = 5;
@@ -482,7 +482,7 @@ public class GameController : MonoBehaviour {
 		while(true){
 
 			// Checks once a second, not every frame.
-			yield return wait_1;
+			yield return waitOneSecond;
 
 			// If the player is gone, the last known position is kept as the target.
 			if(player != null){
@@ -518,7 +518,7 @@ public class GameController : MonoBehaviour {
 
 		while(true){
 
-			yield return wait_1;
+			yield return waitOneSecond;
 
 			//sort by exp
 			var items = from pair in aiEnemies_Manager.EnemiesAI
@@ -528,7 +528,7 @@ public class GameController : MonoBehaviour {
 			//update text
 			float playerScore = playerReferencesManager.upgradeManager.exp;
 			int i = 0;
-			bool playerdAdded = false;
+			bool playerAdded = false;
 
 			foreach (KeyValuePair<string, AIMovement> entry in items)
 			{
@@ -536,8 +536,8 @@ public class GameController : MonoBehaviour {
 				// The player goes in before the first AI with equal or lower experience, so ties
 				// rank the player higher.
 				if(playerScore >= ai.referencesManager.upgradeManager.exp){
-					if(!playerdAdded){
-						playerdAdded = true;
+					if(!playerAdded){
+						playerAdded = true;
 						playersTexts [i].text = String.Format ("{0}{1}{2}{3}", playerReferencesManager.playerMovement.displayName, " [", PrettyScore.BeautifyScore(playerScore), "]");
 						i++;
 						// If the player fills the tenth slot, this AI is left out.
@@ -554,7 +554,7 @@ public class GameController : MonoBehaviour {
 			}
 
 			// The player ranks below every AI shown but still gets a slot if one is left.
-			if(!playerdAdded && i < 10){
+			if(!playerAdded && i < 10){
 				playersTexts [i].text = String.Format ("{0}{1}{2}{3}", playerReferencesManager.playerMovement.displayName, " [", PrettyScore.BeautifyScore(playerScore), "]");
 				i++;
 			}
@@ -573,7 +573,7 @@ public class GameController : MonoBehaviour {
 
 		while(true){
 
-			yield return wait_1;
+			yield return waitOneSecond;
 
 			//sort by exp
 			var items = from pair in NetworkUtils.PlayersInRoom
@@ -583,7 +583,7 @@ public class GameController : MonoBehaviour {
 			//update text
 			float playerScore = playerReferencesManager.upgradeManager.exp;
 			int i = 0;
-			bool playerdAdded = false;
+			bool playerAdded = false;
 
 			foreach (KeyValuePair<int, PlayerInfo> entry in items)
 			{
@@ -591,8 +591,8 @@ public class GameController : MonoBehaviour {
 
 				// Same order as the offline list: the local player goes above any peer with equal
 				// or lower experience.
-				if(!playerdAdded && playerScore >= playerInfo.referencesManager.upgradeManager.exp){
-					playerdAdded = true;
+				if(!playerAdded && playerScore >= playerInfo.referencesManager.upgradeManager.exp){
+					playerAdded = true;
 					playersTexts [i].text = String.Format ("{0}{1}{2}{3}", NetworkUtils.localPlayerName, " [", PrettyScore.BeautifyScore(playerScore), "]");
 					i++;
 					if(i >= 10){
@@ -606,7 +606,7 @@ public class GameController : MonoBehaviour {
 				}
 			}
 
-			if(!playerdAdded && i < 10){
+			if(!playerAdded && i < 10){
 				playersTexts [i].text = String.Format ("{0}{1}{2}{3}", NetworkUtils.localPlayerName, " [", PrettyScore.BeautifyScore(playerScore), "]");
 				i++;
 			}
