@@ -456,12 +456,12 @@ public class GameController : MonoBehaviour {
 
 		float totalExp = currentCustomLevel.exp - previousExp;
 		int totalLevel = currentCustomLevel.level - previousLevel;
-		float magicValue = GetMagicNumber (totalLevel, totalExp);
+		float expPerLevelStep = GetExpPerLevelStep (totalLevel, totalExp);
 
-		return magicValue * (level - previousLevel);
+		return expPerLevelStep * (level - previousLevel);
 	}
 
-	private float GetMagicNumber(int level, float exp){
+	private float GetExpPerLevelStep(int level, float exp){
 		// Divides by the sum 1 + 2 + … + level.
 		return exp / (((level / 2.0f) * (level + 1.0f)));
 	}
