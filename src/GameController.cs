@@ -244,7 +244,7 @@ public class GameController : MonoBehaviour {
 	/// An unknown difficulty falls through to 1 here, to no turn in the look direction, to a run
 	/// speed of 1 and to upgrade level 0.
 	/// </summary>
-	public float GetDifficulty_StatsMultiplayer(){
+	public float GetDifficulty_StatsMultiplier(){
 		float result = 1;
 		if(currentDifficulty == Difficutly.BEGINNER){
 			result = 0.75f;

@@ -624,7 +624,7 @@ public class StatsManager : MonoBehaviour
             return val;
         }
 
-        return val * localReferencesManager.gameController.GetDifficulty_StatsMultiplayer();
+        return val * localReferencesManager.gameController.GetDifficulty_StatsMultiplier();
     }
 
 	//Apply Your Upgraded Stats
