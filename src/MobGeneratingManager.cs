@@ -182,14 +182,14 @@ public class MobGeneratingManager : MonoBehaviour
         for (int i = 0; i < maxMobs; i++) 
         {
             // The first mob also waits a full interval, so none appear the instant Begin runs.
-            yield return new WaitForSeconds(localReferencesManager.statsManager.timeBetweenSots);
+            yield return new WaitForSeconds(localReferencesManager.statsManager.timeBetweenShots);
             currentMobs[i].startPosRange = GetSphericalPosition(i, type);
             SetupMob(currentMobs[i]);
         }
     }
     IEnumerator RegenerateMob(MobInfo mob)
     {
-        yield return new WaitForSeconds(localReferencesManager.statsManager.timeBetweenSots);
+        yield return new WaitForSeconds(localReferencesManager.statsManager.timeBetweenShots);
         SetupMob(mob);
     }
     #endregion

@@ -32,7 +32,7 @@ public class ShootManager : MonoBehaviour
     {
         // Refuses to fire while the cannon is being swapped.
         if (isUpdating) return false;
-        if (Time.time - lastShootTime >= localReferencesManager.statsManager.timeBetweenSots)
+        if (Time.time - lastShootTime >= localReferencesManager.statsManager.timeBetweenShots)
         {
             isShooting = true;
             lastShootTime = Time.time;

@@ -136,7 +136,7 @@ public class StatsManager : MonoBehaviour
 	}
 
 	//Time between shots from the reload value
-	public float timeBetweenSots
+	public float timeBetweenShots
 	{
 		get
 		{
