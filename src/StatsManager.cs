@@ -222,14 +222,14 @@ public class StatsManager : MonoBehaviour
 			// health keeps the NaN out of the rescale below.
 			ResetHealth();
 		}
-		//Compare deltaHealth with maxHealth
-		float deltaHealth = health / maxHealth;
+		//Compare healthFraction with maxHealth
+		float healthFraction = health / maxHealth;
 
 		//Set Max Health and Health
 		_maxHealth = localReferencesManager.upgradeManager.currentBaseUpgrade.maxHealth;
 		// Keeps the same fraction of health when max changes: 50 of 100 with a new max of 150
 		// becomes 75.
-		health = maxHealth * deltaHealth;
+		health = maxHealth * healthFraction;
 
 		//Set the rest of stats
 		_healthRegen = localReferencesManager.upgradeManager.currentBaseUpgrade.healthRegen;
@@ -302,16 +302,16 @@ public class StatsManager : MonoBehaviour
 			{
 				//Get max Level from player because all Stats Upgrades are Maxed
 				//Substract 1 because UpgradeStats.prices has one empty
-				int i = UpgradeStats.prices.Length - 1;
+				int maxStatLevel = UpgradeStats.prices.Length - 1;
 
-				maxHealthUpgradeLevel = i;
-				damageUpgradeLevel = i;
-				speedUpgradeLevel = i;
-				bodyDamageUpgradeLevel = i;
-				healUpgradeLevel = i;
-				attackSpeedUpgradeLevel = i;
-				bulletSpeedUpgradeLevel = i;
-				penetrationUpgradeLevel = i;
+				maxHealthUpgradeLevel = maxStatLevel;
+				damageUpgradeLevel = maxStatLevel;
+				speedUpgradeLevel = maxStatLevel;
+				bodyDamageUpgradeLevel = maxStatLevel;
+				healUpgradeLevel = maxStatLevel;
+				attackSpeedUpgradeLevel = maxStatLevel;
+				bulletSpeedUpgradeLevel = maxStatLevel;
+				penetrationUpgradeLevel = maxStatLevel;
 			}
 			else//Get all Stats from PlayerPrefs
 			{
@@ -438,13 +438,13 @@ public class StatsManager : MonoBehaviour
 		{
 			ResetHealth();
 		}
-		//Compare deltaHealth with maxHealth
-		float deltaHealth = health / maxHealth;
+		//Compare healthFraction with maxHealth
+		float healthFraction = health / maxHealth;
 
 		//Set Max Health and Health
 		_maxHealth += amount;
 		// Rescales current health so the percentage stays the same as max health grows.
-		health = maxHealth * deltaHealth;
+		health = maxHealth * healthFraction;
 
 		//Check if slider has it max value changed and resets the value
 		CheckResetSlider();
@@ -686,11 +686,11 @@ public class StatsManager : MonoBehaviour
 		else if(localReferencesManager.isAI)
 		{
 			//Change scale value
-			Vector3 deltaScale = healthBarEnemy.localScale;
-			float delta = (health / maxHealth);
+			Vector3 barScale = healthBarEnemy.localScale;
+			float healthFraction = (health / maxHealth);
 			// The enemy bar width is the health fraction on the x scale, so the bar's full-size
 			// scale.x must be 1.
-			healthBarEnemy.localScale = new Vector3(delta, deltaScale.y, deltaScale.z);
+			healthBarEnemy.localScale = new Vector3(healthFraction, barScale.y, barScale.z);
 		}
 	}
 
@@ -720,9 +720,9 @@ public class StatsManager : MonoBehaviour
 		else if(localReferencesManager.isAI)
 		{
 			//Change scale value
-			Vector3 deltaScale = healthBarEnemy.localScale;
-			float delta = (health / maxHealth);
-			healthBarEnemy.localScale = new Vector3(delta, deltaScale.y, deltaScale.z);
+			Vector3 barScale = healthBarEnemy.localScale;
+			float healthFraction = (health / maxHealth);
+			healthBarEnemy.localScale = new Vector3(healthFraction, barScale.y, barScale.z);
 		}
 	}
 
