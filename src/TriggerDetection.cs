@@ -35,13 +35,13 @@ public class TriggerDetection : MonoBehaviour
             if(!AllReferencesManager.isMulti)
             {
             	//Get the exp the shape gives after taking damage of your body Damage
-            	float healthShape = localReferencesManager.shapes_Manager.ShapesValues[other.name].shapeTakeDamage.TakeDamage(localReferencesManager.statsManager.bodyDamange);
+            	float shapeExp = localReferencesManager.shapes_Manager.ShapesValues[other.name].shapeTakeDamage.TakeDamage(localReferencesManager.statsManager.bodyDamange);
 
             	//If health gets to zero
-            	if(healthShape > 0)
+            	if(shapeExp > 0)
             	{
             		//Add exp of the shape
-            		localReferencesManager.upgradeManager.EarnExp(healthShape);
+            		localReferencesManager.upgradeManager.EarnExp(shapeExp);
 	            	if(localReferencesManager.isPlayer)
 	            	{
 						localReferencesManager.audio_Manager.Shape();
@@ -89,10 +89,10 @@ public class TriggerDetection : MonoBehaviour
 
 			// The enemy's collider sits under a parent whose name keys EnemiesAI; the enemy is
 			// pushed away along -direction.
-			float healthEnemy = localReferencesManager.aiEnemies_Manager.EnemiesAI[other.transform.parent.name].referencesManager.statsManager.TakeDamage(localReferencesManager.statsManager.bodyDamange, -direction, 10f);
-			if(healthEnemy > 0)
+			float enemyExp = localReferencesManager.aiEnemies_Manager.EnemiesAI[other.transform.parent.name].referencesManager.statsManager.TakeDamage(localReferencesManager.statsManager.bodyDamange, -direction, 10f);
+			if(enemyExp > 0)
 			{
-				localReferencesManager.upgradeManager.EarnExp(healthEnemy);
+				localReferencesManager.upgradeManager.EarnExp(enemyExp);
 				localReferencesManager.aiEnemies_Manager.EnemiesAI[other.transform.parent.name].Die();
 			}
 		}
@@ -103,10 +103,10 @@ public class TriggerDetection : MonoBehaviour
 			direction.y = 0f;
 
 			// The hit player is found through gameValues_Manager, not from the collider.
-			float healthPlayer = localReferencesManager.gameValues_Manager.playerMovement.referencesManager.statsManager.TakeDamage(localReferencesManager.statsManager.bodyDamange, -direction, 10f);
-			if(healthPlayer > 0)
+			float playerExp = localReferencesManager.gameValues_Manager.playerMovement.referencesManager.statsManager.TakeDamage(localReferencesManager.statsManager.bodyDamange, -direction, 10f);
+			if(playerExp > 0)
 			{
-				localReferencesManager.upgradeManager.EarnExp(healthPlayer);
+				localReferencesManager.upgradeManager.EarnExp(playerExp);
 				localReferencesManager.gameValues_Manager.playerMovement.Die();
 			}
 		}
