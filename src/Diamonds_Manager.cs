@@ -66,10 +66,10 @@ public class Diamonds_Manager : MonoBehaviour {
 
 		// Y keeps the prefab's height; only X and Z are randomised across the spawn bounds.
 		float randomX = Random.Range (-gameValues_Manager.ReturnLevelBounds ().x, gameValues_Manager.ReturnLevelBounds ().x); 
-		float randomY = diamond.transform.position.y;
+		float currentY = diamond.transform.position.y;
 		float randomZ = Random.Range (-gameValues_Manager.ReturnLevelBounds ().z, gameValues_Manager.ReturnLevelBounds ().z); 
 
-		diamond.transform.position = new Vector3 (randomX, randomY, randomZ);
+		diamond.transform.position = new Vector3 (randomX, currentY, randomZ);
 
 		// Retries recursively until a 6x6x6 box is free of spawnMask colliders; after 100 tries the
 		// last position is taken, so a field with no free spot cannot overflow the stack.

@@ -166,10 +166,10 @@ public class Shapes_Manager : MonoBehaviour
     public void SetShape(GameObject shape, int tries = 0)
     {
         // X is drawn from -bounds.x to +bounds.x, so the level is taken as centred on the origin.
-        float width = Random.Range(-gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
-        float length = Random.Range(-gameValues_Manager.ReturnLevelBounds().z, gameValues_Manager.ReturnLevelBounds().z);
+        float randomX = Random.Range(-gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
+        float randomZ = Random.Range(-gameValues_Manager.ReturnLevelBounds().z, gameValues_Manager.ReturnLevelBounds().z);
 
-        shape.transform.position = new Vector3(width, gameValues_Manager.heightSpawn, length);
+        shape.transform.position = new Vector3(randomX, gameValues_Manager.heightSpawn, randomZ);
       
         // The box has half-extents of 3, a 6x6x6 volume; trigger colliders on spawnMask count as
         // blocking, and each retry draws a fresh random point.
