@@ -79,10 +79,10 @@ public class Diamonds_Manager : MonoBehaviour {
 			diamond.SetActive (true);
 	}
 
-	public void MPInitDiamonds (ServerDiamond Diamonds)
+	public void MPInitDiamonds (ServerDiamond serverDiamond)
 	{
 		GameObject diamond = Instantiate (MPDiamond);
-		diamond.name = Diamonds.ID + "";
+		diamond.name = serverDiamond.ID + "";
 		diamond.transform.SetParent (DiamondsParent.transform);
 
 		// Dictionary.Add throws if a diamond with the same server ID is created twice.
@@ -90,7 +90,7 @@ public class Diamonds_Manager : MonoBehaviour {
 
 		// serverDiamond must be assigned before InitSetPosition, which positions the object from
 		// it.
-		MPDiamondsLogic [diamond.name].serverDiamond = Diamonds;
+		MPDiamondsLogic [diamond.name].serverDiamond = serverDiamond;
 
 		MPDiamondsLogic [diamond.name].InitSetPosition ();
 

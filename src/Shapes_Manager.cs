@@ -177,21 +177,21 @@ public class Shapes_Manager : MonoBehaviour
         else shape.SetActive(true);
     }
 
-    public void MPInitSpawnShapes (ServerShape ServerShapes)
+    public void MPInitSpawnShapes (ServerShape serverShape)
     {
-        Shapes shape = ServerShapes.shapeType;
+        Shapes shape = serverShape.shapeType;
         if (shape == Shapes.Cube)
         {
             GameObject cube = Instantiate(MPCube);
 
             // The server ID becomes the name and the dictionary key, so the same ID announced
             // twice makes Add throw.
-            cube.name = ServerShapes.ID + string.Empty;
+            cube.name = serverShape.ID + string.Empty;
             cube.transform.SetParent(CubesParent.transform);
 
             MPShapesTakeDamage.Add(cube.name, cube.GetComponent<MPShapeTakeDamage>());
             // serverShape has to be assigned before InitSetPosition, which runs on the next line.
-            MPShapesTakeDamage[cube.name].serverShape = ServerShapes;
+            MPShapesTakeDamage[cube.name].serverShape = serverShape;
             
             MPShapesTakeDamage[cube.name].InitSetPosition();
         }
@@ -199,11 +199,11 @@ public class Shapes_Manager : MonoBehaviour
         {
             GameObject pyramid = Instantiate(MPPyramid);
 
-            pyramid.name = ServerShapes.ID + string.Empty;
+            pyramid.name = serverShape.ID + string.Empty;
             pyramid.transform.SetParent(PyramidsParent.transform);
 
             MPShapesTakeDamage.Add(pyramid.name, pyramid.GetComponent<MPShapeTakeDamage>());
-            MPShapesTakeDamage[pyramid.name].serverShape = ServerShapes;
+            MPShapesTakeDamage[pyramid.name].serverShape = serverShape;
 
             MPShapesTakeDamage[pyramid.name].InitSetPosition();
         }
@@ -211,11 +211,11 @@ public class Shapes_Manager : MonoBehaviour
         {
             GameObject icosphere = Instantiate(MPIcoSphere);
 
-            icosphere.name = ServerShapes.ID + string.Empty;
+            icosphere.name = serverShape.ID + string.Empty;
             icosphere.transform.SetParent(IcoSpheresParent.transform);
 
             MPShapesTakeDamage.Add(icosphere.name, icosphere.GetComponent<MPShapeTakeDamage>());
-            MPShapesTakeDamage[icosphere.name].serverShape = ServerShapes;
+            MPShapesTakeDamage[icosphere.name].serverShape = serverShape;
 
             MPShapesTakeDamage[icosphere.name].InitSetPosition();
         }
