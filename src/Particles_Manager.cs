@@ -59,7 +59,7 @@ public class Particles_Manager : MonoBehaviour {
 
 	public void PlayLoseParticle (Vector3 position)
 	{
-		bool looped = true;
+		bool noIdleSlot = true;
 
 		// Tries up to five random slots for an idle effect; random picks may miss a free one even
 		// when it exists.
@@ -75,7 +75,7 @@ public class Particles_Manager : MonoBehaviour {
 
 				LoseParticlesValues [i].thisParticle.Play ();
 
-				looped = false;
+				noIdleSlot = false;
 
 				break;
 
@@ -84,7 +84,7 @@ public class Particles_Manager : MonoBehaviour {
 
 		// When no idle slot was found, every effect in the pool is cut off and slot 0 is restarted
 		// at the new spot; an empty pool throws.
-		if (looped) {
+		if (noIdleSlot) {
 
 			for (int i = 0; i < LoseParticlesValues.Length; i++) {
 				LoseParticlesValues [i].thisGO.SetActive (false);
@@ -101,7 +101,7 @@ public class Particles_Manager : MonoBehaviour {
 
 	public void PlayShapeParticle (Vector3 position, Color32 color)
 	{
-		bool looped = true;
+		bool noIdleSlot = true;
 
 		for (int j = 0; j < 5; j++) {
 
@@ -118,14 +118,14 @@ public class Particles_Manager : MonoBehaviour {
 
 				ShapeParticlesValues [i].thisParticle.Play ();
 
-				looped = false;
+				noIdleSlot = false;
 
 				break;
 
 			}
 		}
 
-		if (looped) {
+		if (noIdleSlot) {
 
 			for (int i = 0; i < ShapeParticlesValues.Length; i++) {
 				ShapeParticlesValues [i].thisGO.SetActive (false);
@@ -144,7 +144,7 @@ public class Particles_Manager : MonoBehaviour {
 
 	public void PlayDiamondParticle (Vector3 position)
 	{
-		bool looped = true;
+		bool noIdleSlot = true;
 
 		// Diamond effects scan the pool in order instead, so an idle one is always found when
 		// present.
@@ -158,14 +158,14 @@ public class Particles_Manager : MonoBehaviour {
 
 				DiamondParticleValues [i].thisParticle.Play ();
 
-				looped = false;
+				noIdleSlot = false;
 
 				break;
 
 			}
 		}
 
-		if (looped) {
+		if (noIdleSlot) {
 
 			for (int i = 0; i < DiamondParticleValues.Length; i++) {
 				DiamondParticleValues [i].thisGO.SetActive (false);
