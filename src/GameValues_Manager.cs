@@ -76,10 +76,10 @@ public class GameValues_Manager : MonoBehaviour {
 
 		floor.localScale = new Vector3 (floorSize, floorSize, 1);
 
-		MeshRenderer floorMeshCollider = floor.GetComponent<MeshRenderer> ();
+		MeshRenderer floorRenderer = floor.GetComponent<MeshRenderer> ();
 
 		// Half extents of the rendered floor after scaling, used as the playing field edge.
-		Bounds = floorMeshCollider.bounds.extents;
+		Bounds = floorRenderer.bounds.extents;
 
 		// Spawn area shrinks by offset on X and Z so items do not appear flush against the walls.
 		SpawnBounds = Bounds - new Vector3 (offset, 0, offset);
