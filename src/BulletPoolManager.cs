@@ -27,20 +27,20 @@ public class BulletPoolManager : MonoBehaviour {
 			}
 		}
 
-		BulletInfo newGo = AddToList();
-		Trigger(newGo, position, rotation, scale, referencesManager);
-		return newGo;
+		BulletInfo newBullet = AddToList();
+		Trigger(newBullet, position, rotation, scale, referencesManager);
+		return newBullet;
 	}
 
-	void Trigger(BulletInfo cb, Vector3 position, Quaternion rotation, Vector3 scale, AllReferencesManager referencesManager){
-		cb.bulletMovement.ID = cb.ID;
-		cb.bulletMovement.localReferencesManager = referencesManager;
-		cb.bulletLogic.localReferencesManager = referencesManager;
-		cb.transform.position = position;
-		cb.transform.rotation = rotation;
+	void Trigger(BulletInfo bullet, Vector3 position, Quaternion rotation, Vector3 scale, AllReferencesManager referencesManager){
+		bullet.bulletMovement.ID = bullet.ID;
+		bullet.bulletMovement.localReferencesManager = referencesManager;
+		bullet.bulletLogic.localReferencesManager = referencesManager;
+		bullet.transform.position = position;
+		bullet.transform.rotation = rotation;
 		// Only scale.x is used, so bullets always stay uniformly scaled.
-		cb.transform.localScale = new Vector3(scale.x,scale.x,scale.x);
-		cb.gameObject.SetActive(true);
+		bullet.transform.localScale = new Vector3(scale.x,scale.x,scale.x);
+		bullet.gameObject.SetActive(true);
 	}
 
 	public void ResetEverything(){
@@ -52,15 +52,15 @@ public class BulletPoolManager : MonoBehaviour {
 	BulletInfo AddToList(){
 		// The ID doubles as the object name and the dictionary key, so it must be unique across
 		// the room.
-		int cbID = gameController.GetNextBulletID();
+		int bulletID = gameController.GetNextBulletID();
 
 		GameObject go = Instantiate(item);
-		go.name = cbID + string.Empty;
+		go.name = bulletID + string.Empty;
 		go.transform.SetParent(this.transform,true);
 		// Created inactive so Trigger can activate it once it is placed.
 		go.SetActive(false);
 
-		BulletInfo bullet = new BulletInfo(go, cbID);
+		BulletInfo bullet = new BulletInfo(go, bulletID);
 		AddToList(go.name, bullet);
 		return bullet;
 	}
