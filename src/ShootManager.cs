@@ -81,16 +81,16 @@ public class ShootManager : MonoBehaviour
     }
 
     #region UPGRADE_SYSTEM
-    public void SetCanons(CannonInfo cc)
+    public void SetCanons(CannonInfo cannonInfo)
     {
         // Coroutines cannot start on an inactive object, so the swap is ignored then.
         if (!gameObject.activeInHierarchy)
             return;
         // A newer swap request replaces any pending one.
         StopCoroutine("SetCanons_CR");
-        StartCoroutine("SetCanons_CR", cc);
+        StartCoroutine("SetCanons_CR", cannonInfo);
     }
-    public IEnumerator SetCanons_CR(CannonInfo cc)
+    public IEnumerator SetCanons_CR(CannonInfo cannonInfo)
     {
         while (isShooting)
         {
@@ -98,7 +98,7 @@ public class ShootManager : MonoBehaviour
             yield return null;
         }
         isUpdating = true;
-        currentCanon = cc;
+        currentCanon = cannonInfo;
         isUpdating = false;
     }
     #endregion

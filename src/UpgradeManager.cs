@@ -456,13 +456,13 @@ public class UpgradeManager : MonoBehaviour {
 		}
 	}
 
-    public void SetCanons(string ID) {
+    public void SetCanons(string upgradeName) {
         if (currentCanon != null) {
             currentCanon.parent.SetActive(false);
         }
         // Expects a child two levels down named after the class, whose children are cannons each
         // with the barrel as their first child.
-        Transform parentTr = transform.GetChild(0).GetChild(0).Find(ID);
+        Transform parentTr = transform.GetChild(0).GetChild(0).Find(upgradeName);
         parentTr.gameObject.SetActive(true);
         Transform[] canons = new Transform[parentTr.childCount];
         for (int i = 0; i < canons.Length; i++) {
