@@ -10,34 +10,34 @@ public class Test : MonoBehaviour
     public Transform targetTr;
     private RectTransform thisTr;
     private Vector2 targetPos;
-    private Vector2 localSize, parentSize;
+    private Vector2 minPos, maxPos;
 
 
     private void Start() {
         thisTr = GetComponent<RectTransform>();
-        localSize = (thisTr.rect.size) / 2;
+        minPos = (thisTr.rect.size) / 2;
         // Upper bound is parent size minus half the element size, and the lower bound is half the
         // size; this matches screen pixels only if the parent fills the screen unscaled.
-        parentSize = transform.parent.GetComponent<RectTransform>().rect.size - localSize;
+        maxPos = transform.parent.GetComponent<RectTransform>().rect.size - minPos;
     }
 
     void Update()
     {
         targetPos = Camera.main.WorldToScreenPoint(targetTr.position);
-        if (targetPos.x > parentSize.x) {
-            targetPos.x = parentSize.x;
-        } else if (targetPos.x < localSize.x) {
-            targetPos.x = localSize.x;    
+        if (targetPos.x > maxPos.x) {
+            targetPos.x = maxPos.x;
+        } else if (targetPos.x < minPos.x) {
+            targetPos.x = minPos.x;    
         }
         print(targetPos.y);
         
-        if (targetPos.y > parentSize.y)
+        if (targetPos.y > maxPos.y)
         {
             print(1);
-            targetPos.y = parentSize.y;
-        }else if (targetPos.y < localSize.y) {
+            targetPos.y = maxPos.y;
+        }else if (targetPos.y < minPos.y) {
             print(2);
-            targetPos.y = localSize.y;
+            targetPos.y = minPos.y;
         }
         thisTr.position = targetPos;
     }
