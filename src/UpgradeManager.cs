@@ -33,7 +33,7 @@ public class UpgradeManager : MonoBehaviour {
 	/// <summary>
 	/// Highest number of points any single stat can take.
 	/// </summary>
-	private int maxed = 10;
+	private int maxPointsPerStat = 10;
 	private CannonInfo currentCanon;
 	private int countUpgrades;
 	private int upgradesLeft;
@@ -145,28 +145,28 @@ public class UpgradeManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Spends one point on a stat; ignored when no points are left or the stat has reached maxed,
-	/// so a point is never consumed without an effect.
+	/// Spends one point on a stat; ignored when no points are left or the stat has reached
+	/// maxPointsPerStat, so a point is never consumed without an effect.
 	/// </summary>
 	public void Upgrade(UpgradeType type) {
 		if (upgradesLeft <= 0) {
 			return;
 		}
-		if (type == UpgradeType.MAX_HEALTH && MAX_HEALTH < maxed) {
+		if (type == UpgradeType.MAX_HEALTH && MAX_HEALTH < maxPointsPerStat) {
 			UpgradeMaxHealth(1, false);
-		} else if (type == UpgradeType.HEALTH_REGEN && HEALTH_REGEN < maxed) {
+		} else if (type == UpgradeType.HEALTH_REGEN && HEALTH_REGEN < maxPointsPerStat) {
 			UpgradeHealthRegen(1, false);
-		} else if (type == UpgradeType.BODY_DAMAGE && BODY_DAMAGE < maxed) {
+		} else if (type == UpgradeType.BODY_DAMAGE && BODY_DAMAGE < maxPointsPerStat) {
 			UpgradeBodyDamage(1, false);
-		} else if (type == UpgradeType.BULLET_SPEED  && BULLET_SPEED < maxed) {
+		} else if (type == UpgradeType.BULLET_SPEED  && BULLET_SPEED < maxPointsPerStat) {
 			UpgradeBulletSpeed(1, false);
-		} else if (type == UpgradeType.BULLET_DAMAGE && BULLET_DAMAGE < maxed) {
+		} else if (type == UpgradeType.BULLET_DAMAGE && BULLET_DAMAGE < maxPointsPerStat) {
 			UpgradeBulletDamage(1, false);
-		} else if (type == UpgradeType.RELOAD && RELOAD < maxed) {
+		} else if (type == UpgradeType.RELOAD && RELOAD < maxPointsPerStat) {
 			UpgradeReload(1, false);
-		} else if (type == UpgradeType.MOVEMENT_SPEED && MOVEMENT_SPEED < maxed) {
+		} else if (type == UpgradeType.MOVEMENT_SPEED && MOVEMENT_SPEED < maxPointsPerStat) {
 			UpgradeMovementSpeed(1, false);
-		} else if (type == UpgradeType.PENETRATION && PENETRATION < maxed) {
+		} else if (type == UpgradeType.PENETRATION && PENETRATION < maxPointsPerStat) {
 			UpgradePenetration(1, false);
 		} else {
 			return;
@@ -535,56 +535,56 @@ public class UpgradeManager : MonoBehaviour {
 
 	void CheckMaxDisableButtons() {
 		// Uses == on the per-stat cap, which holds because Upgrade adds only one point at a time.
-		if (MAX_HEALTH == maxed && localReferencesManager.playerMovement != null) {
+		if (MAX_HEALTH == maxPointsPerStat && localReferencesManager.playerMovement != null) {
 			localReferencesManager.gameUi_Manager.game_Gui.maxHealthButton.interactable = false;
 		}
-		if (HEALTH_REGEN == maxed && localReferencesManager.playerMovement != null) {
+		if (HEALTH_REGEN == maxPointsPerStat && localReferencesManager.playerMovement != null) {
 			localReferencesManager.gameUi_Manager.game_Gui.healthRegenButton.interactable = false;
 		}
-		if (BODY_DAMAGE == maxed && localReferencesManager.playerMovement != null) {
+		if (BODY_DAMAGE == maxPointsPerStat && localReferencesManager.playerMovement != null) {
 			localReferencesManager.gameUi_Manager.game_Gui.bodyDamageButton.interactable = false;
 		}
-		if (BULLET_SPEED == maxed && localReferencesManager.playerMovement != null) {
+		if (BULLET_SPEED == maxPointsPerStat && localReferencesManager.playerMovement != null) {
 			localReferencesManager.gameUi_Manager.game_Gui.bulletSpeedButton.interactable = false;
 		}
-		if (BULLET_DAMAGE == maxed && localReferencesManager.playerMovement != null) {
+		if (BULLET_DAMAGE == maxPointsPerStat && localReferencesManager.playerMovement != null) {
 			localReferencesManager.gameUi_Manager.game_Gui.bulletDamageButton.interactable = false;
 		}
-		if (RELOAD == maxed && localReferencesManager.playerMovement != null) {
+		if (RELOAD == maxPointsPerStat && localReferencesManager.playerMovement != null) {
 			localReferencesManager.gameUi_Manager.game_Gui.reloadButton.interactable = false;
 		}
-		if (MOVEMENT_SPEED == maxed && localReferencesManager.playerMovement != null) {
+		if (MOVEMENT_SPEED == maxPointsPerStat && localReferencesManager.playerMovement != null) {
 			localReferencesManager.gameUi_Manager.game_Gui.movementSpeedButton.interactable = false;
 		}
-		if (PENETRATION == maxed && localReferencesManager.playerMovement != null) {
+		if (PENETRATION == maxPointsPerStat && localReferencesManager.playerMovement != null) {
 			localReferencesManager.gameUi_Manager.game_Gui.penetrationButton.interactable = false;
 		}
 	}
 
 	public List<UpgradeType> GetAvailableUpgrades() {
 		List<UpgradeType> types = new List<UpgradeType>();
-		if (MAX_HEALTH < maxed) {
+		if (MAX_HEALTH < maxPointsPerStat) {
 			types.Add(UpgradeType.MAX_HEALTH);
 		}
-		if (HEALTH_REGEN < maxed) {
+		if (HEALTH_REGEN < maxPointsPerStat) {
 			types.Add(UpgradeType.HEALTH_REGEN);
 		}
-		if (BODY_DAMAGE < maxed) {
+		if (BODY_DAMAGE < maxPointsPerStat) {
 			types.Add(UpgradeType.BODY_DAMAGE);
 		}
-		if (BULLET_SPEED < maxed) {
+		if (BULLET_SPEED < maxPointsPerStat) {
 			types.Add(UpgradeType.BULLET_SPEED);
 		}
-		if (BULLET_DAMAGE < maxed) {
+		if (BULLET_DAMAGE < maxPointsPerStat) {
 			types.Add(UpgradeType.BULLET_DAMAGE);
 		}
-		if (RELOAD < maxed) {
+		if (RELOAD < maxPointsPerStat) {
 			types.Add(UpgradeType.RELOAD);
 		}
-		if (MOVEMENT_SPEED < maxed) {
+		if (MOVEMENT_SPEED < maxPointsPerStat) {
 			types.Add(UpgradeType.MOVEMENT_SPEED);
 		}
-		if (PENETRATION < maxed) {
+		if (PENETRATION < maxPointsPerStat) {
 			types.Add(UpgradeType.PENETRATION);
 		}
 		return types;
