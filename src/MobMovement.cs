@@ -6,7 +6,7 @@ using UnityEngine;
 public class MobMovement : MonoBehaviour {
 
 	public AllReferencesManager localReferencesManager;
-	private Vector3 random;
+	private Vector3 randomOffset;
 	private Vector3 end;
 	private Vector3 dir;
 	private Transform thisTr;
@@ -17,7 +17,7 @@ public class MobMovement : MonoBehaviour {
 		this.thisTr = GetComponent<Transform>();
 		// Per-mob fixed jitter so a swarm spreads around the target instead of stacking on one
 		// point.
-		random = new Vector3(UnityEngine.Random.Range(-0.8f,0.8f),0,UnityEngine.Random.Range(-0.9f,0.9f));
+		randomOffset = new Vector3(UnityEngine.Random.Range(-0.8f,0.8f),0,UnityEngine.Random.Range(-0.9f,0.9f));
 	}
 
 	void LateUpdate () {
@@ -56,11 +56,11 @@ public class MobMovement : MonoBehaviour {
 	private Vector3 GetTarget(){
 		if (!localReferencesManager.isOnlinePlayer) {
 			if (localReferencesManager.mobGeneratingManager.isShooting) {
-				return localReferencesManager.mobGeneratingManager.target + random;
+				return localReferencesManager.mobGeneratingManager.target + randomOffset;
 			}
 		} else {
 			if (localReferencesManager.mobGeneratingManager_Multiplayer.isShooting) {
-				return localReferencesManager.mobGeneratingManager_Multiplayer.target + random;
+				return localReferencesManager.mobGeneratingManager_Multiplayer.target + randomOffset;
 			}
 		}
 		return GetRealStartPosition();
