@@ -546,7 +546,7 @@ public class AIMovement : MonoBehaviour
         // distance checks below still keep only hits within huntDistance.
         int count = Physics.OverlapBoxNonAlloc(
             referencesManager.thisTr.position, 
-            new Vector3(1f, 1f, 1f) * minEnemy, 
+            Vector3.one * minEnemy, 
             hitColliders, 
             Quaternion.identity, 
             referencesManager.gameController.shapesLayer, 
