@@ -671,14 +671,14 @@ public class MPUi_Manager : MonoBehaviour {
             return;
         }
 
-        bool chartboostHas = chartboost_Manager != null && chartboost_Manager.HasRewardedVideo();
-        bool unityAdsHas = unityAds_Manager != null && unityAds_Manager.HasRewardedVideo();
+        bool chartBoostHasRV = chartboost_Manager != null && chartboost_Manager.HasRewardedVideo();
+        bool unityAdsHasRV = unityAds_Manager != null && unityAds_Manager.HasRewardedVideo();
 
-        if(!chartboostHas && !unityAdsHas)
+        if(!chartBoostHasRV && !unityAdsHasRV)
         {
             SetState_RewardedButtons(false);
         }
-        else if(chartboostHas || unityAdsHas)
+        else if(chartBoostHasRV || unityAdsHasRV)
         {
             SetState_RewardedButtons(true);
         }
